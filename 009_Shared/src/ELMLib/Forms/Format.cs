@@ -1,0 +1,9 @@
+namespace ELMLib.Forms
+{
+    public enum Format
+    {
+        HTML,
+        TEXT,
+        SMS
+    }
+}

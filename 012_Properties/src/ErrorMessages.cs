@@ -1,0 +1,7 @@
+internal static class ErrorMessages
+{
+    public static string GetLookupErrorMessage()
+    {
+        return ResourceStrings.GetLookupErrorFormat();
+    }
+}

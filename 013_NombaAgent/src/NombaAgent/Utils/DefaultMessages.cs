@@ -1,0 +1,7 @@
+static class DefaultMessages
+{
+    public static string GetDefaultMessage()
+    {
+        return LocalizedMessages.GetTertiaryMessage();
+    }
+}

@@ -1,0 +1,8 @@
+namespace UAVR.Facades.Interfaces
+{
+	internal interface IServerFacadeHandler
+	{
+		void Register();
+		void UnRegister();
+	}
+}

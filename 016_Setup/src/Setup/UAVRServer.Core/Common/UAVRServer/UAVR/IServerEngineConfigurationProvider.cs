@@ -1,0 +1,7 @@
+namespace UAVR
+{
+	public interface IServerEngineConfigurationProvider
+	{
+		string GetRawData(string propertyName);
+	}
+}

@@ -1,0 +1,22 @@
+namespace UAVRServer.ManagedObjectManagement
+{
+    #region Using Directives
+
+    using System;
+
+    using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+
+    #endregion
+
+    /// <summary>
+    /// Determines whether agent is outdated.
+    /// </summary>
+    public interface IAgentStatusByConfigResolver
+    {
+        bool IsAgentOutDated(AgentState agentState);
+
+        bool IsAgentEnabled(AgentState agentState);
+
+        TimeSpan GetAgentOutdatedThreshold(AgentState agentState);
+    }
+}

@@ -1,0 +1,7 @@
+namespace UAVR.ManagedObjectManagement
+{
+	public interface IComputerIdentityProvider
+	{
+		ComputerIdentity Identify(string computerAddress);
+	}
+}

@@ -1,0 +1,16 @@
+namespace UAVRServer.ManagedObjectManagement.ComputerManagement.ComputerRegistry
+{
+    namespace Ownership
+    {
+        public class Owner<TData>
+        {
+            public string OwnerName;
+            public TData Data;
+
+            public Owner(string ownerName)
+            {
+                OwnerName = ownerName;
+            }
+        }
+    }
+}

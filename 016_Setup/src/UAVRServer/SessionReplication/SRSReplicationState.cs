@@ -1,0 +1,10 @@
+using System;
+
+namespace UAVR.SessionReplication
+{
+    [Serializable]
+    public class SRSReplicationState
+    {
+        public DateTime? lastLoadedSessionTime;
+    }
+}

@@ -1,0 +1,18 @@
+using EllaVan.CommonHelper;
+using EllaVan.CommonHelper.Configuration.Paths;
+
+namespace EllaVan.SubscriptionHelper.Configuration.Paths
+{
+    public static class SubscriptionsRootFolder
+    {
+        private static string _naASFields = "Auto\\Subscriptions\\";
+
+        public static string Path
+        {
+            get
+            {
+                return FolderAccessor.GetFolderPath(SRSReportsRootFolder.Path, _naASFields);
+            }
+        }
+    }
+}

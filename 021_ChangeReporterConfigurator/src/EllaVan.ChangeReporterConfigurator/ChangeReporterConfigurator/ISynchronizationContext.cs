@@ -1,0 +1,9 @@
+using System.ComponentModel;
+
+namespace EllaVan.ChangeReporterConfigurator
+{
+    public interface ISynchronizationContext
+    {
+        ISynchronizeInvoke SynchContext { get;}
+    }
+}

@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+
+namespace EllaVan.ChangeReporterConfigurator
+{
+    public interface IUpdateSettingsController
+    {
+        void Update();
+
+    }
+}

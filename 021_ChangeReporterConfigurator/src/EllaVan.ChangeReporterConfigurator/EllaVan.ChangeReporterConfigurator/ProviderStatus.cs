@@ -1,0 +1,8 @@
+namespace EllaVan.ChangeReporterConfigurator
+{
+    public enum ProviderStatus
+    {
+        Installed,
+        NotInstalled,
+    }
+}

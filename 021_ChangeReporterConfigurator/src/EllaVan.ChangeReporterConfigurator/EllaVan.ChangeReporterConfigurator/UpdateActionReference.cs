@@ -1,0 +1,14 @@
+namespace EllaVan.ChangeReporterConfigurator
+{
+    public enum UpdateActionReference
+    {
+        Task,
+        Repository,
+        Schedule,
+        SMTP,
+        SQLReportingUpdate,
+        SQLReportingReset,
+        ProviderEnabled,
+        ProviderDisabled,
+    }
+}

@@ -1,0 +1,9 @@
+using EllaVan.ChangeReporterProviderInterfaces;
+
+namespace EllaVan.ChangeReporterConfigurator
+{
+    public interface IScheduleTaskCommandLineCreator
+    {
+       string CreateTaskScheduleCommandLine(IChangeReporterProviderClientProxy clientProxy, string strTaskParameters);
+    }
+}

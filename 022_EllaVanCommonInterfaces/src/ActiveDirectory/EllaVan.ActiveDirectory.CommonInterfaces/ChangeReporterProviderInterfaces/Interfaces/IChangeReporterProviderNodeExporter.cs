@@ -1,0 +1,11 @@
+using System;
+
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public interface IChangeReporterProviderNodeExporter
+    {
+        Object SnapInNodes(
+            IChangeReporterProviderClientProxy2 provider,
+            Object parentNode);
+    }
+}

@@ -1,0 +1,7 @@
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public interface IChangeReporterWebPresenter
+    {
+        string WebCode { get; } 
+    }
+}

@@ -1,0 +1,8 @@
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public interface IChangeReporterSubscriptionProvider
+    {
+        string GetSubscriptionDataPath(
+            IChangeReporterProviderClientProxy clientProxy);
+    }
+}

@@ -1,0 +1,9 @@
+using sessioninterfaces;
+
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public interface ILicensedItemsCounter
+    {
+        LicensedItemsCounter ItemsCounter { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public interface IChangeReporterAgentsProvider
+    {
+        void UseAgents(
+            IChangeReporterProviderClientProxy clientProxy, 
+            bool useAgents);
+    }
+}

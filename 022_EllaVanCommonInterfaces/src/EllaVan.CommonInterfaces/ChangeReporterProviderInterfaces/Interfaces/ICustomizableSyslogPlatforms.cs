@@ -1,0 +1,10 @@
+using System;
+
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public interface ICustomizableSyslogPlatforms
+    {
+        Object GetSyslogNode(Object configuration);
+        void UpdateOptions();
+    }
+}

@@ -1,0 +1,8 @@
+namespace EllaVan.ChangeReporterSessionProvider
+{
+    interface IChangeReporterSessionReportRunnerProgressStatus
+    {
+        string RunningReportStatus { get; }
+        int RunningReportPercentStatus { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public interface IChangeReporterProviderInterfaces
+    {
+        IChangeReporterProvider Provider { get; }
+
+        IChangeReporterProviderType ProviderType { get; }
+    }
+}

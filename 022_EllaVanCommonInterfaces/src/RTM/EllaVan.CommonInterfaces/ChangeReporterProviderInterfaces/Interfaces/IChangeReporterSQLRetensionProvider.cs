@@ -1,0 +1,9 @@
+using EllaVanLib.Data;
+
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public interface IChangeReporterSQLRetensionProvider<T> where T: class
+    {
+        T RetensionSettings(IChangeReporterProviderClientProxy clientProxy);
+    }
+}

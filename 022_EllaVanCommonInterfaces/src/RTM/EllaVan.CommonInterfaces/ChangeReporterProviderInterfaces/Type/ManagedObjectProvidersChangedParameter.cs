@@ -1,0 +1,12 @@
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public class ManagedObjectProvidersChangedParameter :
+        ProviderCommandInputParameter
+    {
+        public ManagedObjectProvidersChangedParameter(
+            IChangeReporterProviderClientProxy providerProxy) :
+            base(providerProxy)
+        {
+        }
+    }
+}

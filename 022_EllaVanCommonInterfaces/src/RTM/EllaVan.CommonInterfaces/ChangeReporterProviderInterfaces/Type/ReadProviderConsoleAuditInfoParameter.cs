@@ -1,0 +1,15 @@
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public class ReadProviderConsoleAuditInfoParameter :
+        ProviderCommandInputParameter
+    {
+        public enum ConsoleAuditStatus {Off, On}
+        public ReadProviderConsoleAuditInfoParameter(IChangeReporterProviderClientProxy providerProxy) :
+            base(providerProxy)
+        {
+            AuditStatus = ConsoleAuditStatus.Off;
+        }
+
+        public ConsoleAuditStatus AuditStatus { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public class ManagedObjectCreatedParameter :
+        ProviderCommandInputParameter
+    {
+        public ManagedObjectCreatedParameter(IChangeReporterProviderClientProxy providerProxy) :
+            base(providerProxy)
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public interface IChangeReporterProviderRunable
+    {
+        void PrepareToRun(IChangeReporterProviderClientProxy clientProxy);
+    }
+}

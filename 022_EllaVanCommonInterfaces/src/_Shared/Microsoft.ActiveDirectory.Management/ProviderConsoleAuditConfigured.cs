@@ -1,0 +1,12 @@
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    public class ProviderConsoleAuditConfigured :
+        ProviderCommandInputParameter
+    {
+        public ProviderConsoleAuditConfigured(
+            IChangeReporterProviderClientProxy providerProxy) :
+            base(providerProxy)
+        {
+        }
+    }
+}

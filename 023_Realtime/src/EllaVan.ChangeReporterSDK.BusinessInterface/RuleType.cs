@@ -1,0 +1,9 @@
+namespace EllaVan.ChangeReporterRealTime
+{
+    public enum RuleType
+    {
+        Archiving,
+        RealTimeAlerts,
+        DataBase
+    }
+}

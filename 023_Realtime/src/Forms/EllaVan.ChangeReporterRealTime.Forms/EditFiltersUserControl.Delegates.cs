@@ -1,0 +1,4 @@
+namespace EllaVan.ChangeReporterRealTime.Forms                 
+{
+    public delegate void FiltersChanged();
+}

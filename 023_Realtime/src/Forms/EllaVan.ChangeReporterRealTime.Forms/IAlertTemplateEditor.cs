@@ -1,0 +1,13 @@
+namespace EllaVan.ChangeReporterRealTime.Forms
+{
+    public interface IAlertTemplateEditor<AlertTemplateType>
+        where AlertTemplateType : ICustomAlertTemplate
+    {
+        AlertTemplateType AlertTemplate
+        {
+            get;
+        }
+        
+        void InitializeEdit(AlertTemplateType alertTemplate);
+    }
+}

@@ -1,0 +1,11 @@
+namespace EllaVan.ChangeReporterRealTime
+{
+    public interface ICustomAlertTemplate
+    {
+        MessageFormat DeliveryType
+        {
+            get;
+            set;
+        }
+    }
+}

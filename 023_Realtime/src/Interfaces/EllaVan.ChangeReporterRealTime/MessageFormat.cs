@@ -1,0 +1,9 @@
+namespace EllaVan.ChangeReporterRealTime
+{
+    public enum MessageFormat
+    {
+        Html,
+        Text,
+        SMS
+    }    
+}

@@ -1,0 +1,8 @@
+#region Help Enums
+internal enum WizardAction
+{
+    CreateRule,
+    EnableAllRule,
+    DisableAllRules
+};
+#endregion

@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+
+namespace EllaVan.ChangeReporterRealTime.Forms
+{
+	public partial class DescriptionEditor : Form
+	{
+        // Private Methods (1) 
+
+        private void LocalizeForm()
+        {
+            this.Text = Resources2.GetText13();
+            this.labelDescription.Text = Resources2.GetText39();
+            this.buttonOk.Text = Resources2.GetText34();
+            this.buttonCancel.Text = Resources2.GetText06();
+        }
+	}
+}

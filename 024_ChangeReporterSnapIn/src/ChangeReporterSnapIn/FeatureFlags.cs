@@ -1,0 +1,5 @@
+struct FeatureFlags
+{
+    public static bool DiagnosticsEnabled = false;
+    public static bool ValidationEnabled = true;
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace EllaVan.ComputerCollectionCRProviderType
+{
+	public interface ISupportedRenviDex
+	{
+		IEnumerable<SharedObjectSourceType> RenviDex();
+	}
+}

@@ -1,0 +1,10 @@
+namespace EllaVan.SnapInLib
+{
+    public enum AccountWarningReason
+    {
+        DomainConnectionIssue,
+        AccountGeneralIssue,
+        LogonAsBatchJobIssue,
+        LocalAdminIssue
+    }
+}

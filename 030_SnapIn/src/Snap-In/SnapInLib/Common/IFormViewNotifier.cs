@@ -1,0 +1,10 @@
+namespace EllaVan.SnapInLib
+{
+    public interface IFormViewNotifier
+    {
+
+        void Subscribe();
+
+        void Unsubscribe();
+    }
+}

@@ -1,0 +1,4 @@
+namespace EllaVan.SnapInLib
+{
+    public delegate void NodeEventHandler(object sender, NodeEventArgs e);
+}

@@ -1,0 +1,28 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+
+namespace EllaVan.SqlWizard.SharedData.SRS
+{
+	[GeneratedCode("wsdl", "2.0.50727.42")]
+	[DebuggerStepThrough]
+	public class CreateScheduleCompletedEventArgs : AsyncCompletedEventArgs
+	{
+		private object[] results;
+
+		public string Result
+		{
+			get
+			{
+				RaiseExceptionIfNecessary();
+				return (string)results[0];
+			}
+		}
+
+		internal CreateScheduleCompletedEventArgs(object[] results, Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState)
+		{
+			this.results = results;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace sessioninterfaces
+{
+    public interface INCMInstallationHelper
+    {
+        string Configuration_Settings_RepositorySettings_StoreDataPath { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace sessioninterfaces
+{
+    public interface IValidator<T>
+    {
+        bool Validate(T item, out string errorText);
+    }
+}

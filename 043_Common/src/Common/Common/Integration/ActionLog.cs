@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+
+
+using System.Collections.Generic;
+using System.Text;
+
+namespace BRAVITEC.Common
+{
+    public class ActionLogReader : IEnumerable<LogRecord>, IDisposable
+    {
+        private StreamReader _stream;
+        private string _filename;
+        private bool _disposed;
+
+        public ActionLogReader(string filename)
+        {
+            if (string.IsNullOrEmpty(filename) || ! File.Exists(filename.Trim()))
+                throw new ArgumentException(string.Format("Specified file not exists! Parameter value is: [{0}]", filename));
+
+            _filename = filename;
+            _stream = new StreamReader(filename, Encoding.UTF8);
+        }
+
+        public IEnumerator<LogRecord> GetEnumerator()
+        {
+            if (_disposed)
+                throw new ObjectDisposedException("ActionLogReader");
+
+            _stream.BaseStream.Position = 0;
+            _stream.DiscardBufferedData();
+            
+            LogRecord record = ReadRecord();
+            while (record != null)
+            {
+                yield return record;
+                record = ReadRecord();
+            }
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
+        private LogRecord ReadRecord()
+        {
+            string str = _stream.ReadLine();
+            if (str == null)
+                return null;
+            return LogRecord.Parse(str);
+        }
+
+
+        public void Dispose()
+        {
+            if (!_disposed)
+            {
+                if (_stream != null)
+                {
+                    _stream.Dispose();
+                    _stream = null;
+                }
+                _disposed = true;
+            }
+        }
+    }
+
+    public class ActionLogWriter : IDisposable
+    {
+        private FileStream _stream;
+        private StreamWriter _writer;
+        private bool _disposed;
+
+        public ActionLogWriter(string filename)
+        {
+            if (filename == null || string.IsNullOrEmpty(filename.Trim()))
+                throw new ArgumentException("Invalid filename: parameter was null or empty");
+
+            _stream = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);       
+            _writer = new StreamWriter(_stream, Encoding.UTF8);
+            
+            _writer.AutoFlush = true;
+        }
+
+        public void Write(LogRecord record)
+        {
+            if (_disposed)
+                throw new ObjectDisposedException("ActionLogWriter");
+            _writer.WriteLine(record.ToString());
+        }
+
+        public void Dispose()
+        {
+            if (!_disposed)
+            {
+                if (_writer != null)
+                {
+                    _writer.Dispose();
+                    _writer = null;
+                }
+                if (_stream != null)
+                {
+                    _stream.Dispose();
+                    _stream = null;
+                }
+                _disposed = true;
+            }
+        }
+    }
+
+}

@@ -1,0 +1,33 @@
+ using System;
+
+namespace UAVR.AgentStatuses
+{
+     ///<summary> Describes both last, and current operation(-s) </summary>
+    public enum InstallationOperationType
+    {
+        Undefined,
+        Install,
+        Upgrade,
+        UnInstall
+    }
+
+    public enum InstallationStatus
+    {
+        NotStarted,
+        Pending,
+
+        Failed,
+        Completed
+    }
+
+    [Serializable]
+    [Flags]
+    public enum StatusLevel
+    {
+        Undef    = 0,
+        Success  = 1,
+        Error    = 2,
+        Warning  = 4,
+        Critical = 8
+    }
+}
