@@ -78,6 +78,15 @@ namespace EllaVan.SqlWizard.SharedData.Database.SqlServerManagement {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to The x64 SQLS WMI Provider is not available on {0}; trying the x32 provider..
+        /// </summary>
+        public static string GetSqlServerManagementUsingWMIProvider_failed {
+            get {
+                return ResourceManager.GetString("GetSqlServerManagementUsingWMIProvider_failed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to SQLS WMI Provider is not available..
         /// </summary>
         public static string SqlServerNotAvailableException {
@@ -92,6 +101,15 @@ namespace EllaVan.SqlWizard.SharedData.Database.SqlServerManagement {
         public static string SqlServerRemoteConnectionsNotConfigured {
             get {
                 return ResourceManager.GetString("SqlServerRemoteConnectionsNotConfigured", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Getting the SQL Server management of {0} through the x64 SQLS WMI Provider..
+        /// </summary>
+        public static string TryToGetSqlServerManagementUsingWMI {
+            get {
+                return ResourceManager.GetString("TryToGetSqlServerManagementUsingWMI", resourceCulture);
             }
         }
         
