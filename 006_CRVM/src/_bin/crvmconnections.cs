@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 public sealed class VimSession : ClientUtils.ClientBase
 {
+    public VimSession(string name, string[] args) : base(name, args) { }
     public void Connect()
     {
        clientInfo.InitConnection();
