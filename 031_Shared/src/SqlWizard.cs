@@ -13,6 +13,7 @@ using System.Globalization;
 using System.Security.Principal;
 using System.Text;
 using System.Xml.XPath;
+using EllaVanLib.WizardFramework;
 
 namespace EllaVan.SqlWizard.WizardFramework.Pages {
 #region internal class NavigationBar

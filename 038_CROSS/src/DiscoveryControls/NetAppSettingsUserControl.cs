@@ -244,7 +244,7 @@ namespace sessioninterfaces.DiscoveryControls
             this.ResponseText = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.label5 = new System.Windows.Forms.Label();
             this.cboxConnectionProtocol = new System.Windows.Forms.ComboBox();
-            this.progressIndicator1 = new sessioninterfaces.DiscoveryControls.ProgressIndicator();
+            this.progressIndicator1 = new sessioninterfaces.ProgressIndicator();
             ((System.ComponentModel.ISupportInitialize)(this.gridDiscoverProblems)).BeginInit();
             this.SuspendLayout();
             // 

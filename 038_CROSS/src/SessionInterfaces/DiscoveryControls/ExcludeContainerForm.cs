@@ -22,6 +22,11 @@ namespace sessioninterfaces.DiscoveryControls
         private Label _inputLabel; 
         #endregion
 
+        public ExcludeContainerForm()
+        {
+            InitializeComponent();
+        }
+
         #region Properties
 
         public EllaVanLib.HashSet<string> ExcludeContainers

@@ -15,6 +15,11 @@ namespace sessioninterfaces.Forms
         /// </summary>
         public event CancelEventHandler Cancel = null;
 
+        public Progress()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Gets or sets the progress bar style.
         /// </summary>

@@ -63,12 +63,12 @@ namespace sessioninterfaces.ComputerCollectionTypes
         {
             get
             {
-                System.Drawing.Icon iELLAVAN = (System.Drawing.Icon)SessionInterfaces.Properties.Resources.ResourceManager.GetObject(((PredefinedPlatform)_id).ToString());
+                System.Drawing.Icon iELLAVAN = (System.Drawing.Icon)sessioninterfaces.Properties.Resources.ResourceManager.GetObject(((PredefinedPlatform)_id).ToString());
 
                 if (iELLAVAN != null)
                    return iELLAVAN;
                 
-                return SessionInterfaces.Properties.Resources.icon_question;
+                return sessioninterfaces.Properties.Resources.icon_question;
             }
         }
 
@@ -182,17 +182,17 @@ namespace sessioninterfaces.ComputerCollectionTypes
             get {
                 return new PlatformCollection()
                 {
-                    new Platform("Active Directory", (int)PredefinedPlatform.ActiveDirectory, false, true, SessionInterfaces.Properties.Resources.icon_active_directory),
-                    new Platform("SQL Server", (int)PredefinedPlatform.SQLServer, false, true, SessionInterfaces.Properties.Resources.icon_sql_server),
-                    new Platform("File Server", (int)PredefinedPlatform.WindowsFileServer, false, true, SessionInterfaces.Properties.Resources.icon_file_server),
-                    new Platform("Exchange Server", (int)PredefinedPlatform.ExchangeServer, false, false, SessionInterfaces.Properties.Resources.icon_exchange_server),
-                    new Platform("Exchange Mailbox", (int)PredefinedPlatform.ExchangeOnline, false, false, SessionInterfaces.Properties.Resources.icon_exchange_mailbox),
-                    new Platform("SharePoint Farm", (int)PredefinedPlatform.SharePointFarm, false, false, SessionInterfaces.Properties.Resources.icon_sharepoint_farm),
-                    new Platform("VMware vCenter", (int)PredefinedPlatform.VMwarevCenter, false, false, SessionInterfaces.Properties.Resources.icon_vmware_vcenter),
-                    new Platform("VMware ESX", (int)PredefinedPlatform.VMwareESX, false, false, SessionInterfaces.Properties.Resources.icon_vmware_esx),
-                    new Platform("HPE Servers", (int)PredefinedPlatform.HPEServers, false, false, SessionInterfaces.Properties.Resources.icon_hpservers),
-                    new Platform("Dell Servers", (int)PredefinedPlatform.DellServers, false, false, SessionInterfaces.Properties.Resources.icon_dellservers),
-                    new Platform("SQL Syslog", (int)PredefinedPlatform.SQLSyslog, false, true, SessionInterfaces.Properties.Resources.icon_file_server),
+                    new Platform("Active Directory", (int)PredefinedPlatform.ActiveDirectory, false, true),
+                    new Platform("SQL Server", (int)PredefinedPlatform.SQLServer, false, true),
+                    new Platform("File Server", (int)PredefinedPlatform.WindowsFileServer, false, true),
+                    new Platform("Exchange Server", (int)PredefinedPlatform.ExchangeServer, false, false),
+                    new Platform("Exchange Mailbox", (int)PredefinedPlatform.ExchangeOnline, false, false),
+                    new Platform("SharePoint Farm", (int)PredefinedPlatform.SharePointFarm, false, false),
+                    new Platform("VMware vCenter", (int)PredefinedPlatform.VMwarevCenter, false, false),
+                    new Platform("VMware ESX", (int)PredefinedPlatform.VMwareESX, false, false),
+                    new Platform("HPE Servers", (int)PredefinedPlatform.HPEServers, false, false),
+                    new Platform("Dell Servers", (int)PredefinedPlatform.DellServers, false, false),
+                    new Platform("SQL Syslog", (int)PredefinedPlatform.SQLSyslog, false, true),
                 };
             }
         }

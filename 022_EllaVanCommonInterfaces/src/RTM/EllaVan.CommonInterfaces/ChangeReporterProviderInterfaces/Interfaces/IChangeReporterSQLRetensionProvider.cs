@@ -1,5 +1,3 @@
-using EllaVanLib.Data;
-
 namespace EllaVan.ChangeReporterProviderInterfaces
 {
     public interface IChangeReporterSQLRetensionProvider<T> where T: class

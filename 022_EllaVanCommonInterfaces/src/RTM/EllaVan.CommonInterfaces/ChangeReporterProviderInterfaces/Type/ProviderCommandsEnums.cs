@@ -58,7 +58,18 @@ namespace EllaVan.ChangeReporterProviderInterfaces
         /// <summary>
         /// Represents <see cref="GroupMembershipAuditConfigured"/>.
         /// </summary>
-        ProviderGroupMembershipAuditConfigured = 0xd        
+        ProviderGroupMembershipAuditConfigured = 0xd,
+
+        ProviderCreated = ManagedObjectCreated,
+        ProviderReportLink = ProviderReportLinkClicked,
+        SetProviderLicenseType = SetProviderLicense,
+        AuditArchiveSettingsChangedType = AuditArchiveSettingsChanged,
+        SMTPSettingsChangedType = SMTPSettingsChanged,
+        ManagedObjectProvidersChangedType = ManagedObjectProvidersChanged,
+        ManagedObjectProvidersConfigurationChanged = ManagedObjectProvidersChanged,
+        AutoAuditConfigured = ProviderAutoAuditConfigured,
+        OriginalComputerAuditConfigured = ProviderOriginalComputerAuditConfigured,
+        GroupMembershipAuditConfigured = ProviderGroupMembershipAuditConfigured
     }
 
     public enum SupportedPropertiesType
@@ -133,5 +144,61 @@ namespace EllaVan.ChangeReporterProviderInterfaces
         /// Represents a value of type <see cref="Boolean"/> which identifies whether Group Membership Audit feature for Active Directory is supported
         /// </summary>
         GroupMembershipAudit = 0x11,
+
+        HasSQLReportsType = SQLReports,
+        HasAdhocReportsType = AdhocReports,
+        HasAuditArchiveSettings = AuditArchive,
+        HasScheduleTask = ScheduledTask,
+        HasGatherSessions = GatheringSessions,
+        ProviderInstallDate = IntallDate,
+        RegistrationDateType = IntallDate,
+        HasFreeVersionConstraints = FreeVersionConstraints,
+        ProductOrderUrlPartType = ProductOrderUrlPart,
+        ProductUpdateUrlPartType = ProductUpdateUrlPart,
+        ProductAdvertisePictureType = ProviderAdvertisePicture,
+        HasConsoleAudit = ConsoleAudit,
+        HasAutoAudit = AutoAudit,
+        HasOriginalComputerAudit = OriginalComputerAudit,
+        HasGroupMembershipAudit = GroupMembershipAudit,
+        /// <summary>
+        /// Represents a value of type <see cref="string"/> which identifies the state of the provider service.
+        /// </summary>
+        ProviderServiceStatus = 0x12,
+        /// <summary>
+        /// Represents a value of type <see cref="Image"/> shown in the header of the provider configuration.
+        /// </summary>
+        ProviderConfigHeaderImage = 0x13,
+        /// <summary>
+        /// Represents a value of type <see cref="bool"/> which identifies whether native console audit is enabled.
+        /// </summary>
+        IsConsoleAuditEnabled = 0x14,
+        /// <summary>
+        /// Represents a value of type <see cref="bool"/> which identifies whether the quick report is enabled.
+        /// </summary>
+        IsQuickReportEnabled = 0x15,
+        /// <summary>
+        /// Represents a value of type <see cref="bool"/> which identifies whether the change history is loaded.
+        /// </summary>
+        LoadChangeHistory = 0x16,
+        /// <summary>
+        /// Represents a value of type <see cref="bool"/> which identifies whether the subscription settings are loaded.
+        /// </summary>
+        LoadSubscriptionSettings = 0x17,
+        /// <summary>
+        /// Represents a value of type <see cref="bool"/> which identifies whether computer collection is enabled.
+        /// </summary>
+        ComputerCollectionEnabled = 0x18,
+        /// <summary>
+        /// Represents a value of type <see cref="bool"/> which identifies whether the analyzer check box is shown.
+        /// </summary>
+        ShowAnalyzerCheckbox = 0x19,
+        /// <summary>
+        /// Represents a value of type <see cref="string"/>: the tooltip of the built-in change history.
+        /// </summary>
+        BuiltInChangeHistoryTooltip = 0x1a,
+        /// <summary>
+        /// Represents a value of type <see cref="string"/>: the tooltip of the built-in subscription.
+        /// </summary>
+        BuiltInSubscriptionTooltip = 0x1b,
     }
 }

@@ -23,7 +23,18 @@ namespace sessioninterfaces
         Enterprise = 3,
         UnLicensed = 0,
         OldGeneration = 99,
-        Canceled = 100
+        Canceled = 100,
+        Cancelled = Canceled,
+        None = UnLicensed,
+        NotExist = 4,
+        Valid = 5,
+        NotValid = 6,
+        OldLicense = OldGeneration,
+        Expired = 7,
+        LIC_TYPE_FULL = Commercial,
+        LIC_TYPE_FREE = Free,
+        LIC_TYPE_EXPIRED = Expired,
+        LIC_TYPE_EVAL_EXPIRED = 8
     }
 
     /// <summary>
@@ -48,7 +59,17 @@ namespace sessioninterfaces
         /// <summary>
         /// Indicates that files will be splitted using "[file name]PartN.[extension]" naming scheme.
         /// </summary>
-        Regular = 1
+        Regular = 1,
+
+        /// <summary>
+        /// Indicates that a name is shown plain, without menu accelerators, inside a text.
+        /// </summary>
+        Plain = 2,
+
+        /// <summary>
+        /// Indicates that a name is shown as it is.
+        /// </summary>
+        Full = 3
     }
 
     /// <summary>
@@ -68,6 +89,10 @@ namespace sessioninterfaces
         /// Encryptor based on .NET framework TripleDES
         /// </summary>
         TripleDES = 3,
+        /// <summary>
+        /// Encryptor based on .NET framework AES (FIPS compliant)
+        /// </summary>
+        AES_FIPS = 4,
     }
 
     /// <summary>
@@ -101,6 +126,7 @@ namespace sessioninterfaces
         OmitLists = 0,
         Rules = 1,
         Data = 2,
-        Provider = 3
+        Provider = 3,
+        Alerts_Repository = 4
     }
 }

@@ -17,6 +17,11 @@ namespace sessioninterfaces
         private TextBox textBoxStepDescription;
         private bool _getkeysdown = false;
 
+        public WaitingForm()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Represents a .NET framework WinForms Dispose(Boolean) method
         /// </summary>

@@ -1,0 +1,10 @@
+namespace EllaVan.ChangeReporterProviderInterfaces
+{
+    /// <summary>
+    /// The configurator of the console (the configuration store) as the providers see it; they cast it to the
+    /// configurator class they work with.
+    /// </summary>
+    public interface IChangeReporterConfigurator
+    {
+    }
+}
