@@ -12,16 +12,17 @@ using System.Runtime.InteropServices;
 using System.Reflection;
 
 using EllaVan.SqlWizard.SharedData.Common;
+using EllaVan.SqlWizard.SharedData.Database;
 
 using EllaVan.SqlWizard.AbsoleteResources;
 using System.Management;
 
-namespace EllaVan.SqlWizard.SharedData.Database
+namespace EllaVanLib
 {
     /// <summary>
     /// The DB_Utils is a utils class for DB configurations and manipulations.
     /// </summary>
-    internal class DB_Utils
+    public class DB_Utils
     {
         static string m_strScriptName = "adcr_db.sql";
 
@@ -72,9 +73,11 @@ namespace EllaVan.SqlWizard.SharedData.Database
         /// <param name="NumberSQLVersion">The number SQL version.</param>
         /// <param name="FullSQLName">Name of the full SQL.</param>
         /// <returns></returns>
-        static public bool SQLVersion(string serverName, string UserName, string UserPassword, bool WindowsAuth, ref int NumberSQLVersion, ref string FullSQLName)
+        static public bool SQLVersion(string serverName, string UserName, string UserPassword, bool WindowsAuth, out int NumberSQLVersion, out string FullSQLName)
         {
             uncompatibleDB = string.Empty;
+            NumberSQLVersion = 0;
+            FullSQLName = string.Empty;
 
             Cursor curentCursor = Cursor.Current;
             Cursor.Current = Cursors.WaitCursor;
@@ -1061,6 +1064,11 @@ namespace EllaVan.SqlWizard.SharedData.Database
                 conn.Close();
                 return false;
             }
+        }
+
+        static public bool ConfigureDB(string product, string FullProductName, bool bTopMost, int ProductId, int DBVersion, IWin32Window owner, bool bShowRetention)
+        {
+            return ConfigureDB(product, FullProductName, bTopMost, ProductId, DBVersion, bShowRetention, false, GetShortProductName(FullProductName));
         }
 
         private static Boolean ConfigureDB(String product, string SRSProductFolder, bool bTopMost, int ProductId, int DBVersion, bool bShowRetention, bool MMC_Default, string RegistryPathToWrite)
