@@ -564,7 +564,7 @@ namespace EllaVan.SnapInLib
 			this.listImportedSessions.Size = new System.Drawing.Size(202, 190);
 			this.listImportedSessions.TabIndex = 146;
 			this.listImportedSessions.UseCompatibleStateImageBehavior = false;
-			this.listImportedSessions.View = View.SmallIcon;
+			this.listImportedSessions.View = System.Windows.Forms.View.SmallIcon;
 			this.listImportedSessions.SelectedIndexChanged += new EventHandler(listImportedSessions_SelectedIndexChanged);
 			this.listImportedSessions.DoubleClick += new EventHandler(btnRemove_Click);
 			// 
@@ -590,7 +590,7 @@ namespace EllaVan.SnapInLib
 			this.listAvailableSessions.Size = new System.Drawing.Size(202, 190);
 			this.listAvailableSessions.TabIndex = 146;
 			this.listAvailableSessions.UseCompatibleStateImageBehavior = false;
-			this.listAvailableSessions.View = View.SmallIcon;
+			this.listAvailableSessions.View = System.Windows.Forms.View.SmallIcon;
 			this.listAvailableSessions.SelectedIndexChanged += new EventHandler(listAvailableSessions_SelectedIndexChanged);
 			this.listAvailableSessions.DoubleClick += new EventHandler(btnAdd_Click);
 			this.listAvailableSessions.MouseMove += new MouseEventHandler(listAvailableSessions_MouseMove);

@@ -14,6 +14,20 @@ namespace EllaVan.SnapInLib
         ModifySubscriptionTime,
         ShowFormView,
         RenameFolder,
-        UpdateView
+        UpdateView,
+        RULE_UPDATED,
+        Navigate,
+        Rename,
+        Refresh,
+        Remove,
+        TaskLink,
+        CustomSelect,
+        NodeSelect,
+        MakeActive,
+        MakeDeActive,
+        Localize,
+        ActionViewSelect,
+        PropertiesApplied,
+        AfterRightClickInFormView
     }
 }

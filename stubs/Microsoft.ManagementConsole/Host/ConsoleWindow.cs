@@ -61,6 +61,13 @@ namespace Microsoft.ManagementConsole.Host
         /// </summary>
         public static SnapIn CreateSnapIn(string assemblyPath)
         {
+            // The snap-in's own references (of any version, as its binding redirects would allow) come from its folder.
+            string folder = Path.GetDirectoryName(Path.GetFullPath(assemblyPath));
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                string candidate = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(candidate) ? Assembly.LoadFrom(candidate) : null;
+            };
             Assembly assembly = Assembly.LoadFrom(Path.GetFullPath(assemblyPath));
             Type[] types;
             try

@@ -5,6 +5,8 @@ namespace EllaVan.SnapInLib
         DomainConnectionIssue,
         AccountGeneralIssue,
         LogonAsBatchJobIssue,
-        LocalAdminIssue
+        LocalAdminIssue,
+        NoSMTPSettings,
+        NoSQLSettings
     }
 }
