@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
+using System.Text;
 
 namespace EllaVanLib
 {
@@ -18,6 +21,51 @@ namespace EllaVanLib
         public static bool IsFullVersion(string productCode)
         {
             return false;
+        }
+
+        /// <summary>
+        /// Encodes a secret (a password) for the registry and the configuration: Base64 of its UTF-16 text.
+        /// </summary>
+        public static string EncodeString(string text)
+        {
+            return Convert.ToBase64String(Encoding.Unicode.GetBytes(text ?? string.Empty));
+        }
+
+        /// <summary>
+        /// Decodes a secret made by <see cref="EncodeString"/>; nothing stored decodes to an empty string.
+        /// </summary>
+        public static string DecodeString(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return string.Empty;
+            return Encoding.Unicode.GetString(Convert.FromBase64String(text));
+        }
+
+        /// <summary>
+        /// The Unicode form of a server or domain name (an internationalized name given in its ASCII form).
+        /// </summary>
+        public static string GetUnicName(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+                return name;
+            try
+            {
+                return new IdnMapping().GetUnicode(name.Trim());
+            }
+            catch (ArgumentException)
+            {
+                return name.Trim();
+            }
+        }
+
+        /// <summary>
+        /// The product version (major and minor) of an assembly's file.
+        /// </summary>
+        public static void GetProductVersionByAssembly(Assembly assembly, out int major, out int minor)
+        {
+            FileVersionInfo info = FileVersionInfo.GetVersionInfo(assembly.Location);
+            major = info.ProductMajorPart;
+            minor = info.ProductMinorPart;
         }
 
         public static void Perform_GC()

@@ -59,8 +59,8 @@ namespace EllaVan.ChangeReporterConfigurator
         }
         private static void SetProviderOtherData(IChangeReporterProviderClientProxy clientProxy, Task providerTask)
         {
-            string currentAccountName = ((ProviderReference)clientProxy).ManagedObject.CurrentAccountName;
-            string currentAccountPassword = ((ProviderReference)clientProxy).ManagedObject.CurrentAccountPassword;
+            string currentAccountName = ((ManagedObject)((ProviderReference)clientProxy).ManagedObject).CurrentAccountName;
+            string currentAccountPassword = ((ManagedObject)((ProviderReference)clientProxy).ManagedObject).CurrentAccountPassword;
             
             if (!String.IsNullOrEmpty(currentAccountName))
             {
@@ -89,8 +89,8 @@ namespace EllaVan.ChangeReporterConfigurator
             ChangeReporterConfigurator configurator = (ChangeReporterConfigurator)clientProxy.ChangeReporterConfigurator;
             try
             {
-                string currentAccountName = ((ProviderReference)clientProxy).ManagedObject.CurrentAccountName;
-                string currentAccountPassword = ((ProviderReference)clientProxy).ManagedObject.CurrentAccountPassword;
+                string currentAccountName = ((ManagedObject)((ProviderReference)clientProxy).ManagedObject).CurrentAccountName;
+                string currentAccountPassword = ((ManagedObject)((ProviderReference)clientProxy).ManagedObject).CurrentAccountPassword;
                 if (!String.IsNullOrEmpty(currentAccountName))
                 {
                     providerTask.SetAccountInformation(currentAccountName, currentAccountPassword);

@@ -10,5 +10,7 @@ namespace EllaVan.ChangeReporterConfigurator
         SQLReportingReset,
         ProviderEnabled,
         ProviderDisabled,
+        UpdateProviderTask,
+        ManagedObjectUpdated,
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace EllaVan.ChangeReporterProviderInterfaces
 {
     /// <summary>
@@ -6,5 +8,7 @@ namespace EllaVan.ChangeReporterProviderInterfaces
     /// </summary>
     public interface IChangeReporterConfigurator
     {
+        /// <summary>The meta information of the installed providers, by provider name.</summary>
+        IDictionary<string, object> MetaProviders { get; }
     }
 }

@@ -74,6 +74,30 @@ namespace sessioninterfaces
             return path;
         }
 
+        /// <summary>The file name of the provider's library in its install folder: the LibName value of its product key.</summary>
+        public static string GetProviderLibName(eSessionProvider provider)
+        {
+            return GetProviderRegistryValue(GetProviderProductCode(provider), "LibName", string.Empty);
+        }
+
+        /// <summary>Ends the running session processes of a provider: the processes started from its install folder.</summary>
+        public static void Kill_Session_Process(eSessionProvider provider)
+        {
+            string installPath = Path.GetFullPath(GetProviderIntallPath(provider)).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            foreach (Process process in Process.GetProcesses())
+            {
+                try
+                {
+                    if (process.MainModule.FileName.StartsWith(installPath, StringComparison.OrdinalIgnoreCase))
+                        process.Kill();
+                }
+                catch (Exception)
+                {
+                    // a process this account may not inspect is not one the provider started for it
+                }
+            }
+        }
+
         public static string GetProviderRegistryValue(string productCode, string valueName)
         {
             return GetProviderRegistryValue(productCode, valueName, string.Empty);

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Win32.TaskScheduler;
+using MSTask = Microsoft.Win32.TaskScheduler.Task;
+
+namespace EllaVanLib.TaskScheduler
+{
+    /// <summary>
+    /// The scheduled tasks of this computer: lists, opens, creates and deletes them. Task names are listed as the
+    /// task files ("name.job"); the other calls take a name with or without that extension.
+    /// </summary>
+    public class ScheduledTasks : IDisposable
+    {
+        private const string TaskFileExtension = ".job";
+        private readonly TaskService service;
+
+        public ScheduledTasks()
+        {
+            // Elsewhere than on Windows the package's TaskService fails in its type initializer and leaves an object
+            // whose finalizer throws again, which ends the process at the next garbage collection.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                throw new PlatformNotSupportedException("The Task Scheduler is a service of Windows.");
+            service = new TaskService();
+        }
+
+        public string[] GetTaskNames()
+        {
+            List<string> names = new List<string>();
+            foreach (MSTask task in service.RootFolder.Tasks)
+                names.Add(task.Name + TaskFileExtension);
+            return names.ToArray();
+        }
+
+        /// <summary>The task of that name, or null when there is none.</summary>
+        public Task OpenTask(string name)
+        {
+            name = TaskName(name);
+            MSTask registered = service.GetTask(name);
+            if (registered == null)
+                return null;
+            return new Task(service, name, registered.Definition, registered);
+        }
+
+        /// <summary>A new task of that name, written by its Save; a task of that name must not exist.</summary>
+        public Task CreateTask(string name)
+        {
+            name = TaskName(name);
+            if (service.GetTask(name) != null)
+                throw new ArgumentException("The task already exists.", name);
+            return new Task(service, name, service.NewTask(), null);
+        }
+
+        public bool DeleteTask(string name)
+        {
+            name = TaskName(name);
+            if (service.GetTask(name) == null)
+                return false;
+            service.RootFolder.DeleteTask(name, false);
+            return true;
+        }
+
+        public void Dispose()
+        {
+            service.Dispose();
+        }
+
+        private static string TaskName(string name)
+        {
+            if (name.EndsWith(TaskFileExtension, StringComparison.OrdinalIgnoreCase))
+                return name.Substring(0, name.Length - TaskFileExtension.Length);
+            return name;
+        }
+    }
+}
