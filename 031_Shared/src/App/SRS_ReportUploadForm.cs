@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using EllaVan.SqlWizard.SharedData.Common;
+using EllaVanLib;
 using System.IO;
 using System.Diagnostics;
 using System.Net;

@@ -582,6 +582,9 @@ namespace EllaVan.SqlWizard.CommonWizard
 
             string strTemp;
 
+            if (parseString.Contains("://"))
+                parseString = parseString.Substring(parseString.IndexOf("://") + 1);
+
             if (parseString.StartsWith("\\\\", StringComparison.CurrentCultureIgnoreCase))
             {
                 strTemp = parseString.Replace(@"\\", String.Empty);

@@ -4,8 +4,9 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using EllaVan.SqlWizard.SharedData.Common;
-using EllaVan.SqlWizard.WizardFramework.Pages;
+using EllaVanLib.WizardFramework;
 using Microsoft.Win32;
+using sessioninterfaces;
 
 namespace EllaVan.SqlWizard.CommonWizard.Pages
 {
@@ -16,7 +17,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
         public readonly bool isUseRegistrySettings;
         public bool isCheckedConnection;
         public string defaultDatabaseName = string.Empty;
-        public EllaVan.SqlWizard.WizardFramework.Pages.WizardPage nextPage;
+        public EllaVanLib.WizardFramework.WizardPage nextPage;
         public bool isSuccessfullyConfigured = true;
         public string port = string.Empty;
         public string resultMessage = string.Empty;
@@ -141,7 +142,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
 
         private void backgroundConnection_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            this.waitingForm.Hide();
+            this.waitingForm.Close();
             if ((bool) e.Result)
             {
                 this.isCheckedConnection = true;
@@ -351,7 +352,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
             this.isFirstActivation = false;
         }
 
-        private EllaVan.SqlWizard.WizardFramework.Pages.WizardPage CreateResultPage()
+        private EllaVanLib.WizardFramework.WizardPage CreateResultPage()
         {
             if (!this.isSuccessfullyConfigured)
             {

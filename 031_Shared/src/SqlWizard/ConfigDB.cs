@@ -968,7 +968,7 @@ namespace EllaVan.SqlWizard
         {
             bool findBd = false;
             var result = DialogResult.None;
-            var dlg = new SqlWizard.SharedData.Database.DatabaseConfigDialog(appPath);
+            var dlg = new global::EllaVan.SqlWizard.SharedData.Database.DatabaseConfigDialog(appPath);
             result = dlg.ShowDialog();
             switch (result)
             {
@@ -986,7 +986,7 @@ namespace EllaVan.SqlWizard
         {
             bool findBd = false;
             var result = DialogResult.None;
-            var dlg = new SqlWizard.SharedData.Database.DatabaseConfigDialog(appPath);
+            var dlg = new global::EllaVan.SqlWizard.SharedData.Database.DatabaseConfigDialog(appPath);
             result = dlg.ShowDialog();
             switch (result)
             {

@@ -1,14 +1,11 @@
 using EllaVan.SqlWizard.WizardFramework;
-using EllaVan.SqlWizard.WizardFramework.Pages;
+using EllaVanLib.WizardFramework;
 using EllaVan.SqlWizard.WizardFramework.Interfaces;
-using EllaVan.SqlWizard.WizardFramework.Controls;
 using EllaVan.SqlWizard.SharedData.Database.SqlServerManagement;
 using EllaVan.SqlWizard.SharedData.Common;
-using EllaVan.SqlWizard.SharedData.Debug;
 using EllaVan.SqlWizard.CommonWizard.Pages;
 using EllaVan.SqlWizard.SharedData.Database;
 using System.ComponentModel;
-using EllaVan.SqlWizard.CommonWizard.Pages.SqlConfigurationPage;
 
 namespace EllaVan.SqlWizard.CommonWizard
 {

@@ -81,6 +81,7 @@ namespace EllaVanLib.WizardFramework
         {
             Attach(page);
             pages.Add(page);
+            UpdateNavigation();
         }
 
         /// <summary>Inserts the page right after the active page.</summary>
@@ -89,6 +90,7 @@ namespace EllaVanLib.WizardFramework
             Attach(page);
             int index = activePage == null ? pages.Count : pages.IndexOf(activePage) + 1;
             pages.Insert(index, page);
+            UpdateNavigation();
         }
 
         public void RemovePage(WizardPage page)
@@ -105,6 +107,7 @@ namespace EllaVanLib.WizardFramework
             if (page == activePage)
                 activePage = null;
             pagePanel.Controls.Remove(page);
+            UpdateNavigation();
         }
 
         public int GetPageIndex(WizardPage page)
@@ -204,13 +207,21 @@ namespace EllaVanLib.WizardFramework
             page.Dock = DockStyle.Fill;
             pagePanel.Controls.Add(page);
             UpdateHeadline();
+            UpdateNavigation();
+            navigationBar.EnableButton(NavButtonType.Cancel, true);
+            page.OnActivated();
+        }
 
-            int index = pages.IndexOf(page);
+        /// <summary>Back, Next and Finish as the active page's place among the pages allows; pages added or removed
+        /// while a page is active (pages that build the rest of the wizard on the fly) move them.</summary>
+        private void UpdateNavigation()
+        {
+            int index = pages.IndexOf(activePage);
+            if (index < 0)
+                return;
             navigationBar.EnableButton(NavButtonType.Previous, index > 0);
             navigationBar.EnableButton(NavButtonType.Next, index < pages.Count - 1);
             navigationBar.EnableButton(NavButtonType.Finish, index == pages.Count - 1);
-            navigationBar.EnableButton(NavButtonType.Cancel, true);
-            page.OnActivated();
         }
 
         private void FitSizeToPages()

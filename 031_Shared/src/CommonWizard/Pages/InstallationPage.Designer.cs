@@ -23,7 +23,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
         private bool _installationIsSuccessful = true;
         private bool _active = true;
 
-        public InstallationPage(WizardFramework.Pages.WizardSheet wizard, string path)
+        public InstallationPage(EllaVanLib.WizardFramework.WizardSheet wizard, string path)
           : base(wizard)
         {
             _path = path;
@@ -171,9 +171,9 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
 
             Invoke(new MethodInvoker(() =>
                                          {
-                                             Wizard.EnableButton(WizardFramework.NavButtonType.Next, false);
-                                             Wizard.EnableButton(WizardFramework.NavButtonType.Previous, false);
-                                             Wizard.EnableButton(WizardFramework.NavButtonType.Cancel, false);
+                                             Wizard.EnableButton(EllaVanLib.WizardFramework.NavButtonType.Next, false);
+                                             Wizard.EnableButton(EllaVanLib.WizardFramework.NavButtonType.Previous, false);
+                                             Wizard.EnableButton(EllaVanLib.WizardFramework.NavButtonType.Cancel, false);
                                          }));
 
 
@@ -275,7 +275,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
             return !_active;
         }
 
-        WizardFramework.Pages.WizardPage GoToNextPage()
+        EllaVanLib.WizardFramework.WizardPage GoToNextPage()
         {
             return _installationIsSuccessful
                        ? ConfiguringPage.GetConfigurationPage(Wizard, false)

@@ -1,5 +1,5 @@
 using System.Diagnostics;
-using EllaVan.SqlWizard.WizardFramework.Pages;
+using EllaVanLib.WizardFramework;
 
 namespace EllaVan.SqlWizard.CommonWizard.Pages
 {
@@ -8,6 +8,11 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
     //This page contains link to the mainform
    public class SQLWizardPage : WizardPage
     {
+        public SQLWizardPage(WizardSheet wizard)
+            : base(wizard)
+        {
+        }
+
         public CommonSqlWizard SQLWizard
         {
             get { return Wizard as CommonSqlWizard; }

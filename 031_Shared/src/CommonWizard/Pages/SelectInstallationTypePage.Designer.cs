@@ -10,7 +10,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
 
         string _fileName = string.Empty;
 
-        private WizardFramework.Pages.WizardPage _wizardNextPage;
+        private EllaVanLib.WizardFramework.WizardPage _wizardNextPage;
 
         #region Designer
 
@@ -23,7 +23,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
         private Panel _panelTop;
         private Label _labelTop;
 
-        public SelectInstallationTypePage(WizardFramework.Pages.WizardSheet wizard)
+        public SelectInstallationTypePage(EllaVanLib.WizardFramework.WizardSheet wizard)
           : base(wizard)
         {
             InitializeComponent();
@@ -183,7 +183,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
             _wizardNextPage = null;
         }
 
-        WizardFramework.Pages.WizardPage GoToNextPage()
+        EllaVanLib.WizardFramework.WizardPage GoToNextPage()
         {
             IsDownloading = _radioBtnDownload.Checked;
             return !IsDownloading ? new InstallationPage(Wizard, _fileName) : new DownloadingPage(Wizard);

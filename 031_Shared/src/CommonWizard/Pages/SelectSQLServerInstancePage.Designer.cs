@@ -5,7 +5,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
 {
     public class SelectSQLServerInstancePage : SQLWizardPage
     {
-        private WizardFramework.Pages.WizardPage _wizardNextPage;
+        private EllaVanLib.WizardFramework.WizardPage _wizardNextPage;
         private readonly IncompleteRequirements _requirements = new IncompleteRequirements();
         private bool _requirementsChecked = true;
         private bool _isFirstVisit = true;
@@ -22,7 +22,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
 
         #endregion
 
-        public SelectSQLServerInstancePage(WizardFramework.Pages.WizardSheet wizard)
+        public SelectSQLServerInstancePage(EllaVanLib.WizardFramework.WizardSheet wizard)
           : base(wizard)
         {
             InitializeComponent();
@@ -40,7 +40,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
             {
                 if (WelcomePage.TheAfterLastPageForDynamicSetup == null)
                 {
-                    WelcomePage.TheAfterLastPageForDynamicSetup = new WizardFramework.Pages.WizardPage();
+                    WelcomePage.TheAfterLastPageForDynamicSetup = new EllaVanLib.WizardFramework.WizardPage();
                 }
                 Wizard.AddPage(WelcomePage.TheAfterLastPageForDynamicSetup);
                 _isFirstVisit = false;
@@ -64,9 +64,9 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
             return base.OnNext();
         }
 
-        WizardFramework.Pages.WizardPage GoToNextPage()
+        EllaVanLib.WizardFramework.WizardPage GoToNextPage()
         {
-            if (_radioBtnYes.Checked)
+            if (_radioBtnNot.Checked)
             {
                 if (!SQLWizard.LogicWorker.CheckRequirements(_requirements))
                 {

@@ -5,7 +5,7 @@ using System.Diagnostics;
 using EllaVan.SqlServerManagement;
 using EllaVan.SqlWizard.SharedData.Database.SqlServerManagement;
 using EllaVan.SqlWizard.SharedData.Constants;
-using EllaVan.SqlWizard.SharedData.Debug;
+using EllaVan.SqlWizard.SharedData.Database;
 using EllaVan.Services;
 
 namespace EllaVan.SqlServerManagement
@@ -41,9 +41,9 @@ namespace EllaVan.SqlServerManagement
         string _serverInstanceName;
         private WMIProviderArchitecture _wmiProviderArchitecture = WMIProviderArchitecture.x64;
 
-        static string MSSQL_ProviderName_2010 = @"ROOT\Microsoft\SqlServer\ComputerManagement10";
-        static string MSSQL_ProviderName_2008 = @"ROOT\Microsoft\SqlServer\ComputerManagement";
-        static string MSSQL_ProviderName_2005 = @"ROOT\Microsoft\SqlServer\ComputerManagement";
+        static string MSSQL_ProviderName_2010 = @"\\{0}\ROOT\Microsoft\SqlServer\ComputerManagement11";
+        static string MSSQL_ProviderName_2008 = @"\\{0}\ROOT\Microsoft\SqlServer\ComputerManagement10";
+        static string MSSQL_ProviderName_2005 = @"\\{0}\ROOT\Microsoft\SqlServer\ComputerManagement";
 
         static Dictionary<ServerProtocolType, string> _serverProtocolProviderNames = new Dictionary<ServerProtocolType, string>();
 
@@ -91,10 +91,10 @@ namespace EllaVan.SqlServerManagement
         static void InitProtocolProviders()
         {
 
-            _serverProtocolProviderNames.Add(ServerProtocolType.NamedPipes, @"ServerNetworkProtocolProperties.InstanceName=""MSSQLSERVER""");
-            _serverProtocolProviderNames.Add(ServerProtocolType.SharedMemory, @"2ServerNetworkProtocolProperties.InstanceName=""MSSQLSERVER""");
-            _serverProtocolProviderNames.Add(ServerProtocolType.TCPIP, @"3ServerNetworkProtocolProperties.InstanceName=""MSSQLSERVER""");
-            _serverProtocolProviderNames.Add(ServerProtocolType.VIA, @"4ServerNetworkProtocolProperties.InstanceName=""MSSQLSERVER""");
+            _serverProtocolProviderNames.Add(ServerProtocolType.NamedPipes, "Np");
+            _serverProtocolProviderNames.Add(ServerProtocolType.SharedMemory, "Sm");
+            _serverProtocolProviderNames.Add(ServerProtocolType.TCPIP, "Tcp");
+            _serverProtocolProviderNames.Add(ServerProtocolType.VIA, "Via");
         }
 
         static string EscapeWqlValue(string value)
@@ -235,7 +235,7 @@ namespace EllaVan.SqlServerManagement
         void EnableProtocol(ServerProtocolType protocol, bool enable)
         {
             ManagementObject moProtocol = GetProtocolManagementObject(protocol);
-            moProtocol.InvokeMethod("SetEnable", null);
+            moProtocol.InvokeMethod(enable ? "SetEnable" : "SetDisable", null);
         }
 
         bool OpenWMIScope(string scopeString, string userName, string password)

@@ -8,6 +8,8 @@ using EllaVan.SqlWizard.SharedData.Common;
 using EllaVan.SqlWizard.SharedData.Constants;
 using EllaVan.SqlWizard.SharedData.Database.Constants;
 using System.Diagnostics;
+using Ellavan.Threading;
+using sessioninterfaces.SRSConfigurationReporting;
 
 namespace EllaVan.SqlWizard.SharedData.Database
 {
@@ -152,7 +154,7 @@ namespace EllaVan.SqlWizard.SharedData.Database
 
             using( SqlCommand command = connection.CreateCommand() ) // get the list of the records from bd structure
             {
-                command.CommandText = "THIERRY-IS-A-LAZY-BASTARD-AND-FAILED-TO-DOCUMENT-WHAT-DALSTMTS.TABLE_EXISTS";
+                command.CommandText = DalStmts.TABLE_EXISTS;
                 command.CommandTimeout = commandTimeout;
                 command.Parameters.AddWithValue( "TableName", DalStmts.PRODUCT_DB_VERSION_TABLE_NAME );    // "[dbo].[DBVersion]"
 

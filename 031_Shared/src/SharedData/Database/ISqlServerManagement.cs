@@ -1,6 +1,6 @@
 namespace EllaVan.SqlWizard.SharedData.Database {
 
-	internal interface ISqlServerManagement {
+	public interface ISqlServerManagement {
 
 		#region Properties
 

@@ -7,7 +7,7 @@ using System.Management;
 using System.Windows.Forms;
 using EllaVan.SqlWizard;
 using EllaVan.SqlWizard.WizardFramework;
-using EllaVan.SqlWizard.WizardFramework.Pages;
+using EllaVanLib.WizardFramework;
 using System.Net;
 using EllaVan.SqlWizard.SharedData.Common;
 using EllaVan.SqlWizard.SharedData.Proxy;

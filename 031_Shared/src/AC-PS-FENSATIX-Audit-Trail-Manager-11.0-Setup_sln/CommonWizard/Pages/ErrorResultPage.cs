@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Windows.Forms;
 using EllaVan.SqlWizard.WizardFramework;
-using EllaVan.SqlWizard.WizardFramework.Pages;
+using EllaVanLib.WizardFramework;
 
 namespace EllaVan.SqlWizard.CommonWizard.Pages
 {
@@ -84,15 +84,15 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
         {
             if (prerequisites != null)//prerequisites error
             {
-                if (prerequisites.IsFrameworkVersionInstalled)
+                if (!prerequisites.IsFrameworkVersionInstalled)
                 {
                     pbFrameWork.Image = new Bitmap(Common.Resources.Error);
                 }
-                if (prerequisites.IsPowerShellInstalled)
+                if (!prerequisites.IsPowerShellInstalled)
                 {
                     pbPowerShell.Image = new Bitmap(Common.Resources.Error);
                 }
-                if (prerequisites.IsWindowsInstallerInstalled)
+                if (!prerequisites.IsWindowsInstallerInstalled)
                 {
                     pbWindowsInstaller.Image = new Bitmap(Common.Resources.Error);
                 }
@@ -195,16 +195,16 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
             if (prerequisites != null)
             {
                 Trace.TraceInformation("This technology requires that Microsoft SQL Server is installed now");
-                if (prerequisites.IsFrameworkVersionInstalled)
+                if (!prerequisites.IsFrameworkVersionInstalled)
                 {
                     Trace.TraceInformation("- Microsoft .NET Framework 2.0 is not installed.");
 
                 }
-                if (prerequisites.IsPowerShellInstalled)
+                if (!prerequisites.IsPowerShellInstalled)
                 {
                     Trace.TraceInformation("- Microsoft PowerShell 1.0 is not installed.");
                 }
-                if (prerequisites.IsWindowsInstallerInstalled)
+                if (!prerequisites.IsWindowsInstallerInstalled)
                 {
                     Trace.TraceInformation("- Microsoft Windows Installer 3.1 is not installed.");
                 }

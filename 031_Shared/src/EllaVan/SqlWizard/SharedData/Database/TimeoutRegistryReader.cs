@@ -1,6 +1,7 @@
 using System;
 using EllaVan.SqlWizard.SharedData.Common;
 using System.Diagnostics;
+using sessioninterfaces.SRSConfigurationReporting;
 
 namespace EllaVan.SqlWizard.SharedData.Database
 {

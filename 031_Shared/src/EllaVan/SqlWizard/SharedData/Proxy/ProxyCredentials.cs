@@ -15,6 +15,11 @@ namespace EllaVan.SqlWizard.SharedData.Proxy
 
         private static bool loaded = false;
 
+        public ProxyCredentials()
+            : this(new ProxySettings())
+        {
+        }
+
         public ProxyCredentials(ProxySettings settings )
         {
             InitializeComponent();

@@ -14,7 +14,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
 
         private readonly string _message = string.Empty;
 
-        public FinishPage(WizardFramework.Pages.WizardSheet wizard, string message)
+        public FinishPage(EllaVanLib.WizardFramework.WizardSheet wizard, string message)
           : base(wizard)
         {
             InitializeComponent();
@@ -25,8 +25,8 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
 
         public override void OnActivated()
         {
-            Wizard.EnableButton(WizardFramework.NavButtonType.Cancel, false);
-            Wizard.EnableButton(WizardFramework.NavButtonType.Previous, false);
+            Wizard.EnableButton(EllaVanLib.WizardFramework.NavButtonType.Cancel, false);
+            Wizard.EnableButton(EllaVanLib.WizardFramework.NavButtonType.Previous, false);
             _txtError.Text = _message;
         }
 

@@ -1071,6 +1071,17 @@ namespace EllaVanLib
             return ConfigureDB(product, FullProductName, bTopMost, ProductId, DBVersion, bShowRetention, false, GetShortProductName(FullProductName));
         }
 
+        static public bool ConfigureDB_Wizard(string product, string FullProductName, bool bTopMost, int ProductId, int DBVersion, IWin32Window owner, bool bShowRetention)
+        {
+            EllaVan.SqlWizard.SqlWizardConfig config = new EllaVan.SqlWizard.SqlWizardConfig();
+            config.RegistryPathToWrite = GetShortProductName(FullProductName);
+            config.ProductId = ProductId;
+            config.DbVersion = DBVersion;
+            config.IsShowRetention = bShowRetention;
+            config.ScriptName = GetPathForSQL(FullProductName) + GetScriptName();
+            return new EllaVan.SqlWizard.SqlWizard(owner).Run(config);
+        }
+
         private static Boolean ConfigureDB(String product, string SRSProductFolder, bool bTopMost, int ProductId, int DBVersion, bool bShowRetention, bool MMC_Default, string RegistryPathToWrite)
         {
             return ConfigureDB(product, SRSProductFolder, bTopMost, ProductId, DBVersion, bShowRetention, MMC_Default, RegistryPathToWrite, false);

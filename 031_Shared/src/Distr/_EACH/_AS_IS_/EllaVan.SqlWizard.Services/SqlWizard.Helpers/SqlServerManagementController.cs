@@ -1,3 +1,4 @@
+using EllaVan.SqlWizard.SharedData.Database;
 using EllaVan.SqlWizard.SharedData.Database.SqlServerManagement;
 using System;
 using System.Data.SqlClient;
