@@ -41,6 +41,7 @@ namespace EllaVan.SqlWizard.Tests
                     catch (Exception ex)
                     {
                         failure = ex;
+                        sheet.Enabled = true;
                         sheet.Close();
                     }
                 };

@@ -98,6 +98,24 @@ namespace EllaVan.SqlWizard.Tests
         }
 
         [Fact]
+        public void AProductConfiguresItsDatabaseThroughDbUtils()
+        {
+            using (TestProduct product = new TestProduct())
+            {
+                bool configured = true;
+                Drive(() => configured = DB_Utils.ConfigureDB(DatabaseSettings, product.Id, false, ProductIds.ChangeReporter, OlapDbVersion.Version13, null, false), sheet =>
+                {
+                    ConfiguringPage page = Assert.IsType<ConfiguringPage>(sheet.ActivePage);
+                    Assert.True(page.tbDb.Visible);
+                    Assert.False(page.cbStoreRecEnabled.Visible);
+                    Assert.False(IsEnabled(sheet, "Back"));
+                    Click(sheet, "Cancel");
+                });
+                Assert.False(configured);
+            }
+        }
+
+        [Fact]
         public void TheSavedSettingsAreWhereTheProductsAndTheSettingsDialogReadThem()
         {
             using (TestProduct product = new TestProduct())

@@ -1075,11 +1075,18 @@ namespace EllaVanLib
         {
             EllaVan.SqlWizard.SqlWizardConfig config = new EllaVan.SqlWizard.SqlWizardConfig();
             config.RegistryPathToWrite = GetShortProductName(FullProductName);
+            return new EllaVan.SqlWizard.SqlWizard(owner).Run(SetProductWizardConfig(config, FullProductName, ProductId, DBVersion, bShowRetention));
+        }
+
+        /// <summary>The wizard of a product configures its own database, created or upgraded with the product's script.</summary>
+        private static EllaVan.SqlWizard.SqlWizardConfig SetProductWizardConfig(EllaVan.SqlWizard.SqlWizardConfig config, string FullProductName, int ProductId, int DBVersion, bool bShowRetention)
+        {
+            config.IsCommonWizard = false;
             config.ProductId = ProductId;
             config.DbVersion = DBVersion;
             config.IsShowRetention = bShowRetention;
             config.ScriptName = GetPathForSQL(FullProductName) + GetScriptName();
-            return new EllaVan.SqlWizard.SqlWizard(owner).Run(config);
+            return config;
         }
 
         private static Boolean ConfigureDB(String product, string SRSProductFolder, bool bTopMost, int ProductId, int DBVersion, bool bShowRetention, bool MMC_Default, string RegistryPathToWrite)
@@ -1092,6 +1099,7 @@ namespace EllaVanLib
             bool retVal = false;
 
             DatabaseConfigDialog frm = new DatabaseConfigDialog(RegistryPathToWrite);
+            SetProductWizardConfig(frm.WizardConfig, SRSProductFolder, ProductId, DBVersion, bShowRetention);
 
             DialogResult dr = frm.ShowDialog();
             if (dr == DialogResult.OK)
