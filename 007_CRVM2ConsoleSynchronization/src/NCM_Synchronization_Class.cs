@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Diagnostics;
+using System.Linq;
 using EllaVan.ChangeReporterProviderInterfaces;
 using EllaVan.ChangeReporterConfigurator;
-using EllaVan.ChangeReporterProviderLib;
 using sessioninterfaces;
 using EllaVan.VMI3ChangeReporterProvider;
 using EllaVanLib.TaskScheduler;
@@ -13,8 +13,17 @@ using CRVMLib;
 
 namespace EllaVan.NMCSynchronizationClass
 {
+    using ChangeReporterConfigurator = EllaVan.ChangeReporterConfigurator.ChangeReporterConfigurator;
+
     public class NCM_Synchronization : IConsoleConfigurationSetup
     {
+        public NCM_Synchronization()
+        {
+            m_ProviderMask = new List<eSessionProvider> { eSessionProvider.VM };
+            m_TypeGUID = EllaVan.ManagedObjectTypes.ManagedObjectGUID.VirtualServerGuid.ToString();
+            repository_prefix = System.IO.Path.DirectorySeparatorChar + new CRVMLib.SheduleTaskNames().MiddlePart;
+        }
+
         public sessioninterfaces.eSessionProvider GetProviderTypeEnum(string prov_display_name)
         {
             if (m_Configurator.MetaProviders.Keys.Contains(prov_display_name))
@@ -31,7 +40,7 @@ namespace EllaVan.NMCSynchronizationClass
             CRVMLib.SheduleTaskNames sns = new CRVMLib.SheduleTaskNames();
             string task_name = string.Empty;
             List<string> folders;
-            EllaVan.ChangeReporterProviderLib.Shared_Methods.GetShedTaskRealName(false, sns, string.Empty, ref task_name, out folders, true);
+            sessioninterfaces.Shared_Methods.GetShedTaskRealName(false, sns, string.Empty, ref task_name, out folders, true);
 
             if (folders.Count > 1)
             {

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.DirectoryServices.ActiveDirectory;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace EllaVanLib
 {
@@ -13,6 +16,9 @@ namespace EllaVanLib
     public class AD_Utils
     {
         private const string SessionDateFormat = "yyyy_MM_dd_HH_mm_ss";
+
+        /// <summary>The maker's name that starts the names of the products' tasks.</summary>
+        public const string PROGRAM_NAME = "EllaVan ";
 
         /// <summary>
         /// Tells whether the product is licensed as the full version. The licence store and its validator are not
@@ -90,6 +96,88 @@ namespace EllaVanLib
             if (DateTime.TryParseExact(name, SessionDateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
                 return result;
             return File.Exists(fileName) ? File.GetCreationTime(fileName) : DateTime.MinValue;
+        }
+        /// <summary>
+        /// Escapes a value for a snapshot line "name=value;": the signs of the line (; = \ %) and line breaks become
+        /// %XX (their hex code), so a line splits on its plain ; and = signs.
+        /// </summary>
+        public static string EscapeString(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            StringBuilder escaped = new StringBuilder(text.Length);
+            foreach (char c in text)
+            {
+                if (c == '%' || c == ';' || c == '=' || c == '\\' || c == '\r' || c == '\n')
+                    escaped.Append('%').Append(((int)c).ToString("X2"));
+                else
+                    escaped.Append(c);
+            }
+            return escaped.ToString();
+        }
+
+        /// <summary>The value escaped by <see cref="EscapeString"/>.</summary>
+        public static string UnescapeString(string text)
+        {
+            return string.IsNullOrEmpty(text) ? text : Uri.UnescapeDataString(text);
+        }
+
+        /// <summary>
+        /// The DNS name of a domain and the logon form (DOMAIN\user) of the current user in it; throws when the domain
+        /// cannot be reached.
+        /// </summary>
+        public static void GetDomainParameters(string domainName, ref string fqDomainName, ref string domainLogin)
+        {
+            using (Domain domain = Domain.GetDomain(new DirectoryContext(DirectoryContextType.Domain, domainName)))
+            {
+                fqDomainName = domain.Name;
+            }
+            domainLogin = domainName + "\\" + Environment.UserName;
+        }
+
+        /// <summary>Whether a value matches a pattern with the wildcards * and ? (case does not matter).</summary>
+        public static bool IsInWildcards(string value, string pattern)
+        {
+            return IsInWildcards2(value, pattern, null, false);
+        }
+
+        /// <summary>
+        /// Whether a value matches a pattern with the wildcards * and ? (case does not matter); the texts the *s matched
+        /// are added to the placeholders, in order. With omitBrackets the [ and ] signs count in neither.
+        /// </summary>
+        public static bool IsInWildcards2(string value, string pattern, List<string> placeholders, bool omitBrackets)
+        {
+            if (value == null || pattern == null)
+                return false;
+            if (omitBrackets)
+            {
+                value = value.Replace("[", string.Empty).Replace("]", string.Empty);
+                pattern = pattern.Replace("[", string.Empty).Replace("]", string.Empty);
+            }
+            string expression = "^" + Regex.Escape(pattern).Replace("\\*", "(.*)").Replace("\\?", ".") + "$";
+            Match match = Regex.Match(value, expression, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (match.Success && placeholders != null)
+            {
+                for (int i = 1; i < match.Groups.Count; i++)
+                    placeholders.Add(match.Groups[i].Value);
+            }
+            return match.Success;
+        }
+
+        /// <summary>The encoding of a text file by its byte order mark; the system's ANSI code page without one.</summary>
+        public static Encoding DetectEncoding(string fileName)
+        {
+            byte[] bom = new byte[3];
+            int read;
+            using (FileStream stream = File.OpenRead(fileName))
+                read = stream.Read(bom, 0, 3);
+            if (read >= 2 && bom[0] == 0xFF && bom[1] == 0xFE)
+                return Encoding.Unicode;
+            if (read >= 2 && bom[0] == 0xFE && bom[1] == 0xFF)
+                return Encoding.BigEndianUnicode;
+            if (read == 3 && bom[0] == 0xEF && bom[1] == 0xBB && bom[2] == 0xBF)
+                return Encoding.UTF8;
+            return Encoding.Default;
         }
     }
 }

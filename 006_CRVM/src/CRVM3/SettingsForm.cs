@@ -687,7 +687,7 @@ public sealed class SettingsForm : Form
 			m_taskInfo.iMonthsToSave = System.Convert.ToInt32(m_nMonths.Text);
 		}
 
-		CredentialForm cf = new CredentialForm(Resources2.GetResourceText10(), Resources2.GetResourceText09());
+		CredentialFormOnePass cf = new CredentialFormOnePass(Resources2.GetResourceText10(), Resources2.GetResourceText09());
 		
 		cf.BtmLabel = false;
 		
@@ -968,7 +968,7 @@ public sealed class SettingsForm : Form
 
 	private void btnShowHistory_Click(object sender, EventArgs e)
 	{
-		int result = EllaVan.ChangeReporterProviderLib.Shared_Methods.Run_NCRM(eSessionProvider.NCM);
+		int result = Shared_Methods.Run_NCRM(eSessionProvider.NCM);
 		if(result == 0)
 			btnShowHistory.Enabled = false;
 		if(result == -1 && Program.IsFullVersion)
@@ -985,7 +985,7 @@ public sealed class SettingsForm : Form
 		NCM_Synchronization sync = new NCM_Synchronization();
 		sync.DeleteManagedObject(oldParams);
 	}
-	private void RenameSettingsForNCMServer(CredentialForm cf)
+	private void RenameSettingsForNCMServer(CredentialFormOnePass cf)
 	{
 		NCM_Synchronization sync = new NCM_Synchronization();
 		sync.AccountName = cf.ctrlUserName.Text;

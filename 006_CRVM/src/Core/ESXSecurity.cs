@@ -82,6 +82,7 @@ internal sealed class PermissionExporter
                 secObjs.Sort();
                 sw = new StreamWriter(reportPath,
                 false, Encoding.Unicode);
+                sw.NewLine = ResourceStrings.GetString(-1044470481);
                 foreach (string line in secObjs)
                     sw.WriteLine(line);
                 sw.Close();

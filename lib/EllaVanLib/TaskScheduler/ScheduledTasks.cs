@@ -7,7 +7,8 @@ namespace EllaVanLib.TaskScheduler
 {
     /// <summary>
     /// The scheduled tasks of this computer: lists, opens, creates and deletes them. Task names are listed as the
-    /// task files ("name.job"); the other calls take a name with or without that extension.
+    /// task files ("name.job"); the other calls take a name with or without that extension. Where there is no Task
+    /// Scheduler (elsewhere than on Windows) there are no tasks, and creating one fails.
     /// </summary>
     public class ScheduledTasks : IDisposable
     {
@@ -18,16 +19,16 @@ namespace EllaVanLib.TaskScheduler
         {
             // Elsewhere than on Windows the package's TaskService fails in its type initializer and leaves an object
             // whose finalizer throws again, which ends the process at the next garbage collection.
-            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
-                throw new PlatformNotSupportedException("The Task Scheduler is a service of Windows.");
-            service = new TaskService();
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                service = new TaskService();
         }
 
         public string[] GetTaskNames()
         {
             List<string> names = new List<string>();
-            foreach (MSTask task in service.RootFolder.Tasks)
-                names.Add(task.Name + TaskFileExtension);
+            if (service != null)
+                foreach (MSTask task in service.RootFolder.Tasks)
+                    names.Add(task.Name + TaskFileExtension);
             return names.ToArray();
         }
 
@@ -35,7 +36,7 @@ namespace EllaVanLib.TaskScheduler
         public Task OpenTask(string name)
         {
             name = TaskName(name);
-            MSTask registered = service.GetTask(name);
+            MSTask registered = service == null ? null : service.GetTask(name);
             if (registered == null)
                 return null;
             return new Task(service, name, registered.Definition, registered);
@@ -45,6 +46,8 @@ namespace EllaVanLib.TaskScheduler
         public Task CreateTask(string name)
         {
             name = TaskName(name);
+            if (service == null)
+                throw new PlatformNotSupportedException("The Task Scheduler is a service of Windows.");
             if (service.GetTask(name) != null)
                 throw new ArgumentException("The task already exists.", name);
             return new Task(service, name, service.NewTask(), null);
@@ -53,7 +56,7 @@ namespace EllaVanLib.TaskScheduler
         public bool DeleteTask(string name)
         {
             name = TaskName(name);
-            if (service.GetTask(name) == null)
+            if (service == null || service.GetTask(name) == null)
                 return false;
             service.RootFolder.DeleteTask(name, false);
             return true;
@@ -61,7 +64,8 @@ namespace EllaVanLib.TaskScheduler
 
         public void Dispose()
         {
-            service.Dispose();
+            if (service != null)
+                service.Dispose();
         }
 
         private static string TaskName(string name)

@@ -141,6 +141,12 @@ namespace EllaVanLib.TaskScheduler
         /// <summary>Writes the task into the Task Scheduler.</summary>
         public void Save()
         {
+            Save(name);
+        }
+
+        /// <summary>Writes the task into the Task Scheduler under a name (another name adds a copy).</summary>
+        public void Save(string taskName)
+        {
             definition.Triggers.Clear();
             foreach (Trigger trigger in triggers)
                 definition.Triggers.Add(trigger.ToTaskTrigger());
@@ -148,7 +154,7 @@ namespace EllaVanLib.TaskScheduler
             TaskLogonType logonType = password == null && definition.Principal.LogonType == TaskLogonType.Password
                 ? TaskLogonType.InteractiveToken
                 : definition.Principal.LogonType;
-            registered = service.RootFolder.RegisterTaskDefinition(name, definition, TaskCreation.CreateOrUpdate, user, password, logonType);
+            registered = service.RootFolder.RegisterTaskDefinition(taskName, definition, TaskCreation.CreateOrUpdate, user, password, logonType);
         }
 
         public void Delete()

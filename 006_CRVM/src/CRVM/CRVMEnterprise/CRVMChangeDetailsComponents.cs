@@ -5,13 +5,10 @@ using System.Collections;
 using System.Windows.Forms;
 using VimApi;
 using CRVMLib;
-using EllaVan.ChangeReporterProviderLib;
 using EllaVanLib.DataBase;
 using EllaVanLib;
-using EllaVanLib.RptService;
 using EllaVanLib.DataBase.CRVM;
 using System.Data.SqlClient;
-using EllaVanLib.DataBase.Signing;
 
 ///  <summary>
 ///  This class implements the IComparer interface.  

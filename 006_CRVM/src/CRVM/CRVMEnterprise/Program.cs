@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using CRVMLib;
 using EllaVanLib;
 using EllaVanLib.DataBase.CRVM;
-using EllaVanLib.RptService;
 using EllaVanLib.TaskScheduler;
-using EllaVan.ChangeReporterProviderLib;
 using sessioninterfaces;
 using System.IO;
 using System.Threading;
@@ -113,7 +111,7 @@ internal static class Program
             //Sessions qw
             CRVMQuietModeParams crvmQwQuitmodeParams = null;
 
-            string sCfgPath = String.Concat(CommonSharedFunctions.get_path(sDefaultRegRootKey), ResourceStrings.GetString(-1044473992));
+            string sCfgPath = Path.Combine(CommonSharedFunctions.get_path(sDefaultRegRootKey), ResourceStrings.GetString(-1044473992).TrimStart('\\'));
 
             if (args.Length > 0 && args[0] == ResourceStrings.GetString(-1044474003))
             {
@@ -146,7 +144,7 @@ internal static class Program
 
             TaskNames = new List<string>();
 
-            bool bRet = EllaVan.ChangeReporterProviderLib.Shared_Methods.GetShedTaskRealName(bProcessWithTask, stn, strTemp, ref sRegShedTaskName, out TaskNames, bRegKeyShedTaskNameExists);
+            bool bRet = sessioninterfaces.Shared_Methods.GetShedTaskRealName(bProcessWithTask, stn, strTemp, ref sRegShedTaskName, out TaskNames, bRegKeyShedTaskNameExists);
                 if (!bRet) return;
 
             TaskNames.Sort();
@@ -379,7 +377,7 @@ internal static class Program
         if (!string.IsNullOrEmpty(strTaskRegName))
         {
             CScheduledTaskMaster.SetJobName(
-                EllaVan.ChangeReporterProviderLib.Shared_Methods.GetLongTaskName(strTaskRegName));
+                sessioninterfaces.Shared_Methods.GetLongTaskName(strTaskRegName));
 
             CmdLineParser.ParseParams(CScheduledTaskMaster.GetCmdLineParameters(), ret);
         }

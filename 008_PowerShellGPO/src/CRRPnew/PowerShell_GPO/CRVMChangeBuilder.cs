@@ -599,9 +599,8 @@ namespace CRVM
         }
         private static string[] ReadListFromFile(string fname)
         {
-            string strFullFileName = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
-            strFullFileName = strFullFileName.Remove(strFullFileName.LastIndexOf('\\'));
-            strFullFileName += fname;
+            string strFullFileName = System.AppDomain.CurrentDomain.BaseDirectory;
+            strFullFileName = Path.Combine(strFullFileName, fname.TrimStart('\\'));
             if (!System.IO.File.Exists(strFullFileName))
             {        
                 return new string[0];

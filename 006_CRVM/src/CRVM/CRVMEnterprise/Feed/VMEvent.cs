@@ -5,7 +5,6 @@ using System.IO;
 using EllaVanLib;
 using EllaVanLib.DataBase.CRVM;
 using System.Diagnostics;
-using EllaVan.ChangeReporterProviderLib;
 
 internal sealed class VimEventExporter
 {

@@ -167,9 +167,8 @@ internal sealed class ReportGenerator
 
                     if (categoryObjects1 != null && Program.IsFullVersion)
                     {
-                        string rurl0 = Process.GetCurrentProcess().MainModule.FileName;
-                        rurl0 = rurl0.Remove(rurl0.LastIndexOf(ResourceStrings.GetString(-1044466713)));
-                        rurl0 += ResourceStrings.GetString(-1044471737);
+                        string rurl0 = AppDomain.CurrentDomain.BaseDirectory;
+                        rurl0 = Path.Combine(rurl0, ResourceStrings.GetString(-1044471737).TrimStart('\\'));
 
                         StringBuilder sb_0 = new StringBuilder();
 
@@ -211,9 +210,8 @@ internal sealed class ReportGenerator
 
                     if (categoryObjects2 != null && Program.IsFullVersion)
                     {
-                        string rurl0 = Process.GetCurrentProcess().MainModule.FileName;
-                        rurl0 = rurl0.Remove(rurl0.LastIndexOf(ResourceStrings.GetString(-1044466713)));
-                        rurl0 += ResourceStrings.GetString(-1044471299);
+                        string rurl0 = AppDomain.CurrentDomain.BaseDirectory;
+                        rurl0 = Path.Combine(rurl0, ResourceStrings.GetString(-1044471299).TrimStart('\\'));
 
                         StringBuilder sb_0 = new StringBuilder();
 
@@ -251,9 +249,8 @@ internal sealed class ReportGenerator
 
                     if (categoryObjects3 != null)
                     {
-                        string rurl0 = Process.GetCurrentProcess().MainModule.FileName;
-                        rurl0 = rurl0.Remove(rurl0.LastIndexOf(ResourceStrings.GetString(-1044466713)));
-                        rurl0 += ResourceStrings.GetString(-1044471390);
+                        string rurl0 = AppDomain.CurrentDomain.BaseDirectory;
+                        rurl0 = Path.Combine(rurl0, ResourceStrings.GetString(-1044471390).TrimStart('\\'));
 
                         StringBuilder sb_0 = new StringBuilder();
 

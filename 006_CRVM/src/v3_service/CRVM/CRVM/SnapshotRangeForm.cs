@@ -128,7 +128,7 @@ public sealed class SnapshotRangeForm : Form
             String unicName = global::EllaVanLib.AD_Utils.GetUnicName(this.TaskInfo.strDomainName);
             String snapshotFolder = SnapshotRepository.GetSnapshotFolder(this.TaskInfo.strSavePath, unicName);
 
-            String startFile = snapshotFolder + "\\" + SnapshotRepository.GetSnapshotFileName(snapshotDates[startTimeBox.SelectedIndex]), endFile = snapshotFolder + "\\" + SnapshotRepository.GetSnapshotFileName(snapshotDates[endTimeBox.SelectedIndex]);
+            String startFile = Path.Combine(snapshotFolder, SnapshotRepository.GetSnapshotFileName(snapshotDates[startTimeBox.SelectedIndex])), endFile = Path.Combine(snapshotFolder, SnapshotRepository.GetSnapshotFileName(snapshotDates[endTimeBox.SelectedIndex]));
             String reportInfo = String.Empty, reportText = String.Empty, reportFile = String.Empty;
 
             reportText = String.Format(Resources2.GetResourceText64(), parameters);
@@ -201,7 +201,7 @@ public sealed class SnapshotRangeForm : Form
 
     private void OnRunManagerClick(Object sender, EventArgs args)
     {
-        int result = EllaVan.ChangeReporterProviderLib.Shared_Methods.Run_NCRM(sessioninterfaces.eSessionProvider.ACTIVE_DIRECTORY_WMI);
+        int result = sessioninterfaces.Shared_Methods.Run_NCRM(sessioninterfaces.eSessionProvider.ACTIVE_DIRECTORY_WMI);
         if (0 == result)
         {
             this.runManagerButton.Enabled = false;

@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using EllaVanLib.TaskScheduler;
 using Microsoft.Win32;
 
 namespace sessioninterfaces
@@ -16,11 +18,16 @@ namespace sessioninterfaces
         private const string EncodedCharPrefix = "%";
         private const string InvalidNameChars = "%\\/:*?\"<>|";
         private const string ProductsRegistryKey = @"Software\EllaVan";
+        private const string TaskFileExtension = ".job";
+        private const string ConsoleProductCode = "Management Console";
+        private const string ConsoleFileName = "EllaVan Management Console.msc";
 
         private static readonly Dictionary<eSessionProvider, string> ProductCodes = new Dictionary<eSessionProvider, string>
         {
             { eSessionProvider.ELM, "Event Log Manager" },
             { eSessionProvider.ELMVista, "Event Log Manager" },
+            { eSessionProvider.VM, "VMware Change Reporter" },
+            { eSessionProvider.spVMEnterprise, "VMware Change Reporter" },
         };
 
         /// <summary>
@@ -153,6 +160,113 @@ namespace sessioninterfaces
             if (string.IsNullOrEmpty(domain))
                 return string.Empty;
             return Environment.UserName + "@" + domain.ToLower();
+        }
+        /// <summary>
+        /// Finds the scheduled tasks of a product, one a managed object, named by its LongTaskNameSuffix: their names as
+        /// registered ("[name].job") go into taskNames; realTaskName becomes the task of the managed object given, or the
+        /// only task when none is given, and stays as it was otherwise. False when the tasks cannot be listed.
+        /// </summary>
+        public static bool GetShedTaskRealName(bool bShowGui, IScheduleTasksNames names, string managedObjectName, ref string realTaskName, out List<string> taskNames, bool bRegKeyShedTaskNameExists)
+        {
+            taskNames = new List<string>();
+            string prefix = names.LongTaskNameSuffix.Substring(0, names.LongTaskNameSuffix.IndexOf("{0}"));
+            try
+            {
+                using (ScheduledTasks tasks = new ScheduledTasks())
+                {
+                    foreach (string name in tasks.GetTaskNames())
+                    {
+                        if (name.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+                            taskNames.Add(name);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Trace.TraceError("Cannot list the tasks of {0}: {1}", names.MiddlePart, ex.Message);
+                if (bShowGui)
+                    MessageBox.Show("Cannot list the scheduled tasks: " + ex.Message, names.MiddlePart, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
+            }
+
+            if (!string.IsNullOrEmpty(managedObjectName))
+            {
+                string wanted = string.Format(names.LongTaskNameSuffix, ConvertNormalToEncodedManObjName(managedObjectName)) + TaskFileExtension;
+                string found = taskNames.Find(name => string.Equals(name, wanted, StringComparison.OrdinalIgnoreCase));
+                if (found != null)
+                    realTaskName = found;
+            }
+            else if (taskNames.Count == 1)
+            {
+                realTaskName = taskNames[0];
+            }
+            return true;
+        }
+
+        /// <summary>The task name of a registered task name ("[name].job").</summary>
+        public static string GetLongTaskName(string registeredTaskName)
+        {
+            if (registeredTaskName.EndsWith(TaskFileExtension, StringComparison.OrdinalIgnoreCase))
+                return registeredTaskName.Substring(0, registeredTaskName.Length - TaskFileExtension.Length);
+            return registeredTaskName;
+        }
+
+        /// <summary>
+        /// Starts the management console (the console file in its install folder) to show a provider's data: 0 when it
+        /// started, -1 when the console is not installed, 1 when it could not start.
+        /// </summary>
+        public static int Run_NCRM(eSessionProvider provider)
+        {
+            string installPath = GetProviderRegistryValue(ConsoleProductCode, "InstallPath");
+            if (string.IsNullOrEmpty(installPath))
+            {
+                MessageBox.Show("The EllaVan Management Console is not installed.", GetProviderProductCode(provider), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                return -1;
+            }
+            try
+            {
+                Process.Start(Path.Combine(installPath, ConsoleFileName));
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                Trace.TraceError("Cannot start the management console for {0}: {1}", provider, ex.Message);
+                MessageBox.Show("Cannot start the EllaVan Management Console: " + ex.Message, GetProviderProductCode(provider), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return 1;
+            }
+        }
+
+        /// <summary>
+        /// Repairs a folder value of a provider's product key that an installation wrote without its closing separator,
+        /// so that names appended to it land inside the folder.
+        /// </summary>
+        public static void RepairRegistryValue(string valueName, eSessionProvider provider)
+        {
+            string path = GetProviderRegistryValue(GetProviderProductCode(provider), valueName);
+            if (string.IsNullOrEmpty(path) || path.EndsWith("\\"))
+                return;
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(ProductsRegistryKey + "\\" + GetProviderProductCode(provider), true))
+                key.SetValue(valueName, path + "\\");
+        }
+
+        /// <summary>
+        /// Moves the database settings of a product (the [product] subkey of Software\EllaVan\[path]) from one path to
+        /// another, as when a managed object is renamed.
+        /// </summary>
+        public static void MoveSQLSettings(string product, string prevPath, string newPath)
+        {
+            string prevKeyName = ProductsRegistryKey + "\\" + prevPath + "\\" + product;
+            using (RegistryKey prevKey = Registry.LocalMachine.OpenSubKey(prevKeyName))
+            {
+                if (prevKey == null)
+                    return;
+                using (RegistryKey newKey = Registry.LocalMachine.CreateSubKey(ProductsRegistryKey + "\\" + newPath + "\\" + product))
+                {
+                    foreach (string valueName in prevKey.GetValueNames())
+                        newKey.SetValue(valueName, prevKey.GetValue(valueName), prevKey.GetValueKind(valueName));
+                }
+            }
+            Registry.LocalMachine.DeleteSubKeyTree(prevKeyName, false);
         }
     }
 }
