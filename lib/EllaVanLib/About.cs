@@ -76,7 +76,7 @@ namespace EllaVanLib
                 AppendMenu(menu, MF_SEPARATOR, 0, null);
                 AppendMenu(menu, MF_STRING, ABOUT_MENU_ID, "&About " + title + "...");
             }
-            catch (DllNotFoundException)
+            catch (TypeLoadException)
             {
                 Trace.TraceInformation("This system has no system menu to add the About item to.");
             }

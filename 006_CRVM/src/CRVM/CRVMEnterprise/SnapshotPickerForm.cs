@@ -30,8 +30,9 @@ internal sealed class SnapshotPickerForm : Form
         Label lblSnapshots = new Label { Location = new Point(12, 42), AutoSize = true, Text = "Snapshots:" };
         snapshotList = new ListBox { Location = new Point(90, 42), Size = new Size(282, 134) };
         Button btnShow = new Button { Location = new Point(166, 186), Size = new Size(125, 23), Text = "Show configuration" };
-        Button btnClose = new Button { Location = new Point(297, 186), Size = new Size(75, 23), Text = "Close", DialogResult = DialogResult.Cancel };
+        Button btnClose = new Button { Location = new Point(297, 186), Size = new Size(75, 23), Text = "Close" };
         serverBox.SelectedIndexChanged += new EventHandler(OnServerChanged);
+        btnClose.Click += delegate { Close(); };
         btnShow.Click += new EventHandler(OnShowClick);
 
         SuspendLayout();

@@ -16,8 +16,9 @@ namespace sessioninterfaces
         {
             Label lblInfo = new Label { Location = new Point(12, 12), Size = new Size(360, 48), Text = "The changes and configuration of the VMware servers are reported in the EllaVan Management Console. Open the console to view them or to manage the servers." };
             btnRunConsole = new Button { Location = new Point(164, 72), Size = new Size(127, 23), Text = "Open the console" };
-            Button btnClose = new Button { Location = new Point(297, 72), Size = new Size(75, 23), Text = "Close", DialogResult = DialogResult.Cancel };
+            Button btnClose = new Button { Location = new Point(297, 72), Size = new Size(75, 23), Text = "Close" };
             btnRunConsole.Click += new EventHandler(btnRunConsole_Click);
+            btnClose.Click += delegate { Close(); };
 
             SuspendLayout();
             Controls.AddRange(new Control[] { lblInfo, btnRunConsole, btnClose });
