@@ -9,7 +9,7 @@ namespace CRVM.Tests
     public class ScheduledJobTests
     {
         [Fact]
-        public void TheFirstRunKeepsASnapshotAndTheNextReportsTheChangedVirtualMachines()
+        public void TheFirstRunKeepsASnapshotAndTheNextReportsTheAddedAndChangedVirtualMachines()
         {
             using (Crvm crvm = new Crvm())
             {
@@ -21,23 +21,24 @@ namespace CRVM.Tests
 
                 Thread.Sleep(1100);
                 crvm.Inventory("<numCPU>2</numCPU>", "<numCPU>4</numCPU>", "Intranet web server<", "Intranet web server; patched=1<",
-                    "vmadmins", "vmops", "vm-12", "vm-14", "db01", "app01");
+                    "vmadmins", "vmops", "<memoryMB>16384</memoryMB>", "<memoryMB>32768</memoryMB>",
+                    "<item type=\"VirtualMachine\">vm-12</item></childEntity>", "<item type=\"VirtualMachine\">vm-11</item><item type=\"VirtualMachine\">vm-12</item></childEntity>",
+                    "<object type=\"VirtualMachine\" id=\"vm-12\">", "<object type=\"VirtualMachine\" id=\"vm-11\"><name>app01</name><parent type=\"Folder\">group-v3</parent></object><object type=\"VirtualMachine\" id=\"vm-12\">");
                 Crvm.Main(crvm.TaskCommandLine("vmware"));
 
                 string second = Directory.GetFiles(folder, "*.snapshot").OrderBy(f => f).Last();
                 string report = File.ReadAllText(Path.ChangeExtension(second, "htm"));
-                Assert.Contains("Objects added: 1, removed: 1, modified: 1", report);
+                Assert.Contains("Objects added: 1, removed: 0, modified: 2", report);
                 Assert.Contains(">Added</td><td class=row valign=top>VirtualMachine</td>", report);
                 Assert.Contains(@"\Datacenters\DC1\vm\app01", report);
-                Assert.Contains(@"\Datacenters\DC1\vm\db01", report);
                 Assert.Contains("CPUs: 2 &rarr; 4<br>Notes: Intranet web server &rarr; Intranet web server; patched=1<br>", report);
+                Assert.Contains("Memory: 16384 MB &rarr; 32768 MB", report);
                 Assert.Contains("valign=top>Available in the full version</td><td class=alt valign=top>Available in the full version</td>", report);
                 Assert.DoesNotContain("vmops", report);
 
                 string configuration = File.ReadAllText(Path.ChangeExtension(second, "config.htm"));
-                Assert.Contains("<td class=row align=left>2</td>", configuration);
+                Assert.Contains("<td class=row align=left>3</td>", configuration);
                 Assert.Contains("<b>app01</b>", configuration);
-                Assert.DoesNotContain("<b>db01</b>", configuration);
             }
         }
 

@@ -64,7 +64,8 @@ namespace CRVM.Tests
             {
                 Crvm.WriteSnapshot(crvm.Folder, Crvm.First,
                     @"\group-v3\vm-10;\vm\web01;name=web01;parent=group-v3;config.template=False;config.hardware.numCPU=2;objectType=VirtualMachine;",
-                    @"\group-v3\vm-11;\vm\gold;name=gold;config.template=True;config.hardware.device[Hard disk 1 VirtualDisk].capacityInKB=1024;objectType=VirtualMachine;");
+                    @"\group-v3\vm-11;\vm\gold;name=gold;config.template=True;config.hardware.device[Hard disk 1 VirtualDisk].capacityInKB=1024;objectType=VirtualMachine;",
+                    @"\group-v3\vm-13;\vm\old;name=old;objectType=VirtualMachine;");
                 Crvm.WriteSnapshot(crvm.Folder, Crvm.Second,
                     @"\group-v3\vm-10;\vm\web01;name=web01;parent=group-v9;config.template=True;config.hardware.numCPU=4;objectType=VirtualMachine;",
                     @"\group-v3\vm-11;\vm\gold;name=gold;config.template=True;config.hardware.device[Hard disk 1 VirtualDisk].capacityInKB=2048;objectType=VirtualMachine;");
@@ -76,11 +77,13 @@ namespace CRVM.Tests
                 Assert.Equal(2, ((Dictionary<string, CRVMObject>)changes.conf_info["VirtualMachine"]).Count);
                 new global::CRVM.CRVMChangeBuilder().Compare(first, second, changes);
 
-                CRVMChangeElem web = (CRVMChangeElem)changes.changes.Cast<CRVMChangeElem>().Single();
-                Assert.Equal(@"\vm\web01", web.strObjectPath);
+                Assert.Equal(new[] { @"Changed \vm\web01", @"Removed \vm\old" },
+                    changes.changes.Cast<CRVMChangeElem>().Select(c => c.ctChangeType + " " + c.strObjectPath).OrderBy(c => c));
+                CRVMChangeElem web = changes.changes.Cast<CRVMChangeElem>().First(c => c.strObjectPath == @"\vm\web01");
                 Assert.Equal(new[] { "CPUs 2 4", "Template False True" },
                     web.arrDetails.Cast<CRVMChangeDetails>().Select(d => d.strPropName + " " + d.strOldVal + " " + d.strNewVal).OrderBy(d => d));
                 Assert.Equal(1, changes.modified);
+                Assert.Equal(1, changes.removed);
             }
         }
 
