@@ -12,6 +12,7 @@ using EllaVanLib;
 using System.Diagnostics;
 using sessioninterfaces;
 using sessioninterfaces.License;
+using ResourcesEx = sessioninterfaces.ResourcesEx;
 
 namespace EllaVan.ChangeReporterSnapIn
 {

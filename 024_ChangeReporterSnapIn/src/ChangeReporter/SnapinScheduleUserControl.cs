@@ -80,7 +80,9 @@ namespace EllaVan.ChangeReporterSnapIn
         {
             this.textBox1.Text = string.Empty;
             this.textBox1.Tag = null;
-            foreach (Trigger tempTrigger in GetSettings().ReportDeliveryScheduleTask.Triggers)
+            Task task = GetSettings().ReportDeliveryScheduleTask;
+            if (task != null)
+            foreach (Trigger tempTrigger in task.Triggers)
             {
                 this.textBox1.Text += tempTrigger.ToString() + Environment.NewLine;
                 this.textBox1.Tag = tempTrigger; 

@@ -19,6 +19,12 @@ namespace EllaVan.ChangeReporterSnapIn
         private PictureBox pictureBox1;
         private NumericUpDown numericUpDown1;
 
+        public LicenseForm()
+        {
+            InitializeComponent();
+            SetComponentsSettings();
+        }
+
         private static readonly char[] LicenseEntryDelimiters = new char[] { ' ', '\r', '\n', '\t', ',', ';' };
 
         private void SetComponentsSettings()

@@ -7,6 +7,12 @@ internal sealed class NodeState
 
    #region Methods
 
+   public NodeState(AuditConsoleState snapshot, IControlUpdater configuration)
+   {
+      SetSnapshot(snapshot);
+      SetConfiguration(configuration);
+   }
+
    public AuditConsoleState GetSnapshot()
    {
       return this.m_Snapshot;

@@ -6,6 +6,7 @@ using EllaVan.ChangeReporterProviderInterfaces;
 using sessioninterfaces;
 using EllaVan.SnapInLib;
 using System.Windows.Forms;
+using ProviderTaskStatus = EllaVanLib.TaskScheduler.TaskStatus;
 
 namespace EllaVan.ChangeReporterSnapIn
 {
@@ -15,6 +16,12 @@ namespace EllaVan.ChangeReporterSnapIn
         ErrorFunc errorFunc;
 
         ProviderTaskSettings taskSettings;
+
+        public LegacyProviderStateController(ProviderTaskSettings settings)
+        {
+            SetTaskSettings(settings);
+            settings.ProviderTaskStatusChanged += OnTaskStatusChanged;
+        }
         ProviderTaskSettings TaskSettings
         {
             get

@@ -170,7 +170,7 @@ class NotifyingFormView : FormView
     protected void NotifyViewChanged()
     {
         NotifyEventArgs args = new NotifyEventArgs();
-        args.Action = ActionType.MakeDeActive;
+        args.Action = ActionType.ActionViewSelect;
         args.Tag = this;
         ((BaseScopeNode)ScopeNode).NotifyNodes(this, args);
     }

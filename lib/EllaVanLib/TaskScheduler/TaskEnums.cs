@@ -13,7 +13,8 @@ namespace EllaVanLib.TaskScheduler
         STH_TASK_COMPLETED = 0x41304,
         STH_TASK_NOT_READY = 0x41305,
         STH_TASK_RESELVED = 0x41306,
-        STH_TASK_QUEUED = 0x41325
+        STH_TASK_QUEUED = 0x41325,
+        Running = STH_TASK_RUNNING
     }
 
     /// <summary>

@@ -8,6 +8,16 @@ sealed class ConsoleDialogService : IMessageDisplay
 {
 	private Microsoft.ManagementConsole.Advanced.Console console = null;
 
+	public ConsoleDialogService(Microsoft.ManagementConsole.Advanced.Console console)
+	{
+		ParentConsole = console;
+	}
+
+	public DialogResult ShowWizard(EllaVanLib.WizardFramework.WizardSheet wizard)
+	{
+		return ParentConsole.ShowDialog(wizard);
+	}
+
 	public DialogResult ShowDialog(Form form)
 	{
 		return ParentConsole.ShowDialog(form);

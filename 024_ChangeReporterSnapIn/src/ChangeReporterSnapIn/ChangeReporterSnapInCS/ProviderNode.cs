@@ -81,7 +81,7 @@ sealed class ProviderNode : NodeBaseElement, IRefreshable
 	{
 		try
 		{
-			Children.Add(new SessionNode(provider, previuosSession, session));
+			Children.Add(new SessionNode(provider, previuosSession, session, session.Name));
 		}
 		catch (Exception ex)
 		{

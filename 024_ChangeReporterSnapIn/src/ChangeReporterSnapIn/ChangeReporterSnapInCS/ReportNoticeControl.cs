@@ -12,6 +12,12 @@ partial class ReportNoticeControl : UserControl, IControlUpdater
 {
 	private NodeState m_state;
 
+	public ReportNoticeControl(NodeState state)
+	{
+		InitializeComponent();
+		State = state;
+	}
+
 	private NodeState State
 	{
 		get { return m_state; }

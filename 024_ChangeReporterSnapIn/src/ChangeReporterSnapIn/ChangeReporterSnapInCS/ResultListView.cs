@@ -1,6 +1,6 @@
 using Microsoft.ManagementConsole;
 
-sealed class ResultListView : MmcListView
+class ResultListView : MmcListView
 {
 	protected override void OnInitialize(AsyncStatus status)
 	{

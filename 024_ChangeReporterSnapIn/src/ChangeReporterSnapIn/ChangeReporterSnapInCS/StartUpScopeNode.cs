@@ -12,6 +12,11 @@ sealed class StartUpScopeNode : IErrorReporter
 	private ScopeNode m_scopeNode;
 	private Exception m_error;
 
+	public StartUpScopeNode(ScopeNode scopeNode)
+	{
+		m_scopeNode = scopeNode;
+	}
+
 	public void ClearError()
 	{
 		ProcessNoCriticalErrors();
@@ -74,7 +79,7 @@ sealed class StartUpScopeNode : IErrorReporter
 		}
 
 		StartUpConsoleNodeSelector selector = new StartUpConsoleNodeSelector();
-		selector.AfterSelectedNodeEvent += delegate(ScopeNode node, View view)
+		selector.AfterSelectedNodeEvent += delegate(ScopeNode node, Microsoft.ManagementConsole.View view)
 		{
 			FindReporterRootNode().SelectNode(SelectNodeAction.snSchedule);
 		};

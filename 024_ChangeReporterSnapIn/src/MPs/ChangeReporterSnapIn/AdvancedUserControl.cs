@@ -33,7 +33,7 @@ namespace EllaVan.ChangeReporterSnapIn
             this.label2 = new Label();
             this.iconPictureBox = new PictureBox();
             this.label1 = new Label();
-            this.iconPictureBox.BeginInit();
+            ((ISupportInitialize)this.iconPictureBox).BeginInit();
             base.SuspendLayout();
             this.label2.AutoSize = true;
             this.label2.Font = new Font("Segoe UI", 12f, FontStyle.Regular, GraphicsUnit.Point, 0xcc);
@@ -70,7 +70,7 @@ namespace EllaVan.ChangeReporterSnapIn
             base.Controls.SetChildIndex(this.iconPictureBox, 0);
             base.Controls.SetChildIndex(this.label2, 0);
             base.Controls.SetChildIndex(this.label1, 0);
-            this.iconPictureBox.EndInit();
+            ((ISupportInitialize)this.iconPictureBox).EndInit();
             base.ResumeLayout(false);
             base.PerformLayout();
         }

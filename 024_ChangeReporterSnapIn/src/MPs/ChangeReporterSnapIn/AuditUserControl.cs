@@ -90,7 +90,7 @@ namespace EllaVan.ChangeReporterSnapIn
             this.lbladiauditsettings = new Label();
             this.iconPictureBox = new PictureBox();
             this.label1 = new Label();
-            this.iconPictureBox.BeginInit();
+            ((ISupportInitialize)this.iconPictureBox).BeginInit();
             base.SuspendLayout();
             this.lbladiauditsettings.AutoSize = true;
             this.lbladiauditsettings.Font = new Font("Segoe UI", 12f, FontStyle.Regular, GraphicsUnit.Point, 0xcc);
@@ -126,7 +126,7 @@ namespace EllaVan.ChangeReporterSnapIn
             base.Controls.SetChildIndex(this.iconPictureBox, 0);
             base.Controls.SetChildIndex(this.lbladiauditsettings, 0);
             base.Controls.SetChildIndex(this.label1, 0);
-            this.iconPictureBox.EndInit();
+            ((ISupportInitialize)this.iconPictureBox).EndInit();
             base.ResumeLayout(false);
             base.PerformLayout();
         }

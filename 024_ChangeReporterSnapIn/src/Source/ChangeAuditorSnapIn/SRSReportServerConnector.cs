@@ -1,6 +1,6 @@
 using EllaVanLib.BackgroundWork;
 using EllaVan.ChangeReporterConfigurator;
-using EllaVanLib.SRS;
+using EllaVan.SqlWizard.SharedData.SRS;
 using System.Diagnostics;
 using System.Windows.Forms;
 

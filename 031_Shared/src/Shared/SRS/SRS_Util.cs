@@ -23,7 +23,25 @@ namespace EllaVan.SqlWizard.SharedData.SRS
             service = new ReportingService2005();
             service.Url = reportServerUrl.TrimEnd('/') + "/ReportService2005.asmx";
             service.Credentials = string.IsNullOrEmpty(userName) ? CredentialCache.DefaultCredentials : GetCredential(userName, password);
+            ValidateServer();
+        }
+
+        /// <summary>Connects to the report server with the credentials of the user running the program.</summary>
+        public void Connect(string reportServerUrl)
+        {
+            Connect(reportServerUrl, null, null);
+        }
+
+        /// <summary>Checks that the server answers as a report server: it lists the items of its root.</summary>
+        public void ValidateServer()
+        {
             service.ListChildren("/", false);
+        }
+
+        /// <summary>The paths of the reports in a folder of the report server.</summary>
+        public string[] ListReports(string folder)
+        {
+            return Array.ConvertAll(Array.FindAll(service.ListChildren(folder, false), item => item.Type == ItemTypeEnum.Report), item => item.Path);
         }
 
         public void ConfigureDataSource(string dataSourceName, string reportsFolder, string folderName, string connectionString, string userName, string password)

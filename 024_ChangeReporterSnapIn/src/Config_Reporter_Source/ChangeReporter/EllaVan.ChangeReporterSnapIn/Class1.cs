@@ -20,6 +20,7 @@ using EllaVan.SnapInLib;
 using EllaVanLib;
 
 using sessioninterfaces;
+using ResourcesEx = sessioninterfaces.ResourcesEx;
 
 internal static class AssemblyResolver
 {

@@ -853,7 +853,7 @@ namespace EllaVan.ChangeReporterSnapIn
             lstProviders.SmallImageList = providersIconList;
             lstProviders.TabIndex = 127;
             lstProviders.UseCompatibleStateImageBehavior = false;
-            lstProviders.View = View.Details;
+            lstProviders.View = System.Windows.Forms.View.Details;
             lstProviders.SelectedIndexChanged += new EventHandler(lstProviders_SelectedIndexChanged);
             lstProviders.MouseClick += new MouseEventHandler(lstProviders_MouseClick);
             lstProviders.MouseMove += new MouseEventHandler(lstProviders_MouseMove);

@@ -15,6 +15,11 @@ internal sealed class PurchaseInfoControl : UserControl, IControlUpdater
     private System.Windows.Forms.LinkLabel noticeLabel;
     private readonly string noticingSite = "http://go.vendor.example/git_sl_noticing";
     
+    public PurchaseInfoControl()
+        : this(null)
+    {
+    }
+
     public PurchaseInfoControl(NodeState state)
     {
         InitializeComponent();

@@ -1,0 +1,58 @@
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace EllaVanLib
+{
+    /// <summary>
+    /// Asks the vendor's web site whether a newer version of a product is out: it answers the update page of the product
+    /// code with the latest version number. The check runs on a worker thread; a newer version is offered to the user.
+    /// </summary>
+    public class Updater
+    {
+        private const string UpdateUrlFormat = "http://www.product.example/update/{0}.txt";
+
+        private readonly string productName;
+        private readonly string updateCode;
+        private readonly string version;
+        private readonly string productCode;
+        private readonly bool silent;
+
+        public Updater(string productName, string updateCode, string version, string productCode, bool silent, object owner)
+        {
+            this.productName = productName;
+            this.updateCode = updateCode;
+            this.version = version;
+            this.productCode = productCode;
+            this.silent = silent;
+        }
+
+        public void StartUpdate(LicenseHelper licenseHelper, bool showNoUpdates)
+        {
+            Thread thread = new Thread(() => CheckForUpdate(showNoUpdates));
+            thread.IsBackground = true;
+            thread.Start();
+        }
+
+        private void CheckForUpdate(bool showNoUpdates)
+        {
+            try
+            {
+                string latest;
+                using (WebClient client = new WebClient())
+                    latest = client.DownloadString(string.Format(UpdateUrlFormat, Uri.EscapeDataString(string.IsNullOrEmpty(updateCode) ? productCode : updateCode))).Trim();
+                Version current;
+                if (Version.TryParse(version, out current) && new Version(latest) > current)
+                    MessageBox.Show(string.Format("{0} {1} is available (installed: {2}).", productName, latest, version), productName);
+                else if (showNoUpdates && !silent)
+                    MessageBox.Show(string.Format("{0} is up to date.", productName), productName);
+            }
+            catch (Exception ex)
+            {
+                Trace.TraceWarning("The update check of {0} failed: {1}", productName, ex.Message);
+            }
+        }
+    }
+}
