@@ -171,6 +171,7 @@ namespace EllaVan.ChangeReporterConfigurator
                 catch (Exception ex)
                 {
                     System.Diagnostics.Trace.TraceError("Open schedule task error: " + ex.Message);
+                    throw;
                 }
             }
 

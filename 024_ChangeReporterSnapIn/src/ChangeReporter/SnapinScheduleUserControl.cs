@@ -224,14 +224,14 @@ namespace EllaVan.ChangeReporterSnapIn
             {
                 if(GetSettings().ReportDeliveryScheduleTask == null) return true;
             }
-            catch(COMException ex)
+            catch(Exception ex)
             {
                 ScheduleTaskAccessError(ex);
                 return false;
             }
             return true;
         }
-        private void ScheduleTaskAccessError(COMException ex)
+        private void ScheduleTaskAccessError(Exception ex)
         {
             lbError.Text = string.Format(UiResources.GetText063(),  ex.Message); 
             Point p = pnlTop.Location;

@@ -100,9 +100,6 @@ internal sealed class ProviderNode4 : NodeBaseElement, IConfigurationHost
         : base(ConfigurationSettings.EllaVanManagamentConsoleName, UiResources.GetIcon002(), null, null)
     {
         errorReporter = new StartUpScopeNode(this);
-        Microsoft.ManagementConsole.Action newFolder = new Microsoft.ManagementConsole.Action(UiResources.GetText091(), string.Empty);
-        newFolder.Triggered += (sender, e) => AddFolder();
-        ActionsPaneItems.Add(newFolder);
         BaseScopeNode.Notify += OnNotify;
     }
 
@@ -128,6 +125,9 @@ internal sealed class ProviderNode4 : NodeBaseElement, IConfigurationHost
             Tag = configurator;
             LicenseEnforcer.EnforceLicenses(configurator);
             AddFormView(DisplayName, typeof(PurchaseInfoControl), typeof(RootScopeNode));
+            Microsoft.ManagementConsole.Action newFolder = new Microsoft.ManagementConsole.Action(UiResources.GetText091(), string.Empty);
+            newFolder.Triggered += (sender, e) => AddFolder();
+            ActionsPaneItems.Add(newFolder);
             Children.Add(new FolderNode2(configurator.Configuration.ConfigurationRoot));
             Children.Add(new ReporterRootNode(configurator.Configuration));
             errorReporter.ClearError();

@@ -209,9 +209,9 @@ namespace EllaVan.ChangeReporterSnapIn
             IChangeReporterFormErrorProvider error = (IChangeReporterFormErrorProvider)formView;
             Label title = new Label { Text = error.ErrorTitle, Font = new Font(Font.FontFamily, 11, FontStyle.Bold), Dock = DockStyle.Top, Height = 32, Padding = new Padding(12, 8, 12, 0) };
             Label text = new Label { Text = error.ErrorText, Padding = new Padding(12) };
-            AddInnerControl(text);
             panel.Controls.Add(title);
             title.BringToFront();
+            AddInnerControl(text);
         }
     }
 

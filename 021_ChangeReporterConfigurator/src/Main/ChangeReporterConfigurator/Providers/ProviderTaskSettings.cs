@@ -58,7 +58,6 @@ namespace EllaVan.ChangeReporterConfigurator
         public ProviderTaskSettings(ProviderReference providerReference, int interval)
         {
             _ProviderReference = providerReference;
-            taskService = new TaskService();
             timer = new System.Windows.Forms.Timer();
             timer.Tick += new EventHandler(DisplayTimeEvent);
             timer.Interval = interval;
@@ -71,6 +70,12 @@ namespace EllaVan.ChangeReporterConfigurator
             taskCanNotRun = false;
         }
 
+
+        // The Task Scheduler is opened when a task is read: it is a service of Windows only.
+        private TaskService Service()
+        {
+            return taskService ?? (taskService = new TaskService());
+        }
 
         public void StartPolling()
         {
@@ -141,7 +146,7 @@ namespace EllaVan.ChangeReporterConfigurator
             if (_ProviderReference.ScheduleTask != null)
             {
 
-                Task task = taskService.GetTask(_ProviderReference.ScheduleTask.Name);
+                Task task = Service().GetTask(_ProviderReference.ScheduleTask.Name);
                 taskDeleted = (task == null);
                 if (task != null)
                 {
@@ -277,7 +282,7 @@ namespace EllaVan.ChangeReporterConfigurator
         public void TerminateTask()
         {
             EnableTimer(false);
-            Task task = taskService.GetTask(_ProviderReference.ScheduleTask.Name);
+            Task task = Service().GetTask(_ProviderReference.ScheduleTask.Name);
             if (task.State == TaskState.Running)
             {
                 task.Stop();
