@@ -70,6 +70,13 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
             configurator.Save();
         }
 
+        /// <summary>The configuration the console has saved (read from its file, leaving the console's loaded one alone).</summary>
+        public ChangeReporterConfiguration Saved()
+        {
+            using (FileStream stream = File.OpenRead(ConfigFile))
+                return (ChangeReporterConfiguration)new System.Xml.Serialization.XmlSerializer(typeof(ChangeReporterConfiguration)).Deserialize(stream);
+        }
+
         public ChangeReporterConfigurator.ChangeReporterConfigurator Load()
         {
             ChangeReporterConfigurator.ChangeReporterConfigurator configurator = new ChangeReporterConfigurator.ChangeReporterConfigurator();
@@ -122,6 +129,11 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        public static IEnumerable<Control> Descendants(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(Descendants(child)));
         }
 
         /// <summary>A control of a pane, by the pane's field.</summary>

@@ -73,5 +73,44 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
                 window.Dispose();
             }
         }
+
+        [Fact]
+        public void FoldersAreCreatedRenamedAndDeletedAndTheConfigurationSaved()
+        {
+            using (ConsoleInstall install = new ConsoleInstall())
+            {
+                ConsoleWindow window = install.Open();
+                string root = ConsoleInstall.Root + "/Managed Objects";
+                System.Collections.Generic.List<string> messages = new System.Collections.Generic.List<string>();
+                window.MessageBoxAnswer = parameters =>
+                {
+                    messages.Add(parameters.Text);
+                    return parameters.Buttons == MessageBoxButtons.YesNo ? DialogResult.Yes : DialogResult.OK;
+                };
+
+                window.SelectNode(ConsoleInstall.Root);
+                window.RunAction("New Folder");
+                window.SelectNode(root + "/New Folder");
+                window.Rename("Servers");
+                Assert.Equal(new[] { "Servers" }, install.Saved().ConfigurationRoot.Folders.Select(folder => folder.Name).ToArray());
+
+                window.SelectNode(root + "/Servers");
+                window.RunAction("New Folder");
+                Assert.Equal(new[] { "New Folder" }, install.Saved().ConfigurationRoot.Folders[0].Folders.Select(folder => folder.Name).ToArray());
+
+                window.SelectNode(ConsoleInstall.Root);
+                window.RunAction("New Folder");
+                window.SelectNode(root + "/New Folder");
+                window.Rename("SERVERS");
+                Assert.Equal(new[] { "A folder with this name already exists." }, messages.ToArray());
+                Assert.Equal("New Folder", window.SelectedNode.DisplayName);
+
+                window.SelectNode(root + "/Servers");
+                window.RunAction("Delete");
+                Assert.Equal("Do you want to delete Servers?", messages.Last());
+                Assert.Equal(new[] { "New Folder" }, Children(window.SelectNode(root)));
+                Assert.Equal(new[] { "New Folder" }, install.Saved().ConfigurationRoot.Folders.Select(folder => folder.Name).ToArray());
+            }
+        }
     }
 }

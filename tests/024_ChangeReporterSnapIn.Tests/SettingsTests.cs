@@ -71,13 +71,14 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
             {
                 install.Open();
                 Control pane = install.Pane<Control>(Settings + "/Audit Archive");
+                string dataFolder = ConsoleInstall.Field<TextBox>(pane, "dbPathTextBox").Text;
                 TextBox days = ConsoleInstall.Field<TextBox>(pane, "daysStorageTextBox");
                 Button apply = ConsoleInstall.Field<Button>(pane, "applyButton");
 
                 days.Text = "30";
                 Assert.True(apply.Enabled);
                 ConsoleInstall.Click(apply);
-                Assert.Equal(30, install.Load().Configuration.Settings.RepositorySettings.SessionRetension);
+                Assert.Equal(30, install.Saved().Settings.RepositorySettings.SessionRetension);
                 Assert.Contains("TestProvider AuditArchiveSettingsChanged", TestProvider.Calls);
 
                 days.Text = "5000";
@@ -88,7 +89,7 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
                     ConsoleInstall.Click(apply);
                     Assert.Equal(new[] { "The folder " + Path.Combine(install.Folder, "missing") + " does not exist. Specify an existing folder." }, modals.Messages.ToArray());
                 }
-                Assert.Equal(string.Empty, install.Load().Configuration.Settings.RepositorySettings.StoreDataPath);
+                Assert.Equal(dataFolder, install.Saved().Settings.RepositorySettings.StoreDataPath);
             }
         }
 
@@ -174,7 +175,7 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
                     Assert.Equal(new[] { "Specify the SMTP server and the address the reports are sent from." }, modals.Messages.ToArray());
                 }
 
-                SMTPSettings saved = install.Load().Configuration.Settings.SMTPSettings;
+                SMTPSettings saved = install.Saved().Settings.SMTPSettings;
                 Assert.Equal("mail.corp.example", saved.ServerName);
                 Assert.Equal("reports@corp.example", saved.FromAddress);
                 Assert.Equal("mail.corp.example", ConsoleInstall.Field<Label>(pane, "lblServerName").Text);

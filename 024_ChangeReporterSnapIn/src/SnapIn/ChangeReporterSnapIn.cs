@@ -157,7 +157,7 @@ internal sealed class ProviderNode4 : NodeBaseElement, IConfigurationHost
 
     private void OnNotify(object sender, NotifyEventArgs args)
     {
-        if (configurator == null)
+        if (configurator == null || SnapIn.RootNode != this)
             return;
         RootScopeNode view = sender as RootScopeNode;
         if (view != null && args.Action == ActionType.ActionViewSelect)
@@ -213,7 +213,8 @@ internal sealed class FolderNode2 : NodeBaseElement
 
     protected override void OnExpand(AsyncStatus status)
     {
-        EnumerateAsync();
+        if (!ReportsExists())
+            EnumerateAsync();
     }
 
     /// <summary>

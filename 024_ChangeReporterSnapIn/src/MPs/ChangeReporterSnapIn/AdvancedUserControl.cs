@@ -75,6 +75,11 @@ namespace EllaVan.ChangeReporterSnapIn
             base.PerformLayout();
         }
 
+        public AdvancedUserControl()
+        {
+            this.InitializeComponent();
+        }
+
         void IFormViewControl.Initialize(FormView view)
         {
             base.LicenseClickSender = view;

@@ -19,6 +19,11 @@ namespace EllaVan.ChangeReporterSnapIn
         private PictureBox iconPictureBox;
         private Label label1;
 
+        public AuditUserControl()
+        {
+            this.InitializeComponent();
+        }
+
         void IFormViewControl.Initialize(FormView view)
         {
             base.LicenseClickSender = view;
@@ -73,7 +78,8 @@ namespace EllaVan.ChangeReporterSnapIn
 
         private void AuditUserControl_Resize(object sender, EventArgs e)
         {
-            ((IUBControls)this.myAuditControl).ResizeControl(sender, e);
+            if (this.myAuditControl != null)
+                ((IUBControls)this.myAuditControl).ResizeControl(sender, e);
         }
 
         protected override void Dispose(bool disposing)

@@ -19,6 +19,11 @@ namespace EllaVan.ChangeReporterSnapIn
         private PictureBox iconPictureBox;
         private Label label1;
 
+        public MonitorUserControl()
+        {
+            this.InitializeComponent();
+        }
+
         void IFormViewControl.Initialize(FormView view)
         {
             base.LicenseClickSender = view;
