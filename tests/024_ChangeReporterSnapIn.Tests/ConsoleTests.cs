@@ -26,8 +26,7 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
         private static string[] ErrorTexts(ConsoleWindow window)
         {
             Control pane = ((FormView)window.CurrentView).Control;
-            return pane.Controls.Cast<Control>().Single(control => control is Panel).Controls.OfType<Label>()
-                .OrderBy(label => label.Top).Select(label => label.Text).ToArray();
+            return pane.Controls.OfType<Label>().OrderBy(label => label.Top).Select(label => label.Text).ToArray();
         }
 
         [Fact]

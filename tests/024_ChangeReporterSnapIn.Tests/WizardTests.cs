@@ -64,6 +64,7 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
                 Assert.False(next.Enabled);
                 types.Items.Cast<ListViewItem>().Single(item => item.Text == "Test System").Selected = true;
                 Assert.True(next.Enabled);
+                ConsoleInstall.Screenshot("wizard-type");
                 ConsoleInstall.Click(next);
 
                 TextBox name = ConsoleInstall.Field<TextBox>(wizard.ActivePage, "textManagedObject");

@@ -44,11 +44,8 @@ namespace EllaVan.ChangeReporterSnapIn
                 return;
             }
             content.Visible = false;
-            Label description = new Label { Text = info.Name + Environment.NewLine + Environment.NewLine + info.Description, Padding = new Padding(12) };
-            PictureBox picture = new PictureBox { Image = info.LargeImage, Dock = DockStyle.Left, Width = 64, SizeMode = PictureBoxSizeMode.CenterImage };
-            AddInnerControl(description);
-            panel.Controls.Add(picture);
-            picture.BringToFront();
+            Controls.Add(new PictureBox { Image = info.LargeImage, Location = new Point(12, 52), Size = new Size(48, 48), SizeMode = PictureBoxSizeMode.Zoom });
+            Controls.Add(new Label { Text = info.Name + Environment.NewLine + Environment.NewLine + info.Description, Location = new Point(72, 52), Size = new Size(520, 120) });
         }
 
         /// <summary>Lists the folder's folders and managed objects again.</summary>
@@ -111,10 +108,9 @@ namespace EllaVan.ChangeReporterSnapIn
             LicenseClickSender = formView;
             state = ((TaggedScopeNode)formView).GetTaggedItem();
             ReportNoticeControl notice = new ReportNoticeControl(new NodeState(state, this));
-            notice.Dock = DockStyle.Top;
-            panel.Controls.Add(notice);
-            notice.BringToFront();
-            providers.BringToFront();
+            notice.Location = new Point(0, providers.Top);
+            Controls.Add(notice);
+            providers.Top = notice.Bottom;
             UpdateControl();
         }
 
@@ -145,8 +141,8 @@ namespace EllaVan.ChangeReporterSnapIn
             configureButton.Size = new Size(120, 25);
             configureButton.Text = "Configure...";
             configureButton.Click += (sender, e) => Configure();
-            panel.Controls.Add(settingsLabel);
-            panel.Controls.Add(configureButton);
+            Controls.Add(settingsLabel);
+            Controls.Add(configureButton);
         }
 
         void IFormViewControl.Initialize(FormView formView)
@@ -207,11 +203,8 @@ namespace EllaVan.ChangeReporterSnapIn
         {
             Dock = DockStyle.Fill;
             IChangeReporterFormErrorProvider error = (IChangeReporterFormErrorProvider)formView;
-            Label title = new Label { Text = error.ErrorTitle, Font = new Font(Font.FontFamily, 11, FontStyle.Bold), Dock = DockStyle.Top, Height = 32, Padding = new Padding(12, 8, 12, 0) };
-            Label text = new Label { Text = error.ErrorText, Padding = new Padding(12) };
-            panel.Controls.Add(title);
-            title.BringToFront();
-            AddInnerControl(text);
+            Controls.Add(new Label { Text = error.ErrorTitle, Font = new Font(Font.FontFamily, 11, FontStyle.Bold), Location = new Point(12, 52), AutoSize = true });
+            Controls.Add(new Label { Text = error.ErrorText, Location = new Point(12, 84), Size = new Size(600, 200) });
         }
     }
 

@@ -1,11 +1,13 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace sessioninterfaces
 {
     /// <summary>
-    /// Base of the console views: the EllaVan banner on top, the licence notice under it (shown while a licence is
-    /// enforced, when the view asks for it) and the content panel below them.
+    /// Base of the console views: the panel on top, which grows to what it holds (the EllaVan strip, the licence notice
+    /// while a licence is enforced and the view asks for it, and what a view adds to it); the view's content goes below
+    /// and in front of it.
     /// </summary>
     public class EllavanUserControl : UserControl
     {
@@ -27,8 +29,9 @@ namespace sessioninterfaces
             EllavanEMC.SizeMode = PictureBoxSizeMode.Normal;
             license.Dock = DockStyle.Top;
             license.Visible = false;
-            panel.Dock = DockStyle.Fill;
-            panel.AutoScroll = true;
+            panel.Dock = DockStyle.Top;
+            panel.AutoSize = true;
+            panel.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             panel.Controls.Add(license);
             panel.Controls.Add(EllavanEMC);
             Controls.Add(panel);
@@ -53,11 +56,12 @@ namespace sessioninterfaces
             set { licenseClickSender = value; }
         }
 
-        /// <summary>Places a control (a provider's pane) in the content panel, under the banner.</summary>
+        /// <summary>Places a control (a provider's pane) under the banner, over the rest of the view.</summary>
         public void AddInnerControl(Control control)
         {
-            control.Dock = DockStyle.Fill;
-            panel.Controls.Add(control);
+            control.Bounds = new Rectangle(0, panel.Height, ClientSize.Width, Math.Max(ClientSize.Height - panel.Height, 0));
+            control.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Bottom;
+            Controls.Add(control);
             control.BringToFront();
         }
 
