@@ -65,7 +65,6 @@ internal interface IChangeReporterFormErrorProvider
 /// <summary>A node that supplies the account the console's tasks run under.</summary>
 internal interface ICredentialSource
 {
-    string AccountName { get; }
 }
 
 public interface IAccountInformationSaver
