@@ -161,7 +161,7 @@ namespace EllaVan.ChangeReporterConfigurator
                 System.Diagnostics.Trace.TraceInformation("Create the schedule task.");
                 _ReportDeliveryScheduleTask = ScheduledTasks.CreateTask(ConfigurationSettings.EllaVanChangeReporterTaskName);
             }
-            catch
+            catch (Exception createError)
             {
                 try
                 {
@@ -171,7 +171,10 @@ namespace EllaVan.ChangeReporterConfigurator
                 catch (Exception ex)
                 {
                     System.Diagnostics.Trace.TraceError("Open schedule task error: " + ex.Message);
+                    throw;
                 }
+                if (_ReportDeliveryScheduleTask == null)
+                    throw createError;
             }
 
             _ReportDeliveryScheduleTask.ApplicationName = ConfigurationSettings.EllaVanChangeReporterTasksRunnerApplication; 

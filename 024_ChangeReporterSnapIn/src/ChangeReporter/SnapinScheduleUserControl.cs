@@ -80,7 +80,9 @@ namespace EllaVan.ChangeReporterSnapIn
         {
             this.textBox1.Text = string.Empty;
             this.textBox1.Tag = null;
-            foreach (Trigger tempTrigger in GetSettings().ReportDeliveryScheduleTask.Triggers)
+            Task task = GetSettings().ReportDeliveryScheduleTask;
+            if (task != null)
+            foreach (Trigger tempTrigger in task.Triggers)
             {
                 this.textBox1.Text += tempTrigger.ToString() + Environment.NewLine;
                 this.textBox1.Tag = tempTrigger; 
@@ -222,14 +224,14 @@ namespace EllaVan.ChangeReporterSnapIn
             {
                 if(GetSettings().ReportDeliveryScheduleTask == null) return true;
             }
-            catch(COMException ex)
+            catch(Exception ex)
             {
                 ScheduleTaskAccessError(ex);
                 return false;
             }
             return true;
         }
-        private void ScheduleTaskAccessError(COMException ex)
+        private void ScheduleTaskAccessError(Exception ex)
         {
             lbError.Text = string.Format(UiResources.GetText063(),  ex.Message); 
             Point p = pnlTop.Location;

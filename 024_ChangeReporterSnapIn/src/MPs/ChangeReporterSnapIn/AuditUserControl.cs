@@ -19,6 +19,11 @@ namespace EllaVan.ChangeReporterSnapIn
         private PictureBox iconPictureBox;
         private Label label1;
 
+        public AuditUserControl()
+        {
+            this.InitializeComponent();
+        }
+
         void IFormViewControl.Initialize(FormView view)
         {
             base.LicenseClickSender = view;
@@ -73,7 +78,8 @@ namespace EllaVan.ChangeReporterSnapIn
 
         private void AuditUserControl_Resize(object sender, EventArgs e)
         {
-            ((IUBControls)this.myAuditControl).ResizeControl(sender, e);
+            if (this.myAuditControl != null)
+                ((IUBControls)this.myAuditControl).ResizeControl(sender, e);
         }
 
         protected override void Dispose(bool disposing)
@@ -90,7 +96,7 @@ namespace EllaVan.ChangeReporterSnapIn
             this.lbladiauditsettings = new Label();
             this.iconPictureBox = new PictureBox();
             this.label1 = new Label();
-            this.iconPictureBox.BeginInit();
+            ((ISupportInitialize)this.iconPictureBox).BeginInit();
             base.SuspendLayout();
             this.lbladiauditsettings.AutoSize = true;
             this.lbladiauditsettings.Font = new Font("Segoe UI", 12f, FontStyle.Regular, GraphicsUnit.Point, 0xcc);
@@ -126,7 +132,7 @@ namespace EllaVan.ChangeReporterSnapIn
             base.Controls.SetChildIndex(this.iconPictureBox, 0);
             base.Controls.SetChildIndex(this.lbladiauditsettings, 0);
             base.Controls.SetChildIndex(this.label1, 0);
-            this.iconPictureBox.EndInit();
+            ((ISupportInitialize)this.iconPictureBox).EndInit();
             base.ResumeLayout(false);
             base.PerformLayout();
         }
