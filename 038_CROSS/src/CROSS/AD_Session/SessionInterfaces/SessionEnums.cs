@@ -36,11 +36,11 @@ namespace sessioninterfaces
         RealTime = 22,
         espIUT = 23,
         espPen = 24,
-        MetaPENProvider = espPen,
         MetaPENADFamiliarProvider = 25,
         eSPNetAuditor = 26,
         eSPOrigLogonLogoffTracker = 27,
-        eSPRecentLogonLogoffTracker = 28
+        eSPRecentLogonLogoffTracker = 28,
+        MetaPENProvider = 29
     }
 
     /// <summary>
