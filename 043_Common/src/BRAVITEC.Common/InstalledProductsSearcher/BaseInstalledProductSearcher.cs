@@ -1,11 +1,11 @@
 using System;
-using BRAVITEC.Common.Errors;
+using UAVR.Common.Errors;
 using Microsoft.Win32;
 using System.Collections.Generic;
 
-namespace BRAVITEC.Common.InstalledProductsSearcher
+namespace UAVR.Common.InstalledProductsSearcher
 {
-    public abstract partial class BaseInstalledProductSearcher : BaseErrorContainer, BRAVITEC.Common.Errors.IErrorContainer, IInstalledProductSearcher
+    public abstract partial class BaseInstalledProductSearcher : BaseErrorContainer, UAVR.Common.Errors.IErrorContainer, IInstalledProductSearcher
     {
         public IEnumerable<ProductInfo> GetInstalledProducts()
         {

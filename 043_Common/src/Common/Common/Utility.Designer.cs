@@ -1,4 +1,4 @@
-namespace BRAVITEC.Common
+namespace UAVR.Common
 {
 [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
 [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]

@@ -5,10 +5,11 @@ using System.IO;
 using System.Collections.Generic;
 using System.Text;
 
-namespace BRAVITEC.Common
+namespace UAVR.Common
 {
     public class ActionLogReader : IEnumerable<LogRecord>, IDisposable
     {
+        public static string actionLogFileName = ".actions.log";
         private StreamReader _stream;
         private string _filename;
         private bool _disposed;

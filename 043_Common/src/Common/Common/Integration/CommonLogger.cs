@@ -3,7 +3,7 @@ using log4net;
 
 using System;
 
-namespace BRAVITEC.Common
+namespace UAVR.Common
 {
    public class CommonLogger : ILogger
     {

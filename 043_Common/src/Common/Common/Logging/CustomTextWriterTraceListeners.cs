@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.Threading;
 
 
-namespace BRAVITEC.Common
+namespace UAVR.Common
 {
     public class CustomTextWriterTraceListener : TextWriterTraceListener
     {

@@ -1,4 +1,4 @@
-namespace BRAVITEC.Common
+namespace UAVR.Common
 {
     public class ConfigurationHolder<T> where T : IHashProvider
     {

@@ -3,7 +3,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 
 
-namespace BRAVITEC.Common
+namespace UAVR.Common
 {
     public static class DataUtils
     {

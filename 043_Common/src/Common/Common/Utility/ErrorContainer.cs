@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 
 
-namespace BRAVITEC.Common.Errors
+namespace UAVR.Common.Errors
 {
     public class BaseErrorContainer : IErrorContainer
     {

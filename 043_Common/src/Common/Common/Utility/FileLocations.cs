@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 
-namespace BRAVITEC.Common.Helpers
+namespace UAVR.Common.Helpers
 {
     public static class FileLocations
     {

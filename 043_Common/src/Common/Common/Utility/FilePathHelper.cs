@@ -3,7 +3,7 @@ using System;
 using System.Text;
 
 
-namespace BRAVITEC.Common.Helpers
+namespace UAVR.Common.Helpers
 {
     public static class FilePathHelper
     {

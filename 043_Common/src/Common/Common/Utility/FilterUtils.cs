@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 
-namespace BRAVITEC.Common
+namespace UAVR.Common
 {
     public static class FilterUtils
     {

@@ -3,7 +3,7 @@ using System;
 using System.Diagnostics;
 
 
-namespace BRAVITEC.Common
+namespace UAVR.Common
 {
     public class GenericDotNetLogger : ILogger
     {

@@ -4,7 +4,7 @@ using System.Security.Permissions;
 using System.Security.Principal;
 using System.ComponentModel;
 
-namespace BRAVITEC.Common.Impersonation
+namespace UAVR.Common.Impersonation
 {
    public class Impersonator : IDisposable
    {

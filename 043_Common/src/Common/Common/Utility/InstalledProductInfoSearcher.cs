@@ -4,13 +4,13 @@ using System.Collections.Generic;
 
 using System.Resources;
 using Microsoft.Win32;
-using BRAVITEC.Common.Errors;
-using BRAVITEC.Helpers;
+using UAVR.Common.Errors;
+using UAVR.Helpers;
 
 
-namespace BRAVITEC.Common.InstalledProductsSearcher
+namespace UAVR.Common.InstalledProductsSearcher
 {
-    public abstract class BaseInstalledProductSearcher  : BaseErrorContainer, IInstalledProductSearcher
+    public abstract partial class BaseInstalledProductSearcher  : BaseErrorContainer, IInstalledProductSearcher
     {
         private List<ProductInfo> _products;
 

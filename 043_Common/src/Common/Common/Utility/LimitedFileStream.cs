@@ -2,7 +2,7 @@ using System;
 using System.IO;
 
 
-namespace BRAVITEC.Common
+namespace UAVR.Common
 {
     public class LimitedFileStream : Stream
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace BRAVITEC.Common.Helpers
+namespace UAVR.Common.Helpers
 {
     public static class RegistryPaths
     {

@@ -3,7 +3,7 @@ using System;
 
 using System.Runtime.CompilerServices;
 
-namespace BRAVITEC.Common.Helpers
+namespace UAVR.Common.Helpers
 {
     public static class SafeMethodHelper
     {

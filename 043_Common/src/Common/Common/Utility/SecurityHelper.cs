@@ -2,7 +2,7 @@ using System.Security.Principal;
 
 
 
-namespace BRAVITEC.Common.Helpers
+namespace UAVR.Common.Helpers
 {
     public static class SecurityHelper
     {

@@ -6,7 +6,7 @@ using System.IO.Compression;
 
 using System.Security.Cryptography;
 
-namespace BRAVITEC.Common.Helpers
+namespace UAVR.Common.Helpers
 {
     public static class SerializationHelper
     {
