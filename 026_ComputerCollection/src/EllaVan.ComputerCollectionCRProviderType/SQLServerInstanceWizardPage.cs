@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using EllaVan.ChangeReporterConfigurator;
+using EllaVan.ComputerCollectionCRProviderType.Properties;
 using EllaVanLib.WizardFramework;
 using sessioninterfaces.ComputerCollectionTypes;
 using sessioninterfaces.DiscoveryControls;

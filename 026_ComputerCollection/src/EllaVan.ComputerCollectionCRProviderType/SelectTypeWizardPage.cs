@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using EllaVan.ChangeReporterConfigurator;
 using EllaVan.ComputerCollectionCRProviderType.Forms;
+using EllaVan.ComputerCollectionCRProviderType.Properties;
 using EllaVanLib.WizardFramework;
 using sessioninterfaces;
 using sessioninterfaces.ComputerCollectionTypes;

@@ -23,5 +23,11 @@ namespace EllaVan.ComputerCollectionCRProviderType
 		  set { _type = value; }
 		}
 
+		/// <summary>Whether every provider audits the object (file shares and cluster virtual servers are the file server providers' own).</summary>
+		public bool IsLocal()
+		{
+			return _type != ComputerCollectionConfiguration.strTypeShare && _type != ComputerCollectionConfiguration.strTypeClusterVirtualServer;
+		}
+
 	}
 }

@@ -10,6 +10,11 @@ namespace EllaVan.ComputerCollectionCRProviderType.Forms
 {
 	public partial class SharedObjectEditForm : Form
 	{
+		public SharedObjectEditForm()
+		{
+			InitializeComponent();
+		}
+
 		public void Initialize(DiscoverySharedObject sharedObject, List<DiscoverySharedObject> disallowedSharedObjects)
 		{
 			platform = sharedObject.Platform;
@@ -107,7 +112,7 @@ namespace EllaVan.ComputerCollectionCRProviderType.Forms
 
 		void BtnSaveClick(object sender, EventArgs e)
 		{			
-			if (sourceUserControl.ValidateSource() && NewComputerWizard.CheckINheritanceDisallowedSharedObjects(disallowedSharedObjects, SharedObject))
+			if (sourceUserControl.ValidateSource() && NewComputerWizard.IsAllowedToAdd(disallowedSharedObjects, SharedObject))
 			{
 				DialogResult = DialogResult.OK;
 				Close();

@@ -9,6 +9,12 @@ namespace EllaVan.ComputerCollectionCRProviderType
 
 		public Type Type { get { return _type; } }
 
+		public SharedObjectSourceType( Type type )
+		{
+			CheckSharedObjectSource(type);
+			SetSharedObjectSource(type);
+		}
+
 		private void SetSharedObjectSource( Type type )
 		{
 			_type = type;

@@ -53,7 +53,7 @@ namespace EllaVan.ComputerCollectionCRProviderType.Wizard
 			bool result = false;
 			if (computerNameRadioButton.Checked)
 			{
-				if (computerNameControl.ValidateSource() && NewComputerWizard.kf(ownerWizard.DisallowedSharedObjects, new DiscoverySharedObject(ownerWizard.Platform, computerNameControl.Source)))
+				if (computerNameControl.ValidateSource() && NewComputerWizard.IsAllowedToAdd(ownerWizard.DisallowedSharedObjects, new DiscoverySharedObject(ownerWizard.Platform, computerNameControl.Source)))
 				{
 					ownerWizard.Source = computerNameControl.Source;
 					ownerWizard.ImportMode = false;
@@ -66,7 +66,7 @@ namespace EllaVan.ComputerCollectionCRProviderType.Wizard
 			}
 			if (ipRangeRadioButton.Checked)
 			{
-				if (ipRangeControl.ValidateSource() && ipRangeControl.ValidateRangeSize(65792u) && NewComputerWizard.kf(ownerWizard.DisallowedSharedObjects, new DiscoverySharedObject(ownerWizard.Platform, ipRangeControl.Source)))
+				if (ipRangeControl.ValidateSource() && ipRangeControl.ValidateRangeSize(65792u) && NewComputerWizard.IsAllowedToAdd(ownerWizard.DisallowedSharedObjects, new DiscoverySharedObject(ownerWizard.Platform, ipRangeControl.Source)))
 				{
 					ownerWizard.Source = ipRangeControl.Source;
 					ownerWizard.ImportMode = false;
@@ -83,7 +83,7 @@ namespace EllaVan.ComputerCollectionCRProviderType.Wizard
 				if (valid)
 				{
 					SharedObjectSource source = adContainerControl.Source;
-					valid = NewComputerWizard.kf(ownerWizard.DisallowedSharedObjects, new DiscoverySharedObject(ownerWizard.Platform, source));
+					valid = NewComputerWizard.IsAllowedToAdd(ownerWizard.DisallowedSharedObjects, new DiscoverySharedObject(ownerWizard.Platform, source));
 					if (valid)
 					{
 						ownerWizard.Source = adContainerControl.Source;
@@ -135,7 +135,7 @@ namespace EllaVan.ComputerCollectionCRProviderType.Wizard
 							MessageBox.Show(message, ResStrings.CH, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 						}
 					}
-					else if (NewComputerWizard.kf(ownerWizard.DisallowedSharedObjects, new DiscoverySharedObject(ownerWizard.Platform, fileControl.Source)))
+					else if (NewComputerWizard.IsAllowedToAdd(ownerWizard.DisallowedSharedObjects, new DiscoverySharedObject(ownerWizard.Platform, fileControl.Source)))
 					{
 						ownerWizard.Source = new FilePathSource(fileControl.FileName);
 						result = true;

@@ -6,7 +6,6 @@ using EllaVan.ChangeReporterProviderInterfaces;
 using sessioninterfaces;
 using EllaVan.ChangeReporterConfigurator;
 using sessioninterfaces.ComputerCollectionTypes;
-using EllaVanLib.ProductLicenseService;
 using EllaVan.ChangeReporterCommonTypes;
 using EllaVanLib;
 using EllaVanLib.SharedMemory;

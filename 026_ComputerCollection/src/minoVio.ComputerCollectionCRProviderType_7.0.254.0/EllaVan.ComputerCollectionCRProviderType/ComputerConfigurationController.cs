@@ -96,7 +96,8 @@ namespace EllaVan.ComputerCollectionCRProviderType
 
         private bool IsLocal(DiscoverySharedObject dso)
         {
-            return ConfHelper.ConvertToLegacy(dso).IsLocal();
+            SharedObject legacy = ConfHelper.ConvertToLegacy(dso);
+            return legacy != null && legacy.IsLocal();
         }
 
         private ComputerCollectionConfigurator Clone(ComputerCollectionConfigurator conf)
@@ -141,7 +142,7 @@ namespace EllaVan.ComputerCollectionCRProviderType
             if (sources == null)
                 return IsLocal(dso);
             List<SharedObjectSourceType> supportedList = new List<SharedObjectSourceType>(sources.RenviDex());
-            return supportedList.Exists(src => src == dso.Source);
+            return supportedList.Exists(src => src.Type == dso.Source.GetType());
         }
 
         private ISupportedRenviDex GetSourceList(ProviderReference providerReference)

@@ -1,0 +1,58 @@
+using System;
+using EllaVan.ChangeReporterConfigurator;
+using EllaVan.ChangeReporterProviderInterfaces;
+using EllaVan.ComputerCollectionCRProviderType.Wizard;
+using EllaVanLib.WizardFramework;
+using Microsoft.ManagementConsole;
+
+namespace EllaVan.ComputerCollectionCRProviderType
+{
+    /// <summary>
+    /// The Computer Collection type as a provider of the console (IChangeReporterProviderInterfaces2): a provider that
+    /// audits Computer Collection managed objects hands it on. Its pane is the Scope tab, its page of the new managed
+    /// object wizard lists the scope; it adds no nodes of its own.
+    /// </summary>
+    public class ComputerCollectionProvider : IChangeReporterProvider2, IChangeReporterProviderType2
+    {
+        public Type FormType
+        {
+            get { return typeof(ComputerCollectionUserControl); }
+        }
+
+        public Type ViewType
+        {
+            get { return typeof(ProviderFormView); }
+        }
+
+        public WizardPage WizardPage(WizardSheet wizard, object managedObject)
+        {
+            return new ScopeWizardPage(wizard, (ManagedObject)managedObject);
+        }
+
+        public object SnapInNodes(IChangeReporterProviderClientProxy2 provider, object parentNode)
+        {
+            return new ScopeNode(true).Children;
+        }
+
+        /// <summary>The scope was changed (<see cref="ComputerCollectionEventArgs"/>): it is saved already, nothing more to do here.</summary>
+        public void Update(IChangeReporterProviderClientProxy2 clientProxy, object sender, EventArgs args)
+        {
+        }
+    }
+
+    /// <summary>What the Scope tab tells the providers of a managed object when its scope changed.</summary>
+    public class ComputerCollectionEventArgs : EventArgs
+    {
+        private readonly ManagedObject managedObject;
+
+        public ComputerCollectionEventArgs(ManagedObject managedObject)
+        {
+            this.managedObject = managedObject;
+        }
+
+        public ManagedObject ManagedObject
+        {
+            get { return managedObject; }
+        }
+    }
+}
