@@ -8,7 +8,9 @@ namespace UAVR.AgentStatuses
         Undefined,
         Install,
         Upgrade,
-        UnInstall
+        UnInstall,
+        Update = Upgrade,
+        Uninstall = UnInstall
     }
 
     public enum InstallationStatus
@@ -17,7 +19,8 @@ namespace UAVR.AgentStatuses
         Pending,
 
         Failed,
-        Completed
+        Completed,
+        Success = Completed
     }
 
     [Serializable]

@@ -16,7 +16,7 @@ namespace EllaVan.UAVRProvider.Forms
 
         private Mode mode;
 
-        public AddOrEditApplicationFilterForm(EllaVan.UAVRProvider.Configuration.ApplicationFilterItem editFilterItem)
+        public AddOrEditApplicationFilterForm(global::Configuration.ApplicationFilterItem editFilterItem)
             : this(Mode.Update)
         {
             setFieldText(editFilterItem);
@@ -33,7 +33,7 @@ namespace EllaVan.UAVRProvider.Forms
             setMode(mode);
         }
 
-        private void setFieldText(UAVRProvider.Configuration.ApplicationFilterItem editFilterItem)
+        private void setFieldText(global::Configuration.ApplicationFilterItem editFilterItem)
         {
             ApplicationTextBox.Text = editFilterItem.application;
             WindowNameTextBox.Text = editFilterItem.windowName;
@@ -61,11 +61,11 @@ namespace EllaVan.UAVRProvider.Forms
             return string.IsNullOrEmpty(trimmedText) ? "" : trimmedText;
         }
 
-        public UAVRProvider.Configuration.ApplicationFilterItem InputResult
+        public global::Configuration.ApplicationFilterItem InputResult
         {
             get
             {
-                return new UAVRProvider.Configuration.ApplicationFilterItem(
+                return new global::Configuration.ApplicationFilterItem(
                 correctItemEmptyValue(ApplicationTextBox.Text), correctItemEmptyValue(WindowNameTextBox.Text));
             }
         }
@@ -82,7 +82,7 @@ namespace EllaVan.UAVRProvider.Forms
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public Func<UAVRProvider.Configuration.ApplicationFilterItem, Mode, string> ValidationRule { get; set; }
+        public Func<global::Configuration.ApplicationFilterItem, Mode, string> ValidationRule { get; set; }
 
         private void AddOrEditApplicationForm_FormClosing(object sender, FormClosingEventArgs e)
         {

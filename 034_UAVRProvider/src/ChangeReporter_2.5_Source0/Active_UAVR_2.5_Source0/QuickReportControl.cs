@@ -139,7 +139,7 @@ namespace EllaVan.UAVRProvider.Forms.Controls
             {
                 string repositoryName = UAVR.Common.Helpers.FilePathHelper.FixPath(this._configurator.Configuration.Settings.RepositorySettings.StoreDataPath);
 
-                string databasePath = Path.Combine(repositoryName,"MonitoredObjects\\" + moName);
+                string databasePath = Path.Combine(Path.Combine(repositoryName, "MonitoredObjects"), moName);
                 db = new SessionDatabase();
                 db.StoragePath = databasePath;
             }
@@ -286,7 +286,9 @@ namespace EllaVan.UAVRProvider.Forms.Controls
                         var report = new AdHocReport();
                         report.ProgressEvent += this.ReportProgress;
                         int addedSessionCount = report.Generate(this.Database(), queryParams, reportWriter);
-                        this.reportReadyHandler(reportWriter.ToString(), addedSessionCount, queryParams);
+                        string reportFile = Path.Combine(Path.GetTempPath(), "UAVR_" + Guid.NewGuid().ToString("N"));
+                        File.WriteAllText(reportFile + UAVR.ServerLib.Report.ReportConstants.HtmlReportExtension, reportWriter.ToString());
+                        this.reportReadyHandler(reportFile, addedSessionCount, queryParams);
                     }
                 }
             }

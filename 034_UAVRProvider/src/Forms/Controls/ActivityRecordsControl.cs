@@ -3,7 +3,6 @@ using sessioninterfaces;
 using Microsoft.VisualBasic.PowerPacks;
 using Microsoft.ManagementConsole;
 using EllaVan.UAVRProvider.Helpers;
-using EllaVan.UAVRProvider.Configuration;
 using EllaVan.UAVRProvider;
 
 namespace EllaVan.UAVRProvider.Forms.Controls

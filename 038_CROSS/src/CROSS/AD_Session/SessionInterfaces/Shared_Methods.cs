@@ -268,5 +268,34 @@ namespace sessioninterfaces
             }
             Registry.LocalMachine.DeleteSubKeyTree(prevKeyName, false);
         }
+
+        /// <summary>
+        /// The licence line of a provider view: the edition or the licence problem, a link named "E279E356429" that opens
+        /// the licence dialog and one named "E279E356417" to send feedback.
+        /// </summary>
+        public static LinkLabel GetLicenseTypeLink(string productName, string productCode, bool isEvaluation, bool isEvaluationExpired,
+            bool isSupportExpired, bool hasFreeVersionConstraints, bool isMaintenanceContractExpired)
+        {
+            string state = isEvaluationExpired ? "the evaluation period has expired"
+                : isEvaluation ? "evaluation version"
+                : hasFreeVersionConstraints ? "free version"
+                : isSupportExpired || isMaintenanceContractExpired ? "the support period has expired"
+                : "licensed";
+            const string licenseText = "Enter license";
+            const string feedbackText = "Send feedback";
+            var link = new LinkLabel();
+            link.Text = string.Format("{0} ({1}): {2}. {3} | {4}", productName, productCode, state, licenseText, feedbackText);
+            link.Links.Clear();
+            link.Links.Add(new LinkLabel.Link(link.Text.IndexOf(licenseText, StringComparison.Ordinal), licenseText.Length) { Name = "E279E356429" });
+            link.Links.Add(new LinkLabel.Link(link.Text.IndexOf(feedbackText, StringComparison.Ordinal), feedbackText.Length) { Name = "E279E356417" });
+            return link;
+        }
+
+        /// <summary>Shows or hides the controls of a view's menu (the entries a free version lacks).</summary>
+        public static void ShowMenu(List<Control> controls, bool visible)
+        {
+            foreach (Control control in controls)
+                control.Visible = visible;
+        }
     }
 }

@@ -171,7 +171,7 @@ namespace EllaVan.ChangeReporterProviderInterfaces
         /// <summary>
         /// Represents a value of type <see cref="bool"/> which identifies whether native console audit is enabled.
         /// </summary>
-        IsConsoleAuditEnabled = 0x14,
+        IsConsoleAuditEnabled = ConsoleAudit,
         /// <summary>
         /// Represents a value of type <see cref="bool"/> which identifies whether the quick report is enabled.
         /// </summary>

@@ -3,7 +3,7 @@ namespace EllaVan.ChangeReporterProviderInterfaces
     public class ReadProviderConsoleAuditInfoParameter :
         ProviderCommandInputParameter
     {
-        public enum ConsoleAuditStatus {Off, On}
+        public enum ConsoleAuditStatus {Off, On, AuditDisabled = Off, AuditEnabled = On}
         public ReadProviderConsoleAuditInfoParameter(IChangeReporterProviderClientProxy providerProxy) :
             base(providerProxy)
         {

@@ -41,14 +41,14 @@ namespace EllaVan.UAVRProvider.Forms.Controls {
             resources.ApplyResources(this.add, "add");
             this.add.Name = "add";
             this.add.UseVisualStyleBackColor = true;
-            this.add.Click += new System.EventHandler(this.OnRemoveClicked);
+            this.add.Click += new System.EventHandler(this.OnAddFilterButtonClick);
             // 
             // remove
             // 
             resources.ApplyResources(this.remove, "remove");
             this.remove.Name = "remove";
             this.remove.UseVisualStyleBackColor = true;
-            this.remove.Click += new System.EventHandler(this.OnAddFilterButtonClick);
+            this.remove.Click += new System.EventHandler(this.OnRemoveClicked);
             // 
             // filters
             // 

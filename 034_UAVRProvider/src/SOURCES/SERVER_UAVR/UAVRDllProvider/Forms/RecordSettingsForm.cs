@@ -312,9 +312,9 @@ namespace EllaVan.UAVRProvider.Forms
             this.mCfg.videoCfg.bitLoss = this.compressionTrackBar.Value;
             this.mCfg.videoCfg.fps = Frames[this.framerateTrackBar.Value];
             var sesCfg = this.mCfg.sessionCfg;
-            sesCfg.maxSessionLength = Convert.ToInt64(this.maximumSessionTextBox.Value);
-		    sesCfg.idleTimeout = Convert.ToInt64(this.idleTextBox.Value);
-		    sesCfg.minFreeSpace = Convert.ToUInt64(this.freeMemoryTextBox.Value);
+            sesCfg.maxSessionLength = Convert.ToUInt32(this.maximumSessionTextBox.Value);
+		    sesCfg.idleTimeout = Convert.ToUInt32(this.idleTextBox.Value);
+		    sesCfg.minFreeSpace = Convert.ToInt64(this.freeMemoryTextBox.Value);
 
             this.mCfg.videoRetentionEnabled = enableRetentionEdit.Checked;
             this.mCfg.videoRetentionPeriodDays = (int)daysEdit.Value == 0 ? 7 : (int)daysEdit.Value;

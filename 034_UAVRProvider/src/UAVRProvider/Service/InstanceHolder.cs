@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.ServiceProcess;
+using Microsoft.Win32;
+using UAVR.ServerLib;
+using UAVR.ServerLib.AgentStatuses;
+
+/// <summary>
+/// The UAVR server as the console reaches it: the state of its Windows service, and its agents through .NET Remoting
+/// (tcp://[ServerName]:[ServerPort]/ManagedAgents and /IServerToolboxFacade; the values are read from
+/// HKLM\SOFTWARE\EllaVan\User Activity Video Reporter, by default this computer and port 8095).
+/// </summary>
+internal sealed class InstanceHolder
+{
+    internal const string ServiceName = "UAVRServer";
+    internal const string ManagedAgentsUri = "ManagedAgents";
+    internal const string ToolboxUri = "IServerToolboxFacade";
+
+    private static readonly InstanceHolder instance = new InstanceHolder();
+    private static readonly ServerClient client = new ServerClient();
+
+    internal static InstanceHolder GetInstance()
+    {
+        return instance;
+    }
+
+    /// <summary>The UAVR server's agents.</summary>
+    internal static ServerClient an()
+    {
+        return client;
+    }
+
+    internal ServiceControllerStatus GetServiceState()
+    {
+        using (var controller = new ServiceController(ServiceName))
+            return controller.Status;
+    }
+
+    internal sealed class ServerClient
+    {
+        private static string Url(string uri)
+        {
+            string server = "localhost";
+            int port = 8095;
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\EllaVan\" + DisplayResources.DisplayText05()))
+            {
+                if (key != null)
+                {
+                    server = Convert.ToString(key.GetValue("ServerName", server));
+                    port = Convert.ToInt32(key.GetValue("ServerPort", port));
+                }
+            }
+            return string.Format("tcp://{0}:{1}/{2}", server, port, uri);
+        }
+
+        /// <summary>The agents of a managed object and their states.</summary>
+        internal IEnumerable<AgentStatusDto> an(string managedObjectName)
+        {
+            var agents = (IManagedAgents)Activator.GetObject(typeof(IManagedAgents), Url(ManagedAgentsUri));
+            return agents.GetAgentCollection(managedObjectName);
+        }
+
+        /// <summary>Removes (uninstalls) the agent of a computer.</summary>
+        internal void an(string managedObjectName, string uniqID)
+        {
+            ((IServerToolboxFacade)Activator.GetObject(typeof(IServerToolboxFacade), Url(ToolboxUri))).ForceRemoveAgent(managedObjectName, uniqID);
+        }
+
+        /// <summary>Installs the agent of a computer again.</summary>
+        internal void ao(string managedObjectName, string uniqID)
+        {
+            ((IServerToolboxFacade)Activator.GetObject(typeof(IServerToolboxFacade), Url(ToolboxUri))).RetryInstallation(managedObjectName, uniqID);
+        }
+    }
+}
