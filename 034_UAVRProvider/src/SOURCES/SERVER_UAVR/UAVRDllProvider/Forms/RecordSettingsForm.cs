@@ -49,6 +49,10 @@ namespace EllaVan.UAVRProvider.Forms
             this.LoadConfiguration();
         }
 
+        // The session settings are kept in milliseconds and bytes; the form shows hours, minutes and megabytes.
+        private const uint HourMs = 3600000, MinuteMs = 60000;
+        private const long MegaByte = 1048576;
+
         private static readonly double[] Frames = new double[]{0.5, 1, 2, 5, 10, 15};
 
         protected override void Dispose(bool disposing)
@@ -297,9 +301,9 @@ namespace EllaVan.UAVRProvider.Forms
 
 	        this.framerateTrackBar.Value = indx;
 	        
-			this.maximumSessionTextBox.Value = Convert.ToInt32(this.mCfg.sessionCfg.maxSessionLength);
-			this.idleTextBox.Value = Convert.ToInt32(this.mCfg.sessionCfg.idleTimeout);
-			this.freeMemoryTextBox.Value = Convert.ToInt32(this.mCfg.sessionCfg.minFreeSpace);
+			this.maximumSessionTextBox.Value = Convert.ToInt32(this.mCfg.sessionCfg.maxSessionLength / HourMs);
+			this.idleTextBox.Value = Convert.ToInt32(this.mCfg.sessionCfg.idleTimeout / MinuteMs);
+			this.freeMemoryTextBox.Value = Convert.ToInt32(this.mCfg.sessionCfg.minFreeSpace / MegaByte);
 
             this.enableRetentionEdit.Checked = this.mCfg.videoRetentionEnabled;
             this.daysEdit.Value = this.mCfg.videoRetentionPeriodDays < daysEdit.Minimum || this.mCfg.videoRetentionPeriodDays > daysEdit.Maximum ? 7 : this.mCfg.videoRetentionPeriodDays;
@@ -312,9 +316,9 @@ namespace EllaVan.UAVRProvider.Forms
             this.mCfg.videoCfg.bitLoss = this.compressionTrackBar.Value;
             this.mCfg.videoCfg.fps = Frames[this.framerateTrackBar.Value];
             var sesCfg = this.mCfg.sessionCfg;
-            sesCfg.maxSessionLength = Convert.ToUInt32(this.maximumSessionTextBox.Value);
-		    sesCfg.idleTimeout = Convert.ToUInt32(this.idleTextBox.Value);
-		    sesCfg.minFreeSpace = Convert.ToInt64(this.freeMemoryTextBox.Value);
+            sesCfg.maxSessionLength = Convert.ToUInt32(this.maximumSessionTextBox.Value) * HourMs;
+		    sesCfg.idleTimeout = Convert.ToUInt32(this.idleTextBox.Value) * MinuteMs;
+		    sesCfg.minFreeSpace = Convert.ToInt64(this.freeMemoryTextBox.Value) * MegaByte;
 
             this.mCfg.videoRetentionEnabled = enableRetentionEdit.Checked;
             this.mCfg.videoRetentionPeriodDays = (int)daysEdit.Value == 0 ? 7 : (int)daysEdit.Value;
