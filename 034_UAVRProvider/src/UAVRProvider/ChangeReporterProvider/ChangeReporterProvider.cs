@@ -357,7 +357,7 @@ namespace EllaVan.UAVRProvider
             }
             catch (Exception ex)
             {
-                Trace.TraceError(Strings.Failed_to_create_share_to_the_folder__0__with_error__1, ex.Message);
+                Trace.TraceError(Strings.Failed_to_create_share_to_the_folder__0__with_error__1, path, ex.Message);
             }
         }
 
