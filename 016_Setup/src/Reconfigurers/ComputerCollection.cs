@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UAVR;
-using UAVR.TraceService;
+using static UAVR.TraceService;
 using UAVRServer.ManagedObjectManagement;
 using UAVRServer.ManagedObjectManagement.ComputerManagement;
 using UAVRServer.ManagedObjectManagement.ComputerManagement.ComputerRegistry;

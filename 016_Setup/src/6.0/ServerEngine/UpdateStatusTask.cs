@@ -3,7 +3,7 @@ using Ellavan.UAVR.Server.Interfaces;
 using Ellavan.UAVR.Server.Interfaces.ManagedObject;
 using TaskLib;
 using UavrServer.ManagedObjectManagement;
-using UAVR.TraceService;
+using static UAVR.TraceService;
 
 namespace UAVRServer
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Ellavan.UAVR.Common.EventLog;
-using UAVR.TraceService;
+using static UAVR.TraceService;
 using TaskLib;
 using UavrServer.ManagedObjectManagement;
 using StringResources = UAVRServer.StringResources;

@@ -2,7 +2,7 @@ namespace UavrServer.Tasks
 {
     using System;
 
-    using UAVR.TraceService;
+    using static UAVR.TraceService;
 
     using TaskLib;
 

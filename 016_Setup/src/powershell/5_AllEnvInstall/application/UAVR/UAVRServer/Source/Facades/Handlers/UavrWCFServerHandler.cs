@@ -17,7 +17,7 @@ using UavrServer.ManagedObjectManagement;
 using UAVRServer.AgentInstallation;
 using UAVRServer.ManagedObjectManagement.ComputerManagement.ComputerRegistry;
 using UAVRServer.ManagedObjectManagement.ComputerManagement.Interfaces;
-using static Ellavan.UAVR.Common.TraceService;
+using static UAVR.TraceService;
 
 namespace UAVRServer.Facades.Handlers
 {
