@@ -31,7 +31,7 @@ namespace ComputerCollectionManagement
         {
             // restrict sources
             var sharedObjectsFilter = new SharedObjectFilter(new Platform[] { PlatformCollection.DefaulCollection[4] });
-            sharedObjectsFilter.FilterSupportedSharedObjects(objects);
+            objects = sharedObjectsFilter.FilterSupportedSharedObjects(objects);
             sources = CreateSources(computerSourceFactory, objects);
         }
 

@@ -271,6 +271,9 @@ namespace EllaVan.ComputerCollectionCRProviderType.Wizard
 			lstTypes.UseCompatibleStateImageBehavior = false;
 			lstTypes.View = System.Windows.Forms.View.Details;
 			lstTypes.ItemSelectionChanged += WizardListViewSelectionChanged;
+			lstTypes.ContextMenuStrip = new ContextMenuStrip();
+			lstTypes.ContextMenuStrip.Items.Add("New platform...", null, NewPlatformButtonClick);
+			lstTypes.ContextMenuStrip.Items.Add("Remove platform", null, RemovePlatformClick);
 			colHeader.Text = "";
 			colHeader.Width = 408;
 			rtbDescription.Anchor =

@@ -1,18 +1,21 @@
 using System;
+using System.Collections.Generic;
 using EllaVan.ChangeReporterConfigurator;
 using EllaVan.ChangeReporterProviderInterfaces;
 using EllaVan.ComputerCollectionCRProviderType.Wizard;
 using EllaVanLib.WizardFramework;
 using Microsoft.ManagementConsole;
+using sessioninterfaces.ComputerCollectionTypes;
 
 namespace EllaVan.ComputerCollectionCRProviderType
 {
     /// <summary>
     /// The Computer Collection type as a provider of the console (IChangeReporterProviderInterfaces2): a provider that
     /// audits Computer Collection managed objects hands it on. Its pane is the Scope tab, its page of the new managed
-    /// object wizard lists the scope; it adds no nodes of its own.
+    /// object wizard lists the scope; it adds no nodes of its own. The provider audits the computers of the scope: the
+    /// sources that name or discover computers (those the recording server's ComputerCollectionManagement reads).
     /// </summary>
-    public class ComputerCollectionProvider : IChangeReporterProvider2, IChangeReporterProviderType2
+    public class ComputerCollectionProvider : IChangeReporterProvider2, IChangeReporterProviderType2, ISupportedRenviDex
     {
         public Type FormType
         {
@@ -32,6 +35,15 @@ namespace EllaVan.ComputerCollectionCRProviderType
         public object SnapInNodes(IChangeReporterProviderClientProxy2 provider, object parentNode)
         {
             return new ScopeNode(true).Children;
+        }
+
+        public IEnumerable<SharedObjectSourceType> RenviDex()
+        {
+            return new[]
+            {
+                new SharedObjectSourceType(typeof(ComputerNameSource)), new SharedObjectSourceType(typeof(IPRangeSource)),
+                new SharedObjectSourceType(typeof(ADContainerSource)), new SharedObjectSourceType(typeof(FilePathSource))
+            };
         }
 
         /// <summary>The scope was changed (<see cref="ComputerCollectionEventArgs"/>): it is saved already, nothing more to do here.</summary>

@@ -91,6 +91,7 @@ namespace EllaVan.ChangeReporterSnapIn
         private void OnViewShown()
         {
             ResumePolling();
+            ((IEllaVanFormView)this).OnShow();
         }
 
         private void ForEachDo(Action<IProviderStateController> action)
