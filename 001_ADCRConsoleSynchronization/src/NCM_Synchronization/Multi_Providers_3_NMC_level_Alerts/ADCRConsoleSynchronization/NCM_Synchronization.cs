@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using EllaVan.ChangeReporterConfigurator;
 using System.Collections;
 using EllaVanLib.TaskScheduler;
@@ -28,6 +29,11 @@ namespace EllaVan.NMCSynchronizationClass
 		public string Accpass;
 		private static string g_ProviderName = string.Empty;
 
+		public NCM_Synchronization()
+		{
+			m_supported_platform_providers = new List<sessioninterfaces.eSessionProvider> { sessioninterfaces.eSessionProvider.Active_Directory, sessioninterfaces.eSessionProvider.Group_Policies, sessioninterfaces.eSessionProvider.Exchange };
+		}
+
 		public sessioninterfaces.eSessionProvider GetProviderTypeEnum(string prov_display_name)
 		{
 			if (m_NCR_Config.MetaProviders.Keys.Contains(prov_display_name))
@@ -45,7 +51,7 @@ namespace EllaVan.NMCSynchronizationClass
 			ADCRLib.SheduleTaskNames shedTaskNames = new ADCRLib.SheduleTaskNames();
 			string taskName = string.Empty;
 			List<string> existingTaskNames = new List<string>();
-			ChangeReporterProviderLib.Shared_Methods.GetShedTaskRealName(false, shedTaskNames, string.Empty, ref taskName, out existingTaskNames, true);
+			sessioninterfaces.Shared_Methods.GetShedTaskRealName(false, shedTaskNames, string.Empty, ref taskName, out existingTaskNames, true);
 
 			if (existingTaskNames.Count > 1)
 			{
@@ -493,7 +499,7 @@ namespace EllaVan.NMCSynchronizationClass
 		private static void AddGroupPoliciesConfigProviderOption(EllaVan.ChangeReporterConfigurator.ManagedObject aDConfigManOb)
 		{
 			EllaVan.ChangeReporterConfigurator.ProviderReference aDConfigProifderRef = new EllaVan.ChangeReporterConfigurator.ProviderReference();
-			aDConfigProifderRef.ProviderName = ChangeReporterProviderLib.Constants.ST_ProdNames.strADCRGPProviderName;
+			aDConfigProifderRef.ProviderName = ADCRLib.ChangeReporterProviderLib.Constants.ST_ProdNames.strADCRGPProviderName;
 			aDConfigProifderRef.ManagedObjectName = aDConfigManOb.Name;
 			EllaVan.GPChangeReporterProvider.GPCRConfigurator objGPConfigurator = new EllaVan.GPChangeReporterProvider.GPCRConfigurator();
 			aDConfigProifderRef.ProviderConfiguration = objGPConfigurator.DefaultConfiguration;
@@ -507,7 +513,7 @@ namespace EllaVan.NMCSynchronizationClass
 		{
 
 			EllaVan.ChangeReporterConfigurator.ProviderReference aDConfigProifderRef = new EllaVan.ChangeReporterConfigurator.ProviderReference();
-			aDConfigProifderRef.ProviderName = ChangeReporterProviderLib.Constants.ST_ProdNames.strADCRExchProviderName;
+			aDConfigProifderRef.ProviderName = ADCRLib.ChangeReporterProviderLib.Constants.ST_ProdNames.strADCRExchProviderName;
 			aDConfigProifderRef.ManagedObjectName = aDConfigManOb.Name;
 			EllaVan.ExchangeChangeReporterProvider.EXCRConfigurator objEXConfigurator = new EllaVan.ExchangeChangeReporterProvider.EXCRConfigurator();
 			aDConfigProifderRef.ProviderConfiguration = objEXConfigurator.DefaultConfiguration;
@@ -523,7 +529,7 @@ namespace EllaVan.NMCSynchronizationClass
 		private static void AddADCRConfigProviderOption(EllaVan.ChangeReporterConfigurator.ManagedObject aDConfigManOb)
 		{
 			EllaVan.ChangeReporterConfigurator.ProviderReference aDConfigProifderRef = new EllaVan.ChangeReporterConfigurator.ProviderReference();
-			aDConfigProifderRef.ProviderName = ChangeReporterProviderLib.Constants.ST_ProdNames.strADCharReportName;
+			aDConfigProifderRef.ProviderName = ADCRLib.ChangeReporterProviderLib.Constants.ST_ProdNames.strADCharReportName;
 			aDConfigProifderRef.ManagedObjectName = aDConfigManOb.Name;
 			EllaVan.ADChangeReporterProvider.ADCRConfigurator adcrConfigurator = new EllaVan.ADChangeReporterProvider.ADCRConfigurator();
 			aDConfigProifderRef.ProviderConfiguration = adcrConfigurator.DefaultConfiguration;

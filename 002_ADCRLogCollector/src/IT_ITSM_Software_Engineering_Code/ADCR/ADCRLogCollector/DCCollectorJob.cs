@@ -152,7 +152,7 @@ public sealed class SnapshotJob
         catch (Exception e)
         {
             string sError = string.Format(Resources2.GetErrorDetailFormat(), m_sDC, e.Message);
-            int hResult = (int)e.GetType().GetProperty(StringTable.cl(287030214), BindingFlags.Instance | BindingFlags.NonPublic).GetValue(e, null);
+            int hResult = (int)e.GetType().GetProperty(StringTable.cl(287030214), BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(e, null);
             if (hResult == E_FAIL && sError.Contains(StringTable.cl(287030228)))
                 sError += StringTable.cl(287030257);
             m_liErrors.Add(sError);

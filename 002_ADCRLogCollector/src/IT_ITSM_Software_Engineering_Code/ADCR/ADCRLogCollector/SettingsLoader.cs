@@ -12,7 +12,7 @@ public sealed class SettingsLoader
         ServerOptions options = new ServerOptions();
         options.bv(readonlymode ? CollectionMode.asAgent : CollectionMode.asRemote);
 
-        string configPath = Process.GetCurrentProcess().MainModule.FileName;
+        string configPath = typeof(SettingsLoader).Assembly.Location;
         configPath = configPath.Remove(configPath.LastIndexOf(StringTable.cl(287031035)));
         configPath = Path.Combine(configPath, StringTable.cl(287030915));
 

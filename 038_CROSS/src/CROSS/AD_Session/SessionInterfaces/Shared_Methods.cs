@@ -28,6 +28,7 @@ namespace sessioninterfaces
             { eSessionProvider.ELMVista, "Event Log Manager" },
             { eSessionProvider.VM, "VMware Change Reporter" },
             { eSessionProvider.spVMEnterprise, "VMware Change Reporter" },
+            { eSessionProvider.Active_Directory, "Active Directory Change Reporter" },
         };
 
         /// <summary>
@@ -85,6 +86,15 @@ namespace sessioninterfaces
         public static string GetProviderLibName(eSessionProvider provider)
         {
             return GetProviderRegistryValue(GetProviderProductCode(provider), "LibName", string.Empty);
+        }
+
+        /// <summary>A managed object's folder of that kind in the provider's install folder: [install]\[kind]\[encoded name]; made when asked.</summary>
+        public static string GetDataFolderForManagedObject(eSessionProvider provider, EllaVanFolders folder, string managedObjectName, bool create)
+        {
+            string path = Path.Combine(Path.Combine(GetProviderIntallPath(provider), folder.ToString()), ConvertNormalToEncodedManObjName(managedObjectName));
+            if (create)
+                Directory.CreateDirectory(path);
+            return path;
         }
 
         /// <summary>Ends the running session processes of a provider: the processes started from its install folder.</summary>
