@@ -34,6 +34,7 @@ namespace CRVM.Tests
                 Assert.Contains("CPUs: 2 &rarr; 4<br>Notes: Intranet web server &rarr; Intranet web server; patched=1<br>", report);
                 Assert.Contains("Memory: 16384 MB &rarr; 32768 MB", report);
                 Assert.Contains("valign=top>Available in the full version</td><td class=alt valign=top>Available in the full version</td>", report);
+                Assert.Contains("More reports are available in the full version.", report);
                 Assert.DoesNotContain("vmops", report);
 
                 string configuration = File.ReadAllText(Path.ChangeExtension(second, "config.htm"));

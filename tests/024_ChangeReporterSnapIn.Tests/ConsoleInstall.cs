@@ -167,7 +167,7 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
         public void Dispose()
         {
             if (Window != null)
-                Window.Dispose();
+                Window.Close();
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ConsoleKey))
             {
                 if (previousInstallPath == null)

@@ -64,12 +64,12 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
                 string[] texts = ErrorTexts(window);
                 Assert.Equal("The EllaVan Management Console could not start", texts[0]);
                 Assert.Contains("XML", texts[1]);
-                window.Dispose();
+                window.Close();
 
                 File.Delete(install.ConfigFile);
                 window = install.Open();
                 Assert.Contains("ChangeReporterConfiguration.xml", ErrorTexts(window)[1]);
-                window.Dispose();
+                window.Close();
             }
         }
 

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Windows.Forms;
 using EllaVan.ChangeReporterConfigurator;
 using EllaVan.ChangeReporterProviderInterfaces;
+using EllaVanLib;
+using Microsoft.Win32;
 using Microsoft.ManagementConsole;
 using Microsoft.ManagementConsole.Host;
 using Xunit;
@@ -44,10 +46,13 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
                 // The SQL reporting settings are those the SQL wizard keeps for the console.
                 SQLReportingSettingsRegistryManager registry = new SQLReportingSettingsRegistryManager(ConfigurationSettings.EllaVanManagamentConsoleName, "Database Settings");
                 SQLReportingSettings previous = registry.Load();
+                string[] namesBefore;
+                using (RegistryKey key = DatabaseSettingsKey())
+                    namesBefore = key?.GetValueNames();
                 try
                 {
                     registry.Save(new SQLReportingSettings { SQLServer = @"sql01\REPORTS", SRSReportServer = "http://sql01/ReportServer_REPORTS", SRSReportManager = "http://sql01/Reports_REPORTS" });
-                    window.Dispose();
+                    window.Close();
                     window = install.Open();
                     window.SelectNode(Settings);
                     pane = ((FormView)window.CurrentView).Control;
@@ -59,9 +64,23 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
                 }
                 finally
                 {
+                    // Save skips what had no value: remove what the test wrote where there was nothing before.
                     registry.Save(previous);
+                    using (RegistryKey key = DatabaseSettingsKey())
+                    {
+                        if (namesBefore == null)
+                            Registry.LocalMachine.DeleteSubKeyTree(key.Name.Substring(key.Name.IndexOf('\\') + 1));
+                        else
+                            foreach (string name in key.GetValueNames().Except(namesBefore))
+                                key.DeleteValue(name);
+                    }
                 }
             }
+        }
+
+        private static RegistryKey DatabaseSettingsKey()
+        {
+            return DB_Utils.GetWorkedRegistryKey(DB_Utils.GetShortProductName(ConfigurationSettings.EllaVanManagamentConsoleName), "Database Settings", true);
         }
 
         [Fact]

@@ -766,7 +766,7 @@ internal sealed class ReportGenerator
                 string strModified = newCRVMChanges.modified.ToString();
 
                 string strReportsFolder = Path.Combine(Program.EventSourceId, sessioninterfaces.Shared_Methods.ConvertNormalToEncodedManObjName(Program.CurrentTaskInfo.strDomainName));
-                strChangeReport += ResourceStrings.GetString(-1044469859) + EllaVanLib.DB_Utils.GetReportsInfo2(Program.IsFullVersion, strReportsFolder, strReportTitle, Program.EventSourceId, Program.CurrentTaskInfo.strDomainName);
+                strChangeReport += ResourceStrings.GetString(-1044469859) + EllaVanLib.DB_Utils.GetReportsInfo2(Program.IsFullVersion, strReportsFolder, LocalizedMessages.GetMessage02(), Program.EventSourceId, Program.CurrentTaskInfo.strDomainName);
 
                 strChangeReport += LocalizedMessages.GetMessage35() + strAdded +
                                    LocalizedMessages.GetMessage39() + strRemoved +
