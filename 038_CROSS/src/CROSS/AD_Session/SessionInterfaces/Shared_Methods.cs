@@ -88,15 +88,6 @@ namespace sessioninterfaces
             return GetProviderRegistryValue(GetProviderProductCode(provider), "LibName", string.Empty);
         }
 
-        /// <summary>A managed object's folder of that kind in the provider's install folder: [install]\[kind]\[encoded name]; made when asked.</summary>
-        public static string GetDataFolderForManagedObject(eSessionProvider provider, EllaVanFolders folder, string managedObjectName, bool create)
-        {
-            string path = Path.Combine(Path.Combine(GetProviderIntallPath(provider), folder.ToString()), ConvertNormalToEncodedManObjName(managedObjectName));
-            if (create)
-                Directory.CreateDirectory(path);
-            return path;
-        }
-
         /// <summary>Ends the running session processes of a provider: the processes started from its install folder.</summary>
         public static void Kill_Session_Process(eSessionProvider provider)
         {
@@ -219,6 +210,15 @@ namespace sessioninterfaces
             if (registeredTaskName.EndsWith(TaskFileExtension, StringComparison.OrdinalIgnoreCase))
                 return registeredTaskName.Substring(0, registeredTaskName.Length - TaskFileExtension.Length);
             return registeredTaskName;
+        }
+
+        /// <summary>A managed object's folder of that kind in the provider's install folder: [install]\[kind]\[encoded name]; made when asked.</summary>
+        public static string GetDataFolderForManagedObject(eSessionProvider provider, EllaVanFolders folder, string managedObjectName, bool create)
+        {
+            string path = Path.Combine(Path.Combine(GetProviderIntallPath(provider), folder.ToString()), ConvertNormalToEncodedManObjName(managedObjectName));
+            if (create)
+                Directory.CreateDirectory(path);
+            return path;
         }
 
         /// <summary>
