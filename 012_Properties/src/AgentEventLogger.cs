@@ -16,9 +16,9 @@ sealed class AgentEventLogger
         changeTypeEvents = new Dictionary<ChangeType, EventInstance>();
         warningEvents = new Dictionary<NombaAgentWarning, EventInstance>();
         dcListRefreshedTime = DateTime.MinValue;
-        adCache = new GuidNameResolver();
+        adCache = new DirectoryNameResolver();
         groupIdToName = new Dictionary<string, string>();
-        nombaLogRules = new List<PatternFilter>();
+        nombaLogRules = new List<ExclusionRule>();
 
         // initialize next dc list refresh time
         dcListRefreshedTime = DateTime.Now.AddHours(2);
@@ -69,18 +69,18 @@ sealed class AgentEventLogger
     private DateTime dcListRefreshedTime;
 
     // contains mapping of id => name
-    private GuidNameResolver adCache;
+    private DirectoryNameResolver adCache;
     private Dictionary<string, string> groupIdToName;
 
-    private List<PatternFilter> nombaLogRules;
+    private List<ExclusionRule> nombaLogRules;
 
     #endregion
 
     #region Public methods
 
-    public List<PatternFilter> GetRules() { return nombaLogRules; }
+    public List<ExclusionRule> GetRules() { return nombaLogRules; }
 
-    public void SetRules(List<PatternFilter> logRules)
+    public void SetRules(List<ExclusionRule> logRules)
     {
         this.nombaLogRules = logRules;
     }
@@ -140,8 +140,8 @@ sealed class AgentEventLogger
     {
         lock (this)
         {
-            EventConfig fields = new EventConfig(eventText);
-            Dictionary<int, string> dataFields = fields.GetDataFields();
+            EventSettings fields = new EventSettings(eventText);
+            Dictionary<int, string> dataFields = fields.GetEventFields();
     
             // collect data field values
             List<string> replacedFields = new List<string>();
@@ -151,17 +151,17 @@ sealed class AgentEventLogger
                 try
                 {
                     string key = dataFields[index];
-                    value = fields.GetSettings()[key];
+                    value = fields.GetValues()[key];
                 }
                 catch (Exception e)
                 {
-                    if (AgentService.GetLogLevel() == 3)
+                    if (ExchangeAgentService.GetTraceLevel() == 3)
                     {
                         Trace.TraceWarning(ResourceStrings2.GetString(261881151), new object[3]
                         {
                             dataFields[index],
                             e.Message,
-                            fields.GetSettings()[ResourceStrings2.GetString(261881298)]
+                            fields.GetValues()[ResourceStrings2.GetString(261881298)]
                         });
                     }
                     value = string.Empty;
@@ -169,19 +169,19 @@ sealed class AgentEventLogger
                 replacedFields.Add(value);
             }
 
-            string senderOu = fields.GetSettings()[ResourceStrings2.GetString(261880803)];
+            string senderOu = fields.GetValues()[ResourceStrings2.GetString(261880803)];
 
             if (!CheckLogRuleMatch(senderOu, ResourceStrings2.GetString(261880803))
-                && (!fields.GetSettings().ContainsKey(ResourceStrings2.GetString(261881319)) 
-                    || !CheckLogRuleMatch(fields.GetSettings()[ResourceStrings2.GetString(261881319)], ResourceStrings2.GetString(261881319))))
+                && (!fields.GetValues().ContainsKey(ResourceStrings2.GetString(261881319)) 
+                    || !CheckLogRuleMatch(fields.GetValues()[ResourceStrings2.GetString(261881319)], ResourceStrings2.GetString(261881319))))
             {
                 // add computer ou
-                string computerOu = GetOUByID(fields.GetSettings()[ResourceStrings2.GetString(261881332)]);
+                string computerOu = GetOUByID(fields.GetValues()[ResourceStrings2.GetString(261881332)]);
                 if (string.IsNullOrEmpty(computerOu) || exclusions == null || !exclusions.Contains(senderOu, computerOu))
                 {
                     replacedFields.Add(computerOu);
                     this.InitDiagnostics();
-                    EventInstance evt = changeTypeEvents[(ChangeType)Enum.Parse(typeof(ChangeType), fields.GetSettings()[ResourceStrings2.GetString(261881298)], true)];
+                    EventInstance evt = changeTypeEvents[(ChangeType)Enum.Parse(typeof(ChangeType), fields.GetValues()[ResourceStrings2.GetString(261881298)], true)];
                     EventLog.WriteEvent(ResourceStrings2.GetString(261881227), evt, replacedFields.ToArray());
                 }
             }
@@ -196,9 +196,9 @@ sealed class AgentEventLogger
             // refresh AD cache
             if (dcListRefreshedTime < DateTime.Now)
             {
-                adCache = new GuidNameResolver();
+                adCache = new DirectoryNameResolver();
                 dcListRefreshedTime = DateTime.Now.AddHours(2);
-                if (AgentService.GetLogLevel() == 3)
+                if (ExchangeAgentService.GetTraceLevel() == 3)
                     Trace.TraceInformation(ResourceStrings2.GetString(261881273));
             }
 
@@ -206,7 +206,7 @@ sealed class AgentEventLogger
             {
                 bool found = false;
 
-                result = adCache.ResolveName(id, DomainResolver.GetDomainName(), ref found);
+                result = adCache.ResolveName(id, DomainLocator.GetDomainName(), ref found);
 
                 result = found ? result : string.Empty;
 
@@ -224,14 +224,14 @@ sealed class AgentEventLogger
 
     private bool CheckLogRuleMatch(string ou, string fieldName)
     {
-        foreach (PatternFilter rule in nombaLogRules)
+        foreach (ExclusionRule rule in nombaLogRules)
         {
-            if (fieldName != rule.GetName())
+            if (fieldName != rule.GetPattern())
             {
                 continue;
             }
             
-            bool result = rule.IsMatch(ou);
+            bool result = rule.MatchesAnyName(ou);
             return result;
         }
 

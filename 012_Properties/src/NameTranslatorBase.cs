@@ -27,7 +27,7 @@ public abstract class NameTranslatorBase : DsNativeMethods, IDisposable
         this.password = password;
     }
 
-    public abstract string Translate(string name);
+    public abstract override string Translate(string name);
 
     protected Dictionary<string, string> GetCache() // name => translated name
     {

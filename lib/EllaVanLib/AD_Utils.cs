@@ -135,6 +135,17 @@ namespace EllaVanLib
             domainLogin = domainName + "\\" + Environment.UserName;
         }
 
+        /// <summary>The non-empty lines of a text file, trimmed; none where the file does not exist.</summary>
+        public static List<string> LoadTxtToList(string fileName)
+        {
+            List<string> lines = new List<string>();
+            if (File.Exists(fileName))
+                foreach (string line in File.ReadAllLines(fileName))
+                    if (line.Trim().Length > 0)
+                        lines.Add(line.Trim());
+            return lines;
+        }
+
         /// <summary>Whether a value matches a pattern with the wildcards * and ? (case does not matter).</summary>
         public static bool IsInWildcards(string value, string pattern)
         {

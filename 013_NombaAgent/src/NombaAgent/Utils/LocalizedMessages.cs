@@ -1,0 +1,8 @@
+/// <summary>The agent's messages: those of its resources (<see cref="ResourceStrings"/>).</summary>
+static class LocalizedMessages
+{
+    public static string GetTertiaryMessage()
+    {
+        return ResourceStrings.GetLookupErrorFormat();
+    }
+}
