@@ -41,6 +41,13 @@ namespace EllaVan.SqlWizard.SharedData.SRS
             return (Warning[])Invoke("CreateReport", new object[] { Report, Parent, Overwrite, Definition, Properties })[0];
         }
 
+        [SoapDocumentMethod(Ns + "/GetReportDefinition", RequestNamespace = Ns, ResponseNamespace = Ns, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        [return: XmlElement("Definition", DataType = "base64Binary")]
+        public byte[] GetReportDefinition(string Report)
+        {
+            return (byte[])Invoke("GetReportDefinition", new object[] { Report })[0];
+        }
+
         [SoapDocumentMethod(Ns + "/GetItemDataSources", RequestNamespace = Ns, ResponseNamespace = Ns, Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         [return: XmlArray("DataSources")]
         public DataSource[] GetItemDataSources(string Item)

@@ -44,7 +44,19 @@ namespace EllaVan.SqlWizard.SharedData.SRS
             return Array.ConvertAll(Array.FindAll(service.ListChildren(folder, false), item => item.Type == ItemTypeEnum.Report), item => item.Path);
         }
 
-        public void ConfigureDataSource(string dataSourceName, string reportsFolder, string folderName, string connectionString, string userName, string password)
+        /// <summary>The items below a folder of the report server.</summary>
+        public CatalogItem[] ListItems(string folder, bool recursive)
+        {
+            return service.ListChildren(folder, recursive);
+        }
+
+        /// <summary>The definition (RDL) of a report on the report server.</summary>
+        public string DownloadReport(string reportPath)
+        {
+            return System.Text.Encoding.UTF8.GetString(service.GetReportDefinition(reportPath));
+        }
+
+        public void ConfigureDataSource(string dataSourceName, string reportsFolder, string folderName, string connectionString, string userName, string password, bool overwrite = true)
         {
             folderPath = "/" + folderName.Replace('\\', '/').Trim('/');
             if (!DirFlg)
@@ -66,8 +78,11 @@ namespace EllaVan.SqlWizard.SharedData.SRS
                 definition.UserName = userName;
                 definition.Password = password;
             }
-            service.CreateDataSource(dataSourceName, folderPath, true, definition, null);
             dataSourcePath = folderPath + "/" + dataSourceName;
+            if (!overwrite && Array.Exists(service.ListChildren(folderPath, false),
+                    item => item.Type == ItemTypeEnum.DataSource && string.Equals(item.Name, dataSourceName, StringComparison.OrdinalIgnoreCase)))
+                return;
+            service.CreateDataSource(dataSourceName, folderPath, true, definition, null);
         }
 
         /// <summary>Uploads a report definition (.rdl) into the product folder and binds its data sources to the product's.</summary>

@@ -4,7 +4,7 @@ using System.Text;
 using EllaVan.SQLReportViewer;
 using EllaVan.ChangeReporterConfigurator;
 using System.IO;
-using Microsoft.SqlServer.ReportingServices2005;
+using EllaVan.SqlWizard.SharedData.SRS;
 using System.Diagnostics;
 
 /// <summary>
