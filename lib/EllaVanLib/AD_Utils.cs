@@ -81,6 +81,12 @@ namespace EllaVanLib
             GC.Collect();
         }
 
+        /// <summary>The date part of a file name: yyyy_MM_dd_HH_mm_ss.</summary>
+        public static string ConstructFileName(DateTime time)
+        {
+            return time.ToString(SessionDateFormat, CultureInfo.InvariantCulture);
+        }
+
         /// <summary>
         /// Reads the session date from a snapshot file name "[prefix]yyyy_MM_dd_HH_mm_ss[.ext]".
         /// </summary>

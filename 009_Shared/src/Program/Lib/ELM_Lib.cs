@@ -16,7 +16,6 @@ using System.Runtime.Remoting.Channels;
 using SyslogLib;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Remoting;
-using ELMLib.TaskInfo;
 
 namespace ELMLib
 {
@@ -60,7 +59,14 @@ namespace ELMLib
             MutexSecurity mutexSecurity = new MutexSecurity();
             MutexAccessRule rule = new MutexAccessRule(new SecurityIdentifier(WellKnownSidType.WorldSid, null), MutexRights.FullControl, AccessControlType.Allow);
             mutexSecurity.AddAccessRule(rule);
-            result.SetAccessControl(mutexSecurity);
+            try
+            {
+                result.SetAccessControl(mutexSecurity);
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // Mono keeps named mutexes inside the process and has no access lists for them
+            }
 
             return result;
         }
@@ -101,9 +107,9 @@ namespace ELMLib
                 result = Path.GetDirectoryName(executingAssembly.Location);
             }
 
-            if (!string.IsNullOrEmpty(result) && result.Length > 0 && result[result.Length - 1] != '\\')
+            if (!string.IsNullOrEmpty(result) && result.Length > 0 && result[result.Length - 1] != Path.DirectorySeparatorChar)
             {
-                result += "\\";
+                result += Path.DirectorySeparatorChar;
             }
 
             return result;

@@ -82,7 +82,7 @@ namespace ELMLib
             set { _timeWritten = value; }
         }
 
-        private FilterFlags _flags = FilterFlags.None;
+        private FilterFlags _flags = FilterFlags.NONE;
         public FilterFlags Flags
         {
             get { return _flags; }

@@ -7,8 +7,8 @@ using EllaVanLib;
 using System.IO;
 using System.Xml;
 using ELMLib;
-using ELMLib.TaskInfo;
 using RepositoryLib;
+using ComputerCollectionTypes = sessioninterfaces.ComputerCollectionTypes;
 
 namespace NCM_Setup_Actions
 {

@@ -7,7 +7,6 @@ using System.Diagnostics;
 
 using EllaVan.ChangeReporterConfigurator;
 using EllaVan.ChangeReporterProviderInterfaces;
-using EllaVan.ChangeReporterProviderLib;
 
 using EllaVan.ELMChangeReporterProvider;
 
@@ -23,8 +22,16 @@ using sessioninterfaces.ComputerCollectionTypes;
 
 namespace EllaVan.NMCSynchronizationClass
 {
+    using ChangeReporterConfigurator = EllaVan.ChangeReporterConfigurator.ChangeReporterConfigurator;
+    using TaskInfo = ELMLib.TaskInfo;
+
     public class NCM_Synchronization : IConsoleConfigurationSetup
     {
+        public NCM_Synchronization()
+        {
+            m_NCMProvidersList = new List<eSessionProvider> { eSessionProvider.ELM };
+            m_AccountDiscoveryMOType = EllaVan.ManagedObjectTypes.ManagedObjectGUID.ComputerCollectionGuid;
+        }
 
         private ChangeReporterConfigurator m_CRConfigurator;
         private List<eSessionProvider> m_NCMProvidersList;
@@ -59,7 +66,7 @@ namespace EllaVan.NMCSynchronizationClass
                 string jobGUIDName = string.Empty;
                 List<string> detectedTaskNames;
 
-                EllaVan.ChangeReporterProviderLib.Shared_Methods.GetShedTaskRealName (false, safeAccName, string.Empty, ref jobGUIDName, out detectedTaskNames, true);
+                sessioninterfaces.Shared_Methods.GetShedTaskRealName (false, safeAccName, string.Empty, ref jobGUIDName, out detectedTaskNames, true);
                 Trace.TraceInformation("ProcessStoringConfiguration");
 
                 string result = "";

@@ -105,6 +105,13 @@ namespace sessioninterfaces
             }
         }
 
+        /// <summary>Whether the provider traces: its product key holds a TraceLevel above 0.</summary>
+        public static bool GetTraceLevelFromReg(eSessionProvider provider)
+        {
+            int level;
+            return int.TryParse(GetProviderRegistryValue(GetProviderProductCode(provider), "TraceLevel", "0"), out level) && level > 0;
+        }
+
         public static string GetProviderRegistryValue(string productCode, string valueName)
         {
             return GetProviderRegistryValue(productCode, valueName, string.Empty);
