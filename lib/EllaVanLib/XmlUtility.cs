@@ -35,7 +35,6 @@ namespace EllaVanLib
             }
         }
 
-        /// <summary>Writes the text to the file, making its folder; true when it is written.</summary>
         public static bool WriteToFile(string data, string path)
         {
             string dir = Path.GetDirectoryName(path);
