@@ -81,6 +81,12 @@ namespace EllaVanLib
             GC.Collect();
         }
 
+        /// <summary>The date part of a file name: yyyy_MM_dd_HH_mm_ss.</summary>
+        public static string ConstructFileName(DateTime time)
+        {
+            return time.ToString(SessionDateFormat, CultureInfo.InvariantCulture);
+        }
+
         /// <summary>
         /// Reads the session date from a snapshot file name "[prefix]yyyy_MM_dd_HH_mm_ss[.ext]".
         /// </summary>
@@ -133,6 +139,17 @@ namespace EllaVanLib
                 fqDomainName = domain.Name;
             }
             domainLogin = domainName + "\\" + Environment.UserName;
+        }
+
+        /// <summary>The non-empty lines of a text file, trimmed; none where the file does not exist.</summary>
+        public static List<string> LoadTxtToList(string fileName)
+        {
+            List<string> lines = new List<string>();
+            if (File.Exists(fileName))
+                foreach (string line in File.ReadAllLines(fileName))
+                    if (line.Trim().Length > 0)
+                        lines.Add(line.Trim());
+            return lines;
         }
 
         /// <summary>Whether a value matches a pattern with the wildcards * and ? (case does not matter).</summary>

@@ -51,6 +51,7 @@ namespace EllaVan.ComputerCollectionCRProviderType.Tests
 
                 Add(add, wizard =>
                 {
+                    ConsoleInstall.Screenshot("scope-wizard-platforms");
                     Platform(wizard, 4);
                     Type(wizard.ActivePage, "TB", "srv1");
                     ConsoleInstall.Screenshot("scope-wizard-computer");
