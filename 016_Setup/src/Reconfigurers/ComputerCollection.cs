@@ -7,7 +7,7 @@ using UAVRServer.ManagedObjectManagement;
 using UAVRServer.ManagedObjectManagement.ComputerManagement;
 using UAVRServer.ManagedObjectManagement.ComputerManagement.ComputerRegistry;
 using UAVRServer.ManagedObjectManagement.ComputerManagement.Interfaces;
-using AgentStatuses = Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+using AgentStatuses = UAVR.ServerLib.AgentStatuses;
 using InstallationStatus = UAVR.AgentStatuses.InstallationStatus;
 using InstallationOperationType = UAVR.AgentStatuses.InstallationOperationType;
 

@@ -8,7 +8,7 @@ using UAVR.ServerLib;
 using Ellavan.UAVR.ServerLib.Configuration.Tracker;
 using Ellavan.UAVR.Server.Interfaces;
 using UavrServer.ManagedObjectManagement;
-using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+using UAVR.ServerLib.AgentStatuses;
 using Ellavan.UAVR.ServerLib.Configuration;
 
 namespace UAVR.Facades.Handlers
@@ -64,7 +64,7 @@ namespace UAVR.Facades.Handlers
 			if (managedObject == null)
 			{
 				_logger.Warning(Loc.cge, managedObjName);
-				throw new ArgumentException(string.Format(Loc.che, Ellavan.UAVR.Common.Shared_Methods.ConvertEncodedManObjNameToNormal(managedObjName)));
+				throw new ArgumentException(string.Format(Loc.che, sessioninterfaces.Shared_Methods.ConvertEncodedManObjNameToNormal(managedObjName)));
 			}
 			var result = managedObject.GetAgentStatusSnapshot();
 			

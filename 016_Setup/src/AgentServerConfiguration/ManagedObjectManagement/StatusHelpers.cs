@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using UAVR.AgentStatuses;
+using UAVR.ServerLib.AgentStatuses;
 using UAVRServer.ManagedObjectManagement;
 using UAVRServer.Properties;
 using System.Runtime.CompilerServices;

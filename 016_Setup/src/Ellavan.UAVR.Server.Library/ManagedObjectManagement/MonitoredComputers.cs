@@ -8,7 +8,7 @@ using Ellavan.UAVR.Common;
 using Ellavan.UAVR.Common.EventLog;
 using Ellavan.UAVR.Common.Impersonation;
 using Ellavan.UAVR.ConfigServer;
-using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+using UAVR.ServerLib.AgentStatuses;
 using sessioninterfaces.ComputerCollectionTypes;
 using UAVRServer.ManagedObjectManagement.ComputerIdentification;
 using UAVRServer.ManagedObjectManagement.ComputerManagement;

@@ -10,6 +10,11 @@ namespace UAVRServer.Tasks.SafeChangeableTask
     {
         private BaseDeferedTask changeableTask;
 
+        public SafeChangeableTask(UAVR.Common.ILogger logger, string taskID, TaskType taskType)
+            : base(logger, taskID, taskType, ServerEngineConfiguration.Instance.ConfigBasedTaskEnabledCheckInteval)
+        {
+        }
+
         public override bool Enabled { get { return true; } }
 
         public bool SetNextTask(BaseDeferedTask newTask)
@@ -35,6 +40,6 @@ namespace UAVRServer.Tasks.SafeChangeableTask
             return result;
         }
 
-        public bool IsReady { get { return changeableTask != null && changeableTask.IsReady; } }
+        public override bool IsReady { get { return changeableTask != null && changeableTask.IsReady; } }
     }
 }

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+using UAVR.ServerLib.AgentStatuses;
 
-using AgentStatusDto=Ellavan.UAVR.Server.Interfaces.AgentStatuses.AgentStatusDto;
+using AgentStatusDto=UAVR.ServerLib.AgentStatuses.AgentStatusDto;
 
-using Status = UAVR.AgentStatuses.Status;
+using Status = UAVR.ServerLib.AgentStatuses.Status;
 
 namespace UAVRServer.ManagedObjectManagement
 {

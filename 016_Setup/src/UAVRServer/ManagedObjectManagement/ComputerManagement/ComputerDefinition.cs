@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using ComputerCollectionManagement.Interfaces;
 using Ellavan.UAVR.ConfigServer;
-using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+using UAVR.ServerLib.AgentStatuses;
 
 namespace UAVRServer.ManagedObjectManagement.ComputerManagement
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 using UAVR.Common;
 
-using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+using UAVR.ServerLib.AgentStatuses;
 
 using UAVRServer.Properties;
 
@@ -68,7 +68,7 @@ namespace UAVRServer.Persistence
             ret.LastConnectionTime = this.AgentState.LastConnectionTime;
             ret.LastConfigurationUpdateTime = this.AgentState.LastConfigurationUpdateTime;
             ret.LastSessionDownloadTime = this.AgentState.LastSessionDownloadTime;
-            ret.InstallationState = new Ellavan.UAVR.Server.Interfaces.AgentStatuses.InstallationState() { 
+            ret.InstallationState = new UAVR.ServerLib.AgentStatuses.InstallationState() { 
 				CompleteTime = InstallInfoRecord.CompleteTime,
 				StartTime = InstallInfoRecord.StartTime,
 				Status = InstallInfoRecord.Status,

@@ -28,7 +28,7 @@ namespace UAVRServer.ManagedObjectManagement
             }
         }
 
-        public bool IsAgentEnabled(Ellavan.UAVR.Server.Interfaces.AgentStatuses.AgentState agentState)
+        public bool IsAgentEnabled(UAVR.ServerLib.AgentStatuses.AgentState agentState)
         {
             bool result = false;
             Ellavan.UAVR.ServerLib.Configuration.ManagedObjectDefinition managedObject = this.GetManagedObject(agentState);
@@ -40,7 +40,7 @@ namespace UAVRServer.ManagedObjectManagement
             return result;
         }
 
-        public bool IsAgentOutDated(Ellavan.UAVR.Server.Interfaces.AgentStatuses.AgentState agentState)
+        public bool IsAgentOutDated(UAVR.ServerLib.AgentStatuses.AgentState agentState)
         {
             TimeSpan agentOutdatedThreshold = this.GetAgentOutdatedThreshold(agentState);
 
@@ -71,7 +71,7 @@ namespace UAVRServer.ManagedObjectManagement
             return false;
         }
 
-        public TimeSpan GetAgentOutdatedThreshold(Ellavan.UAVR.Server.Interfaces.AgentStatuses.AgentState agentState)
+        public TimeSpan GetAgentOutdatedThreshold(UAVR.ServerLib.AgentStatuses.AgentState agentState)
         {
             TimeSpan oneHour = TimeSpan.FromHours(1);
 
@@ -84,7 +84,7 @@ namespace UAVRServer.ManagedObjectManagement
             return oneHour;
         }
 
-        private Ellavan.UAVR.ServerLib.Configuration.ManagedObjectDefinition GetManagedObject(Ellavan.UAVR.Server.Interfaces.AgentStatuses.AgentState agentState)
+        private Ellavan.UAVR.ServerLib.Configuration.ManagedObjectDefinition GetManagedObject(UAVR.ServerLib.AgentStatuses.AgentState agentState)
         {
             Ellavan.UAVR.ServerLib.Configuration.ManagedObjectDefinition result = null;
             if (!string.IsNullOrEmpty(agentState.CurrentOwner))

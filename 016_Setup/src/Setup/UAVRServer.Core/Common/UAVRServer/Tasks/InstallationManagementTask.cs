@@ -19,7 +19,7 @@ namespace UavrServer.Tasks
     using UavrServer.ManagedObjectManagement.ComputerManagement;
 
     using Ellavan.UAVR.Common.EventLog;
-    using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+    using UAVR.ServerLib.AgentStatuses;
 
     /// <summary>
     /// Assures computers installation and de-installation.

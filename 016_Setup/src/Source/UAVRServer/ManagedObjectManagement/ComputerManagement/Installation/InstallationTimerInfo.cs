@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+using UAVR.ServerLib.AgentStatuses;
 using UAVR;
 using UAVR.AgentStatuses;
 using UAVR.ManagedObjectManagement;

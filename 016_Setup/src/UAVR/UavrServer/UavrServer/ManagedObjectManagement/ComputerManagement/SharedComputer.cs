@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+using UAVR.ServerLib.AgentStatuses;
 using UAVRServer.ManagedObjectManagement.ComputerManagement;
 using UAVRServer.ManagedObjectManagement.ComputerManagement.ComputerRegistry;
 using UAVRServer.ManagedObjectManagement.ComputerManagement.Installation;

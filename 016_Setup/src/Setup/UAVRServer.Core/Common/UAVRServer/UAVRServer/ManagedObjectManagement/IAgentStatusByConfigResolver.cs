@@ -4,7 +4,7 @@ namespace UAVRServer.ManagedObjectManagement
 
     using System;
 
-    using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+    using UAVR.ServerLib.AgentStatuses;
 
     #endregion
 

@@ -5,7 +5,7 @@ namespace UAVRServer.Persistence
 	using System;
 
 	using Ellavan.UAVR.ConfigServer;
-	using UAVRServer.ComputerCollectionManagement.Interfaces;
+	using global::ComputerCollectionManagement.Interfaces;
 
 	#endregion
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using Ellavan.UAVR.Agent.Interfaces;
-using Ellavan.UAVR.Configuration;
+using Configuration;
 using UAVR.Common;
 
 namespace UAVRServer

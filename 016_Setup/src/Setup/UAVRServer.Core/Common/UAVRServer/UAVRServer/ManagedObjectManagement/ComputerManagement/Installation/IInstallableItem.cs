@@ -1,6 +1,6 @@
 namespace UAVRServer.ManagedObjectManagement.ComputerManagement.Installation
 {
-    using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+    using UAVR.ServerLib.AgentStatuses;
 
     using UAVRServer.ManagedObjectManagement.ComputerManagement.ComputerRegistry;
 

@@ -6,7 +6,7 @@ namespace UAVRServer.ManagedObjectManagement.ComputerManagement.Interfaces
     using UAVRServer.ManagedObjectManagement.ComputerManagement.ComputerRegistry.Ownership;
     using UAVRServer.ManagedObjectManagement.ComputerManagement.Installation;
 
-    using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+    using UAVR.ServerLib.AgentStatuses;
 
     public delegate void CommitHandler();
 

@@ -5,7 +5,7 @@ namespace UAVRServer.ManagedObjectManagement.ComputerManagement.Interfaces
 	using System;
     using System.Collections.Generic;
 
-	using Ellavan.UAVR.Server.Interfaces.AgentStatuses;
+	using UAVR.ServerLib.AgentStatuses;
 
 	#endregion
 
