@@ -25,3 +25,6 @@ namespace UAVRServer.Tasks.InstallationTasks { }
 namespace UavrServer.ManagedObjectManagement.SettingsUpdate { }
 namespace UavrServer.ManagedObjectManagement.UsersManagement.UsersCollection { }
 namespace UAVR.Configuration { }
+namespace Ellavan.Interop.ComponentsFactory { }
+namespace Ellavan.AuditCore.ConfigServer { }
+namespace Ellavan.UAVR.Configuration { }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Ellavan.UAVR.Common;
-using Ellavan.UAVR.ServerLib.Licensing;
+using UAVR.Licensing;
 using UAVR.Common;
 using Ellavan.UAVR.ServerLib.Configuration;
 

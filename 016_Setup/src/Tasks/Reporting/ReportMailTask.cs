@@ -5,7 +5,7 @@ using Ellavan.UAVR.Common.EventLog;
 using Ellavan.UAVR.Common.Helpers;
 using Ellavan.UAVR.ServerLib;
 using Ellavan.UAVR.ServerLib.Configuration;
-using Ellavan.UAVR.ServerLib.Licensing;
+using UAVR.Licensing;
 using TaskLib;
 using UAVR.Common;
 using UAVR.Tasks.Reporting;

@@ -6,6 +6,24 @@ namespace UAVR.Common.Helpers
 {
     public static class FileLocations
     {
+        /// <summary>The server's data folder; where it is not set the files stay in the common application data.</summary>
+        public static Ellavan.Common.DataPathResolver.IDataPathResolver DataPathResolver { get; set; }
+
+        private static string DataFolder
+        {
+            get { return DataPathResolver != null ? DataPathResolver.GetBaseDataPath() : Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData); }
+        }
+
+        public static string SessionsMap
+        {
+            get { return Path.Combine(DataFolder, "SessionsMap.XML"); }
+        }
+
+        public static string AgentsOmitListsStorage
+        {
+            get { return Path.Combine(DataFolder, "AgentsOmitLists.XML"); }
+        }
+
         public static string AgentConfiguration
         {
             get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "AgentConfiguration.XML"); }
@@ -15,7 +33,7 @@ namespace UAVR.Common.Helpers
         {
             get
             {
-                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "ServerAgentStorage.XML");
+                return Path.Combine(DataFolder, "ServerAgentStorage.XML");
             }
         }
 
@@ -23,7 +41,7 @@ namespace UAVR.Common.Helpers
         {
             get
             {
-                return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "ManagedObjectState.XML");
+                return Path.Combine(DataFolder, "ManagedObjectState.XML");
             }
         }
     }

@@ -1,3 +1,4 @@
+using UAVR.ManagedObjectManagement.ComputerManagement.Installation;
 using System;
 using System.Linq;
 using UAVR.ServerLib.AgentStatuses;

@@ -22,5 +22,23 @@ namespace UAVR.Licensing
         {
             get { return !_isFull; }
         }
+
+        /// <summary>The edition's name, as reports show it.</summary>
+        public string Type
+        {
+            get { return _isFull ? "Full" : "Free"; }
+        }
+
+        /// <summary>No licence key is here, so no licensed period is left.</summary>
+        public int LicenseDaysLeft
+        {
+            get { return 0; }
+        }
+
+        /// <summary>More computers monitored than licensed: no licence counts computers here.</summary>
+        public bool IsOutOfCompliance
+        {
+            get { return false; }
+        }
     }
 }
