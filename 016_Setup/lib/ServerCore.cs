@@ -92,3 +92,14 @@ namespace UAVR.Common
         }
     }
 }
+
+namespace UAVR.Tasks.SessionRetention
+{
+    /// <summary>When the retention of a managed object's sessions and videos last ran.</summary>
+    [Serializable]
+    public class RetentionState
+    {
+        public DateTime LastSessionRetentionDate;
+        public DateTime LastVideoRetentionDate;
+    }
+}

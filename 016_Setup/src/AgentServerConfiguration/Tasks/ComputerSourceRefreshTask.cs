@@ -4,7 +4,7 @@ using Ellavan.UAVR.Common.EventLog;
 using static UAVR.TraceService;
 using TaskLib;
 using UavrServer.ManagedObjectManagement;
-using StringResources = UAVRServer.StringResources;
+using StringResources = UAVR.StringResources;
 using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 

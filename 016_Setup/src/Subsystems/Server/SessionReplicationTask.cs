@@ -8,6 +8,7 @@ using Ellavan.UAVR.ConfigServer;
 using Ellavan.UAVR.ServerLib;
 using UAVR;
 using UAVR.Common;
+using UAVR.ServerLib;
 
 namespace UAVRServer.Tasks.SessionReplication
 {

@@ -8,6 +8,7 @@ using Ellavan.UAVR.ServerLib.Configuration;
 using UAVR.Licensing;
 using TaskLib;
 using UAVR.Common;
+using UAVR.ServerLib;
 using UAVR.Tasks.Reporting;
 
 namespace UAVRServer.Tasks.Reporting

@@ -45,7 +45,7 @@ namespace UAVR.ServerLib
     /// The sessions of one managed object that the server stored: each session's description file
     /// (*sessioninfo.xml) under StoragePath, with its action log beside it.
     /// </summary>
-    public class SessionDatabase : IDisposable
+    public partial class SessionDatabase : IDisposable
     {
         public const string SessionInfoSuffix = "sessioninfo.xml";
 
