@@ -268,6 +268,12 @@ namespace Ellavan.UAVR.ConfigServer.Subscriptions
                 subscriptions.Add(new Subscription { Path = path, Callback = callback, Last = Read(path) });
         }
 
+        public void Unsubscribe()
+        {
+            lock (subscriptions)
+                subscriptions.Clear();
+        }
+
         public void Dispose()
         {
             timer.Dispose();

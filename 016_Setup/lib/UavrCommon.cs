@@ -144,6 +144,11 @@ namespace Ellavan.UAVR.ServerLib
             Monitor.Exit(resource);
         }
     }
+}
+
+namespace UAVRServer.AgentInstallation
+{
+    using System.Net.NetworkInformation;
 
     public static class RemoteComputerInspector
     {
@@ -188,6 +193,30 @@ namespace UavrServer.lib
             removed = oldSet.Where(x => !newItems.Contains(x)).ToList();
             same = newSet.Where(x => oldItems.Contains(x)).ToList();
             added = newSet.Where(x => !oldItems.Contains(x)).ToList();
+        }
+    }
+}
+
+namespace Ellavan.UAVR.ServerLib.Share
+{
+    using Ellavan.UAVR.Common.EventLog;
+
+    /// <summary>The video share of the session storage; 045's AuditArchiveShare creates it through WMI (Windows only).</summary>
+    public class AuditArchiveShare
+    {
+        private readonly ILogger logger;
+        private readonly ILogWriter logWriter;
+
+        public AuditArchiveShare(ILogger logger, ILogWriter logWriter)
+        {
+            this.logger = logger;
+            this.logWriter = logWriter;
+        }
+
+        public void CreateShareIfNeeded(string path, string shareName)
+        {
+            logger.Debug("Share {0} of {1}", shareName, path);
+            global::UAVR.ServerLib.Share.AuditArchiveShare.EnsureShareExists(path, shareName);
         }
     }
 }

@@ -9,6 +9,13 @@ namespace UAVR.ServerLib.AgentStatuses
         public string ComputerName;
         public string UniqID;
         public Status Status;
+        public bool IsDuplicated;
+
+        public string UniqId
+        {
+            get { return UniqID; }
+            set { UniqID = value; }
+        }
 
         #region Constructors
 

@@ -8,6 +8,19 @@ namespace UAVR.ServerLib.AgentStatuses
     {
         public string UniqID { get; set; }
 
+        public string UniqId
+        {
+            get { return UniqID; }
+            set { UniqID = value; }
+        }
+
+        /// <summary>An uninstallation is started and not yet done.</summary>
+        public bool IsAboutToUninstall()
+        {
+            return InstallationState != null && InstallationState.Type == InstallationOperationType.UnInstall
+                && InstallationState.Status != InstallationStatus.Completed;
+        }
+
         public string ComputerName { get; set; }
 
         public string CurrentOwner { get; set; }

@@ -7,6 +7,12 @@ namespace UAVR.ServerLib.AgentStatuses
     {
         public string UniqID { get; set; }
 
+        public string UniqId
+        {
+            get { return UniqID; }
+            set { UniqID = value; }
+        }
+
         public string InitialName { get; set; }
 
         public string ComputerSourceDescription { get; set; }

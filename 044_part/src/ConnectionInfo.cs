@@ -10,6 +10,12 @@ namespace UAVR.Common
 
         Success,
 
-        AuthenticationFailed
+        AuthenticationFailed,
+
+        Unknown,
+
+        Connected,
+
+        Unreachable
 	}
 }

@@ -10,7 +10,14 @@ namespace UAVR.AgentStatuses
         Upgrade,
         UnInstall,
         Update = Upgrade,
-        Uninstall = UnInstall
+        Uninstall = UnInstall,
+        InstallVerify,
+        Register,
+        Installation = Install,
+        Reinstall = Upgrade,
+        Uninstallation = UnInstall,
+        Removal = UnInstall,
+        Delete = UnInstall
     }
 
     public enum InstallationStatus
@@ -20,7 +27,15 @@ namespace UAVR.AgentStatuses
 
         Failed,
         Completed,
-        Success = Completed
+        Success = Completed,
+        Complete = Completed,
+        InProgress = Pending,
+        Progress = Pending,
+        Started = Pending,
+        Stopping = Pending,
+        Stopped = Completed,
+        NotCompleted = Failed,
+        InNotInstalled = NotStarted
     }
 
     [Serializable]

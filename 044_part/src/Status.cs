@@ -37,6 +37,11 @@ namespace UAVR.ServerLib.AgentStatuses
             get { return ComputerState != null; }
         }
 
+        public bool IsOwnedBy(string owner)
+        {
+            return AgentState != null && AgentState.CurrentOwner == owner;
+        }
+
         public bool HasInstallationInfo
         {
             get { return AgentState != null && AgentState.InstallationState != null; }

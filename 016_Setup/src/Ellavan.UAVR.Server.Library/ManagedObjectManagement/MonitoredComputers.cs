@@ -8,6 +8,7 @@ using Ellavan.UAVR.Common;
 using Ellavan.UAVR.Common.EventLog;
 using Ellavan.UAVR.Common.Impersonation;
 using Ellavan.UAVR.ConfigServer;
+using UAVR;
 using UAVR.ServerLib.AgentStatuses;
 using sessioninterfaces.ComputerCollectionTypes;
 using UAVRServer.ManagedObjectManagement.ComputerIdentification;

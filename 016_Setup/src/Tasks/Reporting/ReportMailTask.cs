@@ -7,6 +7,7 @@ using Ellavan.UAVR.ServerLib;
 using Ellavan.UAVR.ServerLib.Configuration;
 using UAVR.Licensing;
 using TaskLib;
+using UAVR;
 using UAVR.Common;
 using UAVR.ServerLib;
 using UAVR.Tasks.Reporting;

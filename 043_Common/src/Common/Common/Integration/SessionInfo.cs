@@ -11,6 +11,8 @@ namespace UAVR.Common
     public class SessionInfo
     {
         public static string CurrentAuditSessionId = ".avi";
+        public const string ActiveSessionVideoExt = ".avi";
+        public const string SessionInfoFileName = "sessioninfo.xml";
 
         public Guid id;
         public string sessionId;
@@ -24,6 +26,11 @@ namespace UAVR.Common
         public string FullUserName
         {
             get { return string.IsNullOrEmpty(domain) ? user : domain + "\\" + user; }
+        }
+
+        public string Description
+        {
+            get { return string.Format("{0} {1} {2} {3:u}", id, server, FullUserName, startTime); }
         }
 
         public string GetServerFolder()

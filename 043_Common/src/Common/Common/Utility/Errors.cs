@@ -43,6 +43,21 @@ namespace UAVR.Helpers
 {
     public static class DnsNameResolver
     {
+        /// <summary>The host name (FQDN) of a computer name; false where DNS does not know it.</summary>
+        public static bool SafeConvertNameToHostname(string name, out string hostName)
+        {
+            try
+            {
+                hostName = System.Net.Dns.GetHostEntry(name).HostName;
+                return true;
+            }
+            catch (System.Exception)
+            {
+                hostName = null;
+                return false;
+            }
+        }
+
         /// <summary>True when the name (host, FQDN, "." or "localhost") names this computer.</summary>
         public static bool IsLocalComputer(string machineName)
         {

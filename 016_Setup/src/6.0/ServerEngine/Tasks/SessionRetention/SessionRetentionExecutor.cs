@@ -7,6 +7,7 @@ using Ellavan.UAVR.Common;
 using Ellavan.UAVR.Common.EventLog;
 using Ellavan.UAVR.Common.Impersonation;
 using Ellavan.UAVR.ServerLib;
+using UAVR;
 using UAVR.Common;
 using UAVR.ServerLib;
 

@@ -1,6 +1,7 @@
 using System;
 using Ellavan.UAVR.Common;
 using Ellavan.UAVR.Common.EventLog;
+using UAVR;
 using UAVR.Common;
 using UAVRServer.Tasks.SessionReplication;
 

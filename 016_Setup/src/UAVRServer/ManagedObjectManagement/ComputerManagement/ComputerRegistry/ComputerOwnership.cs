@@ -7,6 +7,10 @@ namespace UAVRServer.ManagedObjectManagement.ComputerManagement.ComputerRegistry
             public string OwnerName;
             public TData Data;
 
+            public Owner()
+            {
+            }
+
             public Owner(string ownerName)
             {
                 OwnerName = ownerName;

@@ -15,7 +15,7 @@ namespace UAVR.ServerLib
         string StoragePath { get; }
         string PublicPath { get; }
         IEnumerable<SessionInfo> GetSessions(SessionQuery query, bool reload);
-        List<SessionInfo> GetLastRecievedSessions(DateTime since);
+        List<SessionInfo> GetLastRecievedSessions(DateTime? since);
         List<SessionInfo> GetLastSessionsSinceRecieveTime(DateTime since);
         Dictionary<string, List<string>> GetRetentionInfo(DateTime retentionDate);
         void DeleteSessions(DateTime retentionDate);
@@ -74,15 +74,15 @@ namespace UAVR.ServerLib
             return GetSessions(query);
         }
 
-        public List<SessionInfo> GetLastRecievedSessions(DateTime since)
+        public List<SessionInfo> GetLastRecievedSessions(DateTime? since)
         {
-            return Sessions.Where(s => s.recievedTime > since).OrderBy(s => s.recievedTime).ToList();
+            return Sessions.Where(s => since == null || s.recievedTime > since.Value).OrderBy(s => s.recievedTime).ToList();
         }
 
         public List<SessionInfo> GetLastSessionsSinceRecieveTime(DateTime since)
         {
             Close();
-            return GetLastRecievedSessions(since);
+            return GetLastRecievedSessions((DateTime?)since);
         }
 
         /// <summary>The folders (computer, then user) that hold sessions which ended before the date.</summary>

@@ -11,8 +11,12 @@ namespace UAVR.ServerLib.Share
     {
         public static void EnsureShareExists(string path)
         {
+            EnsureShareExists(path, Path.GetFileName(path.TrimEnd('\\', '/')) + "$");
+        }
+
+        public static void EnsureShareExists(string path, string name)
+        {
             Directory.CreateDirectory(path);
-            string name = Path.GetFileName(path.TrimEnd('\\', '/')) + "$";
             using (var shares = new ManagementClass("Win32_Share"))
             {
                 foreach (ManagementObject share in shares.GetInstances())

@@ -10,6 +10,10 @@ namespace UAVRServer
     /// <inheritdoc cref="Ellavan.UAVR.Agent.Interfaces.IUAVRRemoteAgent" />
     internal class ClntUAVRAgent : ClientBase<IUAVRRemoteAgent>, IUAVRRemoteAgent
     {
+        public ClntUAVRAgent(System.ServiceModel.Channels.Binding binding, EndpointAddress address) : base(binding, address)
+        {
+        }
+
         /// <inheritdoc cref="Ellavan.UAVR.Agent.Interfaces.IUAVRRemoteAgent.Version" />
         public Version Version => Channel.Version;
 

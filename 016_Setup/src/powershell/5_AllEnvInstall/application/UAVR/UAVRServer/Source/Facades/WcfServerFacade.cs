@@ -6,7 +6,7 @@ namespace UAVRServer.Facades
     internal class WcfServerFacade
     {
         private readonly IEnumerable<IServerFacadeHandler> _handlers;
-        public WcfServerFacade(IEnumerable<IServerFacadeHandler> handlers)
+        public WcfServerFacade(params IServerFacadeHandler[] handlers)
         {
             _handlers = handlers;
         }

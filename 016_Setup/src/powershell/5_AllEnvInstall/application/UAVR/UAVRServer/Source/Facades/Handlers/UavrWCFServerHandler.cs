@@ -55,7 +55,7 @@ namespace UAVRServer.Facades.Handlers
             _host.AddServiceEndpoint(typeof(IUAVRServer), binding, string.Empty);
             _host.Open();
 
-            CommonLogger.Info("UAVR Server Agents Listener started");
+            UAVR.TraceService.CommonLogger.Info("UAVR Server Agents Listener started");
         }
 
         /// <inheritdoc />
