@@ -17,7 +17,7 @@ namespace EllaVan.ComputerCollectionCRProviderType.Tests
     /// A provider that audits Computer Collection objects and hands on the Computer Collection type, as 034's UAVR
     /// provider does: it audits the sources of computers.
     /// </summary>
-    public class CollectionProvider : TestProvider, IChangeReporterProviderType, IChangeReporterProviderInterfaces2
+    public class CollectionProvider : TestProvider, IChangeReporterProvider, IChangeReporterProviderInterfaces2
     {
         private readonly ComputerCollectionProvider computerCollection = new ComputerCollectionProvider();
 
