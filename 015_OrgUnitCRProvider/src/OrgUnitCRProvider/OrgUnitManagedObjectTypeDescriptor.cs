@@ -8,6 +8,11 @@ namespace EllaVan.OrgUnitCRProviderType
 {
 	public class OrgUnitManagedObjectTypeDescriptor : IManagedObjectTypeDescriptor
 	{
+		public OrgUnitManagedObjectTypeDescriptor()
+			: base( providerCLSID, managedObjectDescriptorName, managedObjectIcon, managedObjectDescriptorType, managedObjectNumber )
+		{
+		}
+
 		public override EllaVanLib.WizardFramework.WizardPage SpecifyObjectWizardPage( EllaVanLib.WizardFramework.WizardSheet wizard, IChangeReporterConfigurator changeReporterConfigurator, object ManagedObject)
 		{
 			EllaVan.ChangeReporterConfigurator.ManagedObject mo = ( EllaVan.ChangeReporterConfigurator.ManagedObject )ManagedObject;

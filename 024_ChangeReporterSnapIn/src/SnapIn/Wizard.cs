@@ -84,10 +84,11 @@ namespace EllaVan.ChangeReporterSnapIn
 
     internal static class ManagedObjectSetup
     {
-        /// <summary>Adds the page that names the managed object of the chosen type and sets its account.</summary>
+        /// <summary>Adds the page that names the managed object of the chosen type and sets its account: the type's own
+        /// page where its descriptor has one.</summary>
         public static void SetProperties(WizardSheet wizard, ChangeReporterConfigurator.ChangeReporterConfigurator configurator, WizardSharedData data, IManagedObjectTypeDescriptor type)
         {
-            wizard.AddPage(new SpecifyManagedObjectWizardPage(wizard, configurator, data));
+            wizard.AddPage(type.SpecifyObjectWizardPage(wizard, configurator, data.ManagedObject) ?? new SpecifyManagedObjectWizardPage(wizard, configurator, data));
         }
 
         public static void SetManagedObjectWizard(WizardSheet wizard, ChangeReporterConfigurator.ChangeReporterConfigurator configurator, WizardSharedData data, IManagedObjectTypeDescriptor type)
