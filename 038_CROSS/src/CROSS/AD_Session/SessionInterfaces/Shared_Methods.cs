@@ -28,6 +28,7 @@ namespace sessioninterfaces
             { eSessionProvider.ELMVista, "Event Log Manager" },
             { eSessionProvider.VM, "VMware Change Reporter" },
             { eSessionProvider.spVMEnterprise, "VMware Change Reporter" },
+            { eSessionProvider.Active_Directory, "Active Directory Change Reporter" },
         };
 
         /// <summary>
@@ -103,6 +104,13 @@ namespace sessioninterfaces
                     // a process this account may not inspect is not one the provider started for it
                 }
             }
+        }
+
+        /// <summary>Whether the provider traces: its product key holds a TraceLevel above 0.</summary>
+        public static bool GetTraceLevelFromReg(eSessionProvider provider)
+        {
+            int level;
+            return int.TryParse(GetProviderRegistryValue(GetProviderProductCode(provider), "TraceLevel", "0"), out level) && level > 0;
         }
 
         public static string GetProviderRegistryValue(string productCode, string valueName)
@@ -209,6 +217,15 @@ namespace sessioninterfaces
             if (registeredTaskName.EndsWith(TaskFileExtension, StringComparison.OrdinalIgnoreCase))
                 return registeredTaskName.Substring(0, registeredTaskName.Length - TaskFileExtension.Length);
             return registeredTaskName;
+        }
+
+        /// <summary>A managed object's folder of that kind in the provider's install folder: [install]\[kind]\[encoded name]; made when asked.</summary>
+        public static string GetDataFolderForManagedObject(eSessionProvider provider, EllaVanFolders folder, string managedObjectName, bool create)
+        {
+            string path = Path.Combine(Path.Combine(GetProviderIntallPath(provider), folder.ToString()), ConvertNormalToEncodedManObjName(managedObjectName));
+            if (create)
+                Directory.CreateDirectory(path);
+            return path;
         }
 
         /// <summary>
