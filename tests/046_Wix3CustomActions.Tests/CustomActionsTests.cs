@@ -1,14 +1,14 @@
 using System;
 using System.Reflection;
 using EllaVanLib;
+using Microsoft.Deployment.WindowsInstaller;
 using Microsoft.Win32;
 using Xunit;
 
 namespace Wix3Lib.Tests
 {
     /// <summary>
-    /// What the custom actions do without Windows Installer: the session's properties reach the installer through msi.dll,
-    /// which is not here.
+    /// The custom actions, run as Windows Installer runs them (TestInstaller does its part), and the helpers they call.
     /// </summary>
     public class CustomActionsTests
     {
@@ -25,13 +25,47 @@ namespace Wix3Lib.Tests
         }
 
         [Fact]
-        public void AccountChecksLogOnAsABatchJobThroughAdvapi32AndAskWhetherTheUserIsALocalAdministrator()
+        public void LocalAdministratorIsAskedOfTheUsersWindowsIdentity()
         {
-            string error = string.Empty;
-            DllNotFoundException logon = Assert.Throws<DllNotFoundException>(() => Win32SDK.CheckSchedTaskAccount("CORP", "svc-setup", "secret", ref error));
-            Assert.Contains("advapi32.dll", logon.Message);
             // The current user here is root, Mono's administrator.
             Assert.True((bool)CallInternal("Wix3Lib.UserInstall", "IsLocalAdmin", Environment.UserName));
+        }
+
+        [Fact]
+        public void CheckUserWantsDomainUserAndStopsAtTheBatchLogon()
+        {
+            using (TestInstaller installer = new TestInstaller())
+            {
+                installer.Properties["SCHEDULED_TASK_USERNAME"] = @"CORP\svc\setup";
+                Assert.Equal(ActionResult.Success, installer.Run("CheckUser"));
+                Assert.Equal("0", installer.Properties["ACTION_SUCCESS"]);
+                Assert.Equal(@"Specify the account as DOMAIN\user.", installer.Properties["USER_ACCOUNT_CHECK_ERROR"]);
+
+                installer.Properties["SCHEDULED_TASK_USERNAME"] = "svc-setup";
+                Assert.Equal(ActionResult.Success, installer.Run("CheckUser"));
+                Assert.Equal(@"The account name is not valid: specify it as DOMAIN\user.", installer.Properties["USER_ACCOUNT_CHECK_ERROR"]);
+
+                installer.Properties["SCHEDULED_TASK_USERNAME"] = @"CORP\svc-setup";
+                installer.Properties["SCHEDULED_TASK_PASSWORD"] = "secret";
+                Assert.Equal(ActionResult.Failure, installer.Run("CheckUser"));
+                Assert.Equal(string.Empty, installer.Properties["ACTION_SUCCESS"]);
+                Assert.Contains(installer.Log, line => line.StartsWith("Error with checking user: System.DllNotFoundException: advapi32.dll"));
+            }
+        }
+
+        [Fact]
+        public void UpgraderExitCodeIsReadFromTheRegistry()
+        {
+            using (TestInstaller installer = new TestInstaller())
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\EllaVan"))
+            {
+                key.SetValue("UpgraderResultCode", 3);
+                Assert.Equal(ActionResult.Success, installer.Run("CheckUpgraderExitCode"));
+                Assert.Equal("3", installer.Properties["UPGRADER_EXIT_CODE"]);
+                key.DeleteValue("UpgraderResultCode");
+                Assert.Equal(ActionResult.Success, installer.Run("CheckUpgraderExitCode"));
+                Assert.Equal("0", installer.Properties["UPGRADER_EXIT_CODE"]);
+            }
         }
 
         [Fact]
