@@ -35,12 +35,13 @@ namespace EllaVanLib
             }
         }
 
-        public static void WriteToFile(string data, string path)
+        public static bool WriteToFile(string data, string path)
         {
             string dir = Path.GetDirectoryName(path);
             if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                 Directory.CreateDirectory(dir);
             File.WriteAllText(path, data, Encoding.UTF8);
+            return true;
         }
 
         public static string ReadFromFile(string path)

@@ -6,7 +6,7 @@ using EllaVan.ChangeReporterConfigurator;
 using EllaVan.ChangeReporterProviderInterfaces;
 using EllaVan.ChangeReporterRealTime.Wizard;
 using EllaVanLib.WizardFramework;
-using RuleType = EllaVan.ChangeReporterProviderInterfaces.RuleType;
+using RuleType = EllaVan.ChangeReporterRealTime.RuleType;
 
 namespace EllaVan.ChangeReporterRealTime.ProviderWizardPages
 {

@@ -72,7 +72,7 @@ namespace EllaVan.ChangeReporterRealTime
             // remove extention
             ruleFileName = Path.GetFileNameWithoutExtension(ruleFileName);
 
-            string[] values = ruleFileName.Split(new char[] { ' ' });
+            string[] values = ruleFileName.Split(fileNameDelimiter.ToCharArray());
             if (values.Length == 2)
             {
                 bool? status = StringToBool(values[1]);

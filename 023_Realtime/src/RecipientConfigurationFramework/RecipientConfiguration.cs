@@ -6,6 +6,7 @@ using EllaVan.ChangeReporterRealTime.Forms;
 
 namespace EllaVan.ChangeReporterRealTime
 {
+    [Serializable]
     public class RecipientConfiguration<AlertTemplateType>
         where AlertTemplateType : ICustomAlertTemplate
     {
@@ -40,6 +41,13 @@ namespace EllaVan.ChangeReporterRealTime
                 Trace.TraceError("Error occured: {0}. Using the default template.", ex.ToString());
                 return;
             }
+        }
+
+        public RecipientConfiguration(string email, MessageFormat format)
+            : this(email)
+        {
+            if (m_alertTemplate != null)
+                m_alertTemplate.DeliveryType = format;
         }
 
         public String Email

@@ -6,7 +6,7 @@ using EllaVan.ChangeReporterProviderInterfaces;
 using EllaVan.ChangeReporterRealTime;
 using EllaVan.ChangeReporterRealTime.SnapInNodes;
 using EllaVan.ChangeReporterRealTime.Wizard;
-using EllaVanLib.Wizard;
+using EllaVanLib.WizardFramework;
 using System.Windows.Forms;
 using Action = Microsoft.ManagementConsole.Action;
 

@@ -38,7 +38,7 @@ namespace EllaVan.ChangeReporterSnapIn{
         private bool EditedPlatformIdChanged;
 		private bool isEditable = true;
 		
-		public CreateNewPlatformWizardPage(EllaVanLib.WizardFramework.WizardSheet wizard, Options options, WizardSharedData sharedData, bool isEditable): base( wizard ){
+		public CreateNewPlatformWizardPage(EllaVanLib.WizardFramework.WizardSheet wizard, Options options, SyslogLib.WizardSharedData sharedData, bool isEditable): base( wizard ){
 			this.sharedData = sharedData;
             this.options = options;
 			this.isEditable = isEditable;

@@ -22,12 +22,12 @@ namespace EllaVan.ChangeReporterSnapIn{
         private Label label2;
         private TextBox CreatePlatformInfoTextBox;
         private Label label1;
-        private WizardSharedData sharedData;
+        private SyslogLib.WizardSharedData sharedData;
 	    private Options options;
         private bool isEditable = true;
 		
 		
-		public FinishNewPlatformWizardPage(EllaVanLib.WizardFramework.WizardSheet wizard, Options options, WizardSharedData sharedData, bool isEditable): base(wizard){
+		public FinishNewPlatformWizardPage(EllaVanLib.WizardFramework.WizardSheet wizard, Options options, SyslogLib.WizardSharedData sharedData, bool isEditable): base(wizard){
 			Headline = StringResolver.Lookup(-1384265090);
             this.sharedData = sharedData;
 		    this.options = options;

@@ -4,6 +4,12 @@ namespace EllaVan.ChangeReporterRealTime.Forms
 {
 	public partial class DescriptionEditor : Form
 	{
+        public DescriptionEditor()
+        {
+            InitializeComponent();
+            LocalizeForm();
+        }
+
         // Private Methods (1) 
 
         private void LocalizeForm()

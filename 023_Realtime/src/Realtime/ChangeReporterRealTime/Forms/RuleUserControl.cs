@@ -25,6 +25,12 @@ namespace EllaVan.ChangeReporterRealTime.Forms
 
         Rule<FilterType, AlertTemplateType> rule;
 
+        public RuleUserControl()
+        {
+            InitializeComponent();
+            InitializeEditFiltersUserControl();
+        }
+
         #region IFormViewControl Members
 
         void IFormViewControl.Initialize(FormView formView)

@@ -40,7 +40,7 @@ namespace EllaVan.ChangeReporterRealTime.Forms
             {
                 string number = this.OnlyDigits( this.phoneTextBox.Text );
 
-                return string.Format( "{0}{1}", number, PhoneProviders.Providers[this.cbProviders.Text] );
+                return string.Format( "{0}@{1}", number, PhoneProviders.Providers[this.cbProviders.Text] );
             }
         }
 

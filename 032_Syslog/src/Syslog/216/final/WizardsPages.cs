@@ -16,11 +16,11 @@ namespace EllaVan.ChangeReporterSnapIn
 
 		private RulesViewControl rulesViewControl;
 
-		private WizardSharedData sharedData;
+		private SyslogLib.WizardSharedData sharedData;
 
 		private Options options;
 
-		public ChooseRulesWizardPage(WizardSheet wizard, Options options, WizardSharedData sharedData)
+		public ChooseRulesWizardPage(WizardSheet wizard, Options options, SyslogLib.WizardSharedData sharedData)
 			: base(wizard)
 		{
 			base.Headline = StringResolver.Lookup(-1384264247);
