@@ -57,7 +57,7 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
         {
             File.WriteAllText(Path.Combine(Folder, "Providers", type.Name + ".xml"),
                 "<Provider><ProviderName>" + type.Name + "</ProviderName><ProviderType>" + type.FullName + "</ProviderType>" +
-                "<AssemblyName>024_ChangeReporterSnapIn.Tests</AssemblyName><AssemblyPath>024_ChangeReporterSnapIn.Tests.dll</AssemblyPath>" +
+                "<AssemblyName>" + type.Assembly.GetName().Name + "</AssemblyName><AssemblyPath>" + type.Assembly.GetName().Name + ".dll</AssemblyPath>" +
                 "<ProviderDisplayName>" + type.Name + "</ProviderDisplayName><ProviderOrder>" + order + "</ProviderOrder>" +
                 "<RegistryName>Snap-In Test Provider</RegistryName></Provider>");
         }

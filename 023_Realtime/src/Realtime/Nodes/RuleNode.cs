@@ -40,7 +40,7 @@ namespace EllaVan.ChangeReporterRealTime.SnapInNodes
             Tag = _ruleValue;
 
             // standard verbs supported by this node
-            this.EnabledStandardVerbs = StandardVerbs.Properties;
+            this.EnabledStandardVerbs = StandardVerbs.Properties | StandardVerbs.Delete | StandardVerbs.Rename;
 
             // Set up the Web pages displayed for this object
             FormViewDescription fvd = new FormViewDescription();
@@ -98,8 +98,10 @@ namespace EllaVan.ChangeReporterRealTime.SnapInNodes
         {
             if (newText.Length != 0)
             {
+                RuleCollection<FilterType, AlertTemplateType> rules = _ruleValue.RuleCollection;
+                rules.Remove(_ruleValue);
                 _ruleValue.Name = newText;
-                _ruleValue.RuleCollection.Save(_ruleValue);
+                rules.Add(_ruleValue);
                 DisplayName = newText;
             }
         }
