@@ -66,6 +66,7 @@ namespace EllaVan.ChangeReporterSnapIn
 
         private void InitializeComponent()
         {
+            Size = new Size(710, 330);
             platformList = new ListView();
             btnNew = new Button();
             btnCopy = new Button();
@@ -97,7 +98,6 @@ namespace EllaVan.ChangeReporterSnapIn
             }
             Controls.AddRange(new Control[] { platformList, btnNew, btnCopy, btnEdit });
             BackColor = Color.White;
-            Size = new Size(710, 330);
         }
     }
 }
