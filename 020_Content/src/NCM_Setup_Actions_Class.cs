@@ -78,7 +78,7 @@ namespace NCM_Setup_Actions
         public void StoreNewRepositoryPathAndMoveProfile(string newRepos)
         {
             string strPath = Globals.GetRegInstallPath().TrimEnd(new char[]{'\\'}) +
-                        @"\" + newMOName + Globals.gsConfigFileName;
+                        System.IO.Path.DirectorySeparatorChar + newMOName + Globals.gsConfigFileName;
 
             ti = ti0; 
             ti.strLocalSavePath = newRepos;

@@ -65,6 +65,14 @@ namespace EllaVanLib
         }
 
         /// <summary>
+        /// The name of this machine, as a report or a mail names the server it comes from.
+        /// </summary>
+        public static string GetServer()
+        {
+            return Environment.MachineName;
+        }
+
+        /// <summary>
         /// The product version (major and minor) of an assembly's file.
         /// </summary>
         public static void GetProductVersionByAssembly(Assembly assembly, out int major, out int minor)

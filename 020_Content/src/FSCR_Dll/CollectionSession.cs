@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using SystemFramework.FileSystem.UI;
 using EllaVanLib;
 
 namespace FSCRLib

@@ -31,7 +31,6 @@ using DirectorySearcher = System.DirectoryServices.DirectorySearcher;
 using System.DirectoryServices;
 using EllaVanLib;
 using CollectEngineLib;
-using EllaVan.ChangeReporterProviderLib;
 using FSCRLib.ShareAnalysis;
 using System.Data.SqlClient;
 using FileSystemRights = System.Security.AccessControl.FileSystemRights;

@@ -41,6 +41,12 @@ namespace EllaVanLib
             thread.Start();
         }
 
+        /// <summary>The key of a product under HKEY_LOCAL_MACHINE: Software\EllaVan\[product].</summary>
+        public static string GetKey(string productCode)
+        {
+            return @"Software\EllaVan\" + productCode;
+        }
+
         /// <summary>The line of a report that names the product and version that wrote it.</summary>
         public static string GenerateUpdateInfo(string title, string productCode, string version, string productId)
         {

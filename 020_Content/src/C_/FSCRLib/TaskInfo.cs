@@ -107,8 +107,8 @@ namespace FSCRLib
         {
             get
             {
-                _dumpDirCommon = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
-                _dumpDirCommon = _dumpDirCommon.Remove(_dumpDirCommon.LastIndexOf(StringDecoder.DecodeString(1412861846)));
+                _dumpDirCommon = System.AppDomain.CurrentDomain.BaseDirectory;
+                _dumpDirCommon = _dumpDirCommon.TrimEnd(System.IO.Path.DirectorySeparatorChar);
                 _dumpDirCommon += StringDecoder.DecodeString(1412866534);
 
                 return _dumpDirCommon;

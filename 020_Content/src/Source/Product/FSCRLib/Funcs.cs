@@ -7,7 +7,6 @@ using System.IO;
 using Microsoft.Win32;
 using EllaVanLib.TaskScheduler;
 using sessioninterfaces;
-using EllaVan.ChangeReporterProviderLib;
 using System.Drawing;
 using System.Runtime.Serialization.Formatters.Binary;
 
@@ -204,6 +203,10 @@ namespace FSCRLib
         {
             Regex regex = new Regex(Regex.Escape(strToken), RegexOptions.IgnoreCase);
             return regex.Replace(strInput, strReplaceWith, count);
+        }
+        public static string ReplaceCI(string strInput, string strToken, string strReplaceWith)
+        {
+            return ReplaceCI(strInput, strToken, strReplaceWith, -1);
         }
         public static T DeepCopy<T>(T obj)
         {

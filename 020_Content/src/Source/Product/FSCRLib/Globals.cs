@@ -28,6 +28,11 @@ namespace FSCRLib
         public const string DUMP_FILE_EXT_ERR = "_errors.txt";
 
         public const string ARG_SNAPIN_REPORT_RUN = "/quiet";
+        public static readonly string DumpErrorFileExt = DUMP_FILE_EXT_ERR;
+        // the profile argument that CmdLineParser.ParseParamsProfile reads: "/profile=" + name
+        public static string m_strDirTemplates = ARG_PROFILE + "=";
+        // a task profile file: <InstallPath><name> + gsConfigFileName
+        public const string gsConfigFileName = ".config";
 
         public static string reqValue = "16;3;0;0;0";
 

@@ -343,10 +343,10 @@ namespace Win32Unicode
                  ***************************************/
                 //// remove trailing backspaces
                 string s = m_sPathname.TrimEnd(new char[]
-                    {System.IO.Path.DirectorySeparatorChar});
+                    {'\\'});
                 /// Retrieves the last occurance of the DirSep
                 int pos = s.LastIndexOf(
-                    System.IO.Path.DirectorySeparatorChar);
+                    '\\');
                 if (pos != -1)
                 {
                     /// everything after the last backslash is the filename

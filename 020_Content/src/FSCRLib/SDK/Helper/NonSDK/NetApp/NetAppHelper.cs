@@ -3,12 +3,16 @@ using System.Text;
 using System.Xml;
 using System.Net;
 using System.IO;
-using EllaVan_Logger;
 
 namespace FSCRLib.NetAppFunctions.Helper.NonSDK
 {
 	public class NetAppHelper : NetAppConnector
 	{
+		public NetAppHelper(NetAppConnector connector)
+		{
+			this.NaConnector = connector;
+		}
+
 		public int GetIntegerOption(string option)
 		{
 			var optionRes = this.GetOption(option);

@@ -7,6 +7,10 @@ namespace FSCRLib.NetAppFunctions.Helper.NonSDK
 		public string reason;
 		public string xml;
 
+		public Result()
+		{
+		}
+
 		public Result(Result res)
 		{
 			this.status = res.status;

@@ -8,8 +8,6 @@ using FSCRLib.RemoteExec;
 using FSCRLib.therealL.complextypes;
 using FSCRLib.therealL;
 using FSCRLib.VolumeManagement;
-using EllaVan.Common;
-using FSCRLib.DfsParserHelper;
 
 namespace FSCRLib.ShareAnalysis
 {

@@ -8,6 +8,15 @@ namespace FSCRLib.NetAppFunctions.Helper.NonSDK
 {
     public class NetAppConfig : NetAppConnector
     {
+        public NetAppConfig()
+        {
+        }
+
+        public NetAppConfig(NetAppConfig config)
+        {
+            this.NaConnector = config;
+        }
+
         public override NetAppConnector NaConnector
         {
             get
