@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using System.Timers;
 using System.Collections;
@@ -8,21 +9,19 @@ using System.Windows.Forms;
 using System.Security.Principal;
 using System.Runtime.InteropServices;
 using EllaVan.ChangeReporterProviderInterfaces;
-using EllaVan.ChangeReporterProviderLib;
+using sessioninterfaces;
 using EllaVan.ChangeReporterConfigurator;
 using EllaVan.FSChangeReporterProvider;
 using EllaVan.FSChangeReporterProvider.Properties;
 using EllaVanLib;
-using EllaVanLib.ConfigurationSerializer;
-using EllaVanLib.ConfigurationStorage;
 using EllaVanLib.TaskScheduler;
-using EllaVanLib.LocalConfiguration;
-using EllaVan.DirectoryConfigurations;
 using FSCRLib;
 using EllaVan.ComputerCollectionCRProviderType;
 
 namespace EllaVan.NMCSynchronizationClass
 {
+    using ChangeReporterConfigurator = EllaVan.ChangeReporterConfigurator.ChangeReporterConfigurator;
+
     public class NCM_Synchronization : sessioninterfaces.IConsoleConfigurationSetup
     {
 
@@ -257,14 +256,14 @@ namespace EllaVan.NMCSynchronizationClass
                             FSConfig.MailAddresses = m;
                             FSConfig.MailReadsAddresses = mcc;
                             FSConfig.UseShadowCopy = ti.bUseShadowCopy;
-                            if ((ti.ProcMode == CTaskInfo.ProcessingMode.full) || (ti.ProcMode == CTaskInfo.ProcessingMode.archive))
+                            if ((ti.ProcMode == CTaskInfo.ProcessingMode.Snapshots) || (ti.ProcMode == CTaskInfo.ProcessingMode.TransitionES))
                             {
-                                FSConfig.ProcMode = CTaskInfo.ProcessingMode.full;
+                                FSConfig.ProcMode = CTaskInfo.ProcessingMode.Snapshots;
 
                             }
-                            else if ((ti.ProcMode == CTaskInfo.ProcessingMode.active) || (ti.ProcMode == CTaskInfo.ProcessingMode.same))
+                            else if ((ti.ProcMode == CTaskInfo.ProcessingMode.EventLogOnly) || (ti.ProcMode == CTaskInfo.ProcessingMode.TransitionSE))
                             {
-                                FSConfig.ProcMode = CTaskInfo.ProcessingMode.active;
+                                FSConfig.ProcMode = CTaskInfo.ProcessingMode.EventLogOnly;
                             }
 
                             ComputerCollectionConfigurator m_CCConfigurator = new ComputerCollectionConfigurator();
@@ -500,7 +499,7 @@ namespace EllaVan.NMCSynchronizationClass
                 m_Account_Password = value;
             }
         }
-        private List<sessioninterfaces.eSessionProvider> m_Collection_Of_Providers;
+        private List<sessioninterfaces.eSessionProvider> m_Collection_Of_Providers = new List<sessioninterfaces.eSessionProvider> { sessioninterfaces.eSessionProvider.FS };
         private Guid ml_MOTypeGuid = new Guid("{5C70E64C-50D4-4255-A51C-32D9A9170125}");
 
         #endregion
