@@ -178,7 +178,8 @@ namespace FSCRLib
                                 swSnapItems.Close();
                             }
                         }
-                        lstPathDumps.Add(serverDumpError);
+                        if (!fileExist)
+                            lstPathDumps.Add(serverDumpError);
 
                     }
                     catch (Exception) { }

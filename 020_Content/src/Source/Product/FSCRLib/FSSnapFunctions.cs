@@ -25,18 +25,14 @@ namespace FSCRLib
         /// </summary>
         public static string GetDumpPath(string repositoryPath, string profileName, string server)
         {
-            string serverDir = Funcs.Combine(Funcs.GetChangesMOPath(repositoryPath, profileName), server);
-            return Funcs.Combine(serverDir, server + "_" + DateTime.UtcNow.ToString("yyyyMMdd_HHmmss") + Globals.DumpFileExt());
+            return Path.Combine(Path.Combine(repositoryPath, Funcs.GetChangesName(), profileName, server),
+                server + "_" + DateTime.UtcNow.ToString("yyyyMMdd_HHmmss") + Globals.DumpFileExt());
         }
 
         /// <summary>The server of a dump: the name of the folder that holds it.</summary>
         public static string GetServerNameByPathDump(string pathDump)
         {
-            string dir = Funcs.RemoveTrailingSlash(pathDump);
-            int pos = dir.LastIndexOf('\\');
-            dir = pos > 0 ? dir.Substring(0, pos) : string.Empty;
-            pos = dir.LastIndexOf('\\');
-            return pos >= 0 ? dir.Substring(pos + 1) : dir;
+            return Path.GetFileName(Path.GetDirectoryName(pathDump));
         }
 
         /// <summary>

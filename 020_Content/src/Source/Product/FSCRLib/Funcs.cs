@@ -57,6 +57,8 @@ namespace FSCRLib
         {
             string s1TrimmedEnd = string.Empty;
             char[] pathSeprator = { '\\' };
+            if (!string.IsNullOrEmpty(s1) && s1.IndexOf('\\') < 0 && s1.IndexOf('/') >= 0)
+                pathSeprator[0] = '/'; // a path of Mono on Linux keeps its own separator
             if (!string.IsNullOrEmpty(s1))
                 s1TrimmedEnd = s1;
 
