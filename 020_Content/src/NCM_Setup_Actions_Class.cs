@@ -111,11 +111,11 @@ namespace NCM_Setup_Actions
             bool val = false;
             try
             {
-                RegistryKey key1 = Registry.LocalMachine.OpenSubKey(LocalizedMessages.Message10() + LocalizedMessages.Message06());
+                RegistryKey key1 = Registry.LocalMachine.OpenSubKey(LocalizedMessages.Message10() + LocalizedMessages.Message06(), true);
                 InstProdKey = key1;
                 if (InstProdKey == null)
                 {
-                    RegistryKey key2 = Registry.LocalMachine.OpenSubKey(LocalizedMessages.Message09() + LocalizedMessages.Message06());
+                    RegistryKey key2 = Registry.LocalMachine.OpenSubKey(LocalizedMessages.Message09() + LocalizedMessages.Message06(), true);
                     InstProdKey = key2;
                 }
                 if (InstProdKey != null)

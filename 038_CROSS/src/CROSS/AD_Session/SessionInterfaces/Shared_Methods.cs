@@ -28,6 +28,7 @@ namespace sessioninterfaces
             { eSessionProvider.ELMVista, "Event Log Manager" },
             { eSessionProvider.VM, "VMware Change Reporter" },
             { eSessionProvider.spVMEnterprise, "VMware Change Reporter" },
+            { eSessionProvider.FS, "File Server Change Reporter" },
         };
 
         /// <summary>
