@@ -49,7 +49,7 @@ namespace NCM_Setup_Actions
                 {
                     lsArgs = from_.Trim().Split(' ');
                     ti0 = new CTaskInfo();
-                    TaskProfileSettings.ParseSettings(lsArgs, ti0);
+                    CmdLineParser.ParseParams(lsArgs, ti0);
                     OldRepositoryPath = ti0.strLocalSavePath;
                 }
                 catch (Exception  ex)
