@@ -29,6 +29,7 @@ namespace sessioninterfaces
             { eSessionProvider.VM, "VMware Change Reporter" },
             { eSessionProvider.spVMEnterprise, "VMware Change Reporter" },
             { eSessionProvider.FS, "File Server Change Reporter" },
+            { eSessionProvider.Active_Directory, "Active Directory Change Reporter" },
         };
 
         /// <summary>
@@ -210,6 +211,15 @@ namespace sessioninterfaces
             if (registeredTaskName.EndsWith(TaskFileExtension, StringComparison.OrdinalIgnoreCase))
                 return registeredTaskName.Substring(0, registeredTaskName.Length - TaskFileExtension.Length);
             return registeredTaskName;
+        }
+
+        /// <summary>A managed object's folder of that kind in the provider's install folder: [install]\[kind]\[encoded name]; made when asked.</summary>
+        public static string GetDataFolderForManagedObject(eSessionProvider provider, EllaVanFolders folder, string managedObjectName, bool create)
+        {
+            string path = Path.Combine(Path.Combine(GetProviderIntallPath(provider), folder.ToString()), ConvertNormalToEncodedManObjName(managedObjectName));
+            if (create)
+                Directory.CreateDirectory(path);
+            return path;
         }
 
         /// <summary>
