@@ -76,13 +76,16 @@ namespace FSCRLib.Tests
         [Fact]
         public void TheConsoleSynchronizationLoadedAsTheUpgradeLoadsItStoresATaskInTheConsoleAndRemovesIt()
         {
+            using (FscrInstall install = new FscrInstall())
             using (ConsoleInstall console = new ConsoleInstall())
             {
                 File.WriteAllText(Path.Combine(console.Folder, "Providers", "fscr.xml"),
                     "<Provider><ProviderName>File Server Change Reporter</ProviderName><ProviderType>" + typeof(FileServerTestProvider).FullName + "</ProviderType>" +
                     "<AssemblyName>020_Content.Tests</AssemblyName><AssemblyPath>020_Content.Tests.dll</AssemblyPath><ProviderDisplayName>File Server Change Reporter</ProviderDisplayName>" +
                     "<ProviderOrder>" + (int)eSessionProvider.FS + "</ProviderOrder><RegistryName>Test Provider</RegistryName></Provider>");
-                ObjectHandle handle = Activator.CreateInstanceFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FSCR2ConsoleSynchronization.dll"), "EllaVan.NMCSynchronizationClass.NCM_Synchronization");
+                string module = Path.Combine(Shared_Methods.GetProviderIntallPath(eSessionProvider.FS), "FSCR2ConsoleSynchronization.dll");
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FSCR2ConsoleSynchronization.dll"), module);
+                ObjectHandle handle = Activator.CreateInstanceFrom(module, "EllaVan.NMCSynchronizationClass.NCM_Synchronization");
                 IConsoleConfigurationSetup plugin = (IConsoleConfigurationSetup)handle.Unwrap();
                 plugin.Account_Name = @"EXAMPLE\svc-fscr";
                 plugin.Account_Password = "secret";
