@@ -17,6 +17,9 @@ namespace FSCRLib.Tests
             string root = Path.Combine(Path.GetTempPath(), share);
             Directory.CreateDirectory(Path.Combine(root, "reports", "2026"));
             File.WriteAllText(Path.Combine(root, "budget.xlsx"), "12345");
+            File.WriteAllText(Path.Combine(root, "~budget.tmp"), "lock");
+            string omit = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "fsscr_settings.xml");
+            File.WriteAllText(omit, "# files the snapshot leaves out\n*.tmp\n");
             File.WriteAllText(Path.Combine(root, "reports", "q1.docx"), "abc");
             File.SetAttributes(Path.Combine(root, "reports", "q1.docx"), FileAttributes.ReadOnly);
             DateTime written = new DateTime(2026, 3, 1, 8, 30, 15, DateTimeKind.Utc);
@@ -51,6 +54,7 @@ namespace FSCRLib.Tests
             }
             finally
             {
+                File.Delete(omit);
                 File.SetAttributes(Path.Combine(root, "reports", "q1.docx"), FileAttributes.Normal);
                 Directory.Delete(root, true);
                 File.Delete(dump);

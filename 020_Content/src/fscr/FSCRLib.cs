@@ -615,10 +615,10 @@ namespace FSCRLib
             List<string> result = new List<string>();
             try
             {
-                exePath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
-                settingsPath = exePath.Remove(exePath.LastIndexOf("\\"));
+                exePath = System.AppDomain.CurrentDomain.BaseDirectory;
+                settingsPath = exePath.TrimEnd(System.IO.Path.DirectorySeparatorChar);
 
-                settingsPath += "\\fsscr_settings.xml";
+                settingsPath += System.IO.Path.DirectorySeparatorChar + "fsscr_settings.xml";
                 if (System.IO.File.Exists(settingsPath))
                 {
                     using (StreamReader streamReader = new StreamReader(settingsPath))
