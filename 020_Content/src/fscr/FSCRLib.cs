@@ -31,7 +31,6 @@ using DirectorySearcher = System.DirectoryServices.DirectorySearcher;
 using System.DirectoryServices;
 using EllaVanLib;
 using CollectEngineLib;
-using EllaVan.ChangeReporterProviderLib;
 using FSCRLib.ShareAnalysis;
 using System.Data.SqlClient;
 using FileSystemRights = System.Security.AccessControl.FileSystemRights;
@@ -616,10 +615,10 @@ namespace FSCRLib
             List<string> result = new List<string>();
             try
             {
-                exePath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
-                settingsPath = exePath.Remove(exePath.LastIndexOf("\\"));
+                exePath = System.AppDomain.CurrentDomain.BaseDirectory;
+                settingsPath = exePath.TrimEnd(System.IO.Path.DirectorySeparatorChar);
 
-                settingsPath += "\\fsscr_settings.xml";
+                settingsPath += System.IO.Path.DirectorySeparatorChar + "fsscr_settings.xml";
                 if (System.IO.File.Exists(settingsPath))
                 {
                     using (StreamReader streamReader = new StreamReader(settingsPath))
