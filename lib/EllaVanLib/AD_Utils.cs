@@ -65,6 +65,14 @@ namespace EllaVanLib
         }
 
         /// <summary>
+        /// The name of this machine, as a report or a mail names the server it comes from.
+        /// </summary>
+        public static string GetServer()
+        {
+            return Environment.MachineName;
+        }
+
+        /// <summary>
         /// The product version (major and minor) of an assembly's file.
         /// </summary>
         public static void GetProductVersionByAssembly(Assembly assembly, out int major, out int minor)
@@ -79,6 +87,12 @@ namespace EllaVanLib
             GC.Collect();
             GC.WaitForPendingFinalizers();
             GC.Collect();
+        }
+
+        /// <summary>The date part of a file name: yyyy_MM_dd_HH_mm_ss.</summary>
+        public static string ConstructFileName(DateTime time)
+        {
+            return time.ToString(SessionDateFormat, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -133,6 +147,17 @@ namespace EllaVanLib
                 fqDomainName = domain.Name;
             }
             domainLogin = domainName + "\\" + Environment.UserName;
+        }
+
+        /// <summary>The non-empty lines of a text file, trimmed; none where the file does not exist.</summary>
+        public static List<string> LoadTxtToList(string fileName)
+        {
+            List<string> lines = new List<string>();
+            if (File.Exists(fileName))
+                foreach (string line in File.ReadAllLines(fileName))
+                    if (line.Trim().Length > 0)
+                        lines.Add(line.Trim());
+            return lines;
         }
 
         /// <summary>Whether a value matches a pattern with the wildcards * and ? (case does not matter).</summary>
