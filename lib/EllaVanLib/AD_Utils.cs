@@ -74,6 +74,21 @@ namespace EllaVanLib
             minor = info.ProductMinorPart;
         }
 
+        /// <summary>The schedule of a real-time task: every day from midnight, repeated all day every 10 minutes.</summary>
+        public static TaskScheduler.DailyTrigger GetRealTimeTrigger()
+        {
+            return GetRealTimeTrigger(10);
+        }
+
+        /// <summary>The schedule of a real-time task: every day from midnight, repeated all day every intervalMinutes.</summary>
+        public static TaskScheduler.DailyTrigger GetRealTimeTrigger(int intervalMinutes)
+        {
+            TaskScheduler.DailyTrigger trigger = new TaskScheduler.DailyTrigger(0, 0);
+            trigger.IntervalMinutes = intervalMinutes;
+            trigger.DurationMinutes = 24 * 60;
+            return trigger;
+        }
+
         public static void Perform_GC()
         {
             GC.Collect();

@@ -6,14 +6,17 @@ using PENLib;
 using EllaVanLib.TaskScheduler;
 using System.Diagnostics;
 using System.Collections.Generic;
+using System.Linq;
 using EllaVan.ChangeReporterConfigurator;
 using EllaVan.PENProvider.PENConfiguration;
 using EllaVanLib;
-using EllaVan.ChangeReporterProviderLib;
+using sessioninterfaces;
 
-namespace PEN2ConsoleSynchronization
+namespace EllaVan.NMCSynchronizationClass
 {
-    public class NcmSynchronization : IConsoleConfigurationSetup
+    using ChangeReporterConfigurator = EllaVan.ChangeReporterConfigurator.ChangeReporterConfigurator;
+
+    public class NCM_Synchronization : IConsoleConfigurationSetup
     {
         #region attr
         private readonly List<eSessionProvider> lstProviders = new List<eSessionProvider> { eSessionProvider.MetaPENProvider, eSessionProvider.MetaPENADFamiliarProvider };
@@ -35,7 +38,7 @@ namespace PEN2ConsoleSynchronization
             string able_sched_task_name = string.Empty;
 
             List<string> tasklist;
-            EllaVan.ChangeReporterProviderLib.Shared_Methods.GetShedTaskRealName(false, task_names, string.Empty,
+            sessioninterfaces.Shared_Methods.GetShedTaskRealName(false, task_names, string.Empty,
                                                                                  ref able_sched_task_name, out tasklist, true);
 
             if (tasklist.Count > 1)

@@ -21,6 +21,7 @@ namespace sessioninterfaces
         private const string TaskFileExtension = ".job";
         private const string ConsoleProductCode = "Management Console";
         private const string ConsoleFileName = "EllaVan Management Console.msc";
+        private const string DatabaseSettingsKey = "Database Settings";
 
         private static readonly Dictionary<eSessionProvider, string> ProductCodes = new Dictionary<eSessionProvider, string>
         {
@@ -85,6 +86,41 @@ namespace sessioninterfaces
         public static string GetProviderLibName(eSessionProvider provider)
         {
             return GetProviderRegistryValue(GetProviderProductCode(provider), "LibName", string.Empty);
+        }
+
+        private static readonly Dictionary<eSessionProvider, string> SyncronizationModules = new Dictionary<eSessionProvider, string>
+        {
+            { eSessionProvider.Active_Directory, "ADCRConsoleSynchronization.dll" },
+            { eSessionProvider.VM, "CRVM2ConsoleSynchronization.dll" },
+            { eSessionProvider.ELM, "EllaVan.NCMSynchronizationClass.dll" },
+            { eSessionProvider.FS, "FSCR2ConsoleSynchronization.dll" },
+            { eSessionProvider.MetaPENProvider, "PEN2ConsoleSynchronization.dll" },
+        };
+
+        /// <summary>
+        /// The file name, in the provider's install folder, of its console synchronization module (the class
+        /// EllaVan.NMCSynchronizationClass.NCM_Synchronization); for other products, their library (LibName).
+        /// </summary>
+        public static string GetSyncronizationModuleName(eSessionProvider provider)
+        {
+            string name;
+            return SyncronizationModules.TryGetValue(provider, out name) ? name : GetProviderLibName(provider);
+        }
+
+        /// <summary>The install folder of the management console (EMC), which holds its core files; empty when it is not installed.</summary>
+        public static string GetEMC_CorePath()
+        {
+            return GetProviderRegistryValue(ConsoleProductCode, "InstallPath");
+        }
+
+        /// <summary>
+        /// Gives a managed object of a provider the product's database settings: the Database Settings subkey of the
+        /// product key moves under the managed object's subkey.
+        /// </summary>
+        public static void UpgradeSQLSettings(eSessionProvider provider, string managedObjectName)
+        {
+            string code = GetProviderProductCode(provider);
+            MoveSQLSettings(DatabaseSettingsKey, code, code + "\\" + ConvertNormalToEncodedManObjName(managedObjectName));
         }
 
         /// <summary>Ends the running session processes of a provider: the processes started from its install folder.</summary>

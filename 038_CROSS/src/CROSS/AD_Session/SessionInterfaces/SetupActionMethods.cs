@@ -1,0 +1,140 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.Remoting;
+using System.Windows.Forms;
+using EllaVanLib;
+using EllaVanLib.TaskScheduler;
+
+namespace sessioninterfaces
+{
+    /// <summary>
+    /// What the products' setup and upgrade actions share: the products' scheduled tasks, the account of their main
+    /// task, the products' upgrade actions (class NCM_Setup_Actions.NCM_Setup_Actions_Class) and moving a repository.
+    /// </summary>
+    public static class SetupActionMethods
+    {
+        /// <summary>The account given for the products' main task.</summary>
+        public static class props
+        {
+            public static string _accNameMainTask;
+            public static string _passMainTask;
+        }
+
+        private const string UpgradeActionsClassName = "NCM_Setup_Actions.NCM_Setup_Actions_Class";
+
+        private static readonly Dictionary<eSessionProvider, string> UpgradeActionsLibNames = new Dictionary<eSessionProvider, string>
+        {
+            { eSessionProvider.ELM, "ELMLib.dll" },
+            { eSessionProvider.FS, "FSCRLib.dll" },
+        };
+
+        /// <summary>
+        /// The process whose window owns the setup's dialogs: the setup (msiexec) when it shows a window, else this
+        /// program. isReposit2012 tells whether the NCM repository of the 2012 versions is on this computer.
+        /// </summary>
+        public static Process GetSetupWindowOwner(ref bool isReposit2012)
+        {
+            isReposit2012 = Directory.Exists(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "NCM"));
+            foreach (Process setup in Process.GetProcessesByName("msiexec"))
+            {
+                if (setup.MainWindowHandle != IntPtr.Zero)
+                    return setup;
+            }
+            return Process.GetCurrentProcess();
+        }
+
+        /// <summary>
+        /// The tasks of a product among the registered ones (taskFiles): name → true for a task of the old layout
+        /// (named after the product code), false for one named by the new pattern ("...{0}", {0} the managed object).
+        /// </summary>
+        public static Hashtable GetTasksToProcess(string[] taskFiles, string productCode, string pattern)
+        {
+            Hashtable tasks = new Hashtable();
+            int moIndex = pattern.IndexOf("{0}");
+            string newPrefix = moIndex < 0 ? pattern : pattern.Substring(0, moIndex);
+            foreach (string taskFile in taskFiles)
+            {
+                string taskName = Shared_Methods.GetLongTaskName(taskFile);
+                if (taskName.StartsWith(newPrefix, StringComparison.OrdinalIgnoreCase))
+                    tasks[taskName] = false;
+                else if (taskName.StartsWith(productCode, StringComparison.OrdinalIgnoreCase))
+                    tasks[taskName] = true;
+            }
+            return tasks;
+        }
+
+        /// <summary>Asks for the account of the product's main task, unless the upgrade runs without questions.</summary>
+        public static void InitMainTaskCredentionals(IWin32Window owner, bool interactive, string productCode)
+        {
+            if (interactive)
+                return;
+            string user = Environment.UserDomainName + "\\" + Environment.UserName;
+            using (CredentialFormOnePass form = new CredentialFormOnePass(string.Format("Enter the account that runs the scheduled tasks of {0}.", productCode), string.Empty, user, productCode))
+            {
+                form.BtmLabel = true;
+                form.WarnAboutWrongCreds = true;
+                if (form.ShowDialog(owner) == DialogResult.OK)
+                {
+                    props._accNameMainTask = form.ctrlUserName.Text;
+                    props._passMainTask = form.ctrlPasswd.Text;
+                }
+            }
+        }
+
+        /// <summary>Deletes the task of that name, left from an earlier upgrade, so a task can be saved under it.</summary>
+        public static void DeleteExistedNewTask(string taskName, ScheduledTasks tasks)
+        {
+            if (tasks.DeleteTask(taskName))
+                Trace.TraceInformation("Deleted the existing task {0}", taskName);
+        }
+
+        /// <summary>The upgrade actions of a product, from its library in its install folder.</summary>
+        public static INCMProductUpgrageActions GetNCMProductUpgrageActions(eSessionProvider provider)
+        {
+            string libName;
+            if (!UpgradeActionsLibNames.TryGetValue(provider, out libName))
+                libName = Shared_Methods.GetProviderLibName(provider);
+            ObjectHandle handle = Activator.CreateInstanceFrom(Path.Combine(Shared_Methods.GetProviderIntallPath(provider), libName), UpgradeActionsClassName);
+            return (INCMProductUpgrageActions)handle.Unwrap();
+        }
+
+        /// <summary>Whether the management console is installed here, so repositories move under its own.</summary>
+        public static bool IsEMCIstalled()
+        {
+            string corePath = Shared_Methods.GetEMC_CorePath();
+            return !string.IsNullOrEmpty(corePath) && Directory.Exists(corePath);
+        }
+
+        public static string GetNewReposMovingFilesPhrase(eSessionProvider provider)
+        {
+            return string.Format("The collected data of {0} is in the repository folder of the earlier version. Move it to the new repository folder now?", Shared_Methods.GetProviderProductCode(provider));
+        }
+
+        /// <summary>
+        /// Moves the files and folders of the old repository into the new one, then gives the product its new
+        /// repository path; what cannot move is told in a message.
+        /// </summary>
+        public static void MoveRepository(string newPath, string oldPath, IWin32Window owner, INCMProductUpgrageActions upgrader, eSessionProvider provider)
+        {
+            try
+            {
+                Directory.CreateDirectory(newPath);
+                foreach (string dir in Directory.GetDirectories(oldPath))
+                    Directory.Move(dir, Path.Combine(newPath, Path.GetFileName(dir)));
+                foreach (string file in Directory.GetFiles(oldPath))
+                    File.Move(file, Path.Combine(newPath, Path.GetFileName(file)));
+                if (upgrader != null)
+                    upgrader.StoreNewRepositoryPathAndMoveProfile(newPath);
+                Trace.TraceInformation("Repository moved from {0} to {1}", oldPath, newPath);
+            }
+            catch (Exception ex)
+            {
+                Trace.TraceError("Cannot move the repository from {0} to {1}: {2}", oldPath, newPath, ex);
+                MessageBox.Show(owner, string.Format("Cannot move the repository from {0} to {1}: {2}", oldPath, newPath, ex.Message), Shared_Methods.GetProviderProductCode(provider), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+        }
+    }
+}
