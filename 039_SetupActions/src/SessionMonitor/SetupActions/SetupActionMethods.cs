@@ -139,7 +139,7 @@ internal sealed class UpgradeRunner
 
             IDictionary environmentVariables = Environment.GetEnvironmentVariables();
             Trace.TraceInformation(string.Format("Installation directory will be {0} ", setupDir));
-            string fileName = Path.Combine(environmentVariables["EMC_SharedPath"].ToString(), "EMC_CMDInvoker.exe");
+            string fileName = environmentVariables["EMC_SharedPath"].ToString() + @"\EMC_CMDInvoker.exe";
 
             Trace.TraceInformation(string.Format("File name is {0}", fileName));
             ProcessStartInfo psi = new ProcessStartInfo();
@@ -200,7 +200,7 @@ internal sealed class UpgradeRunner
                         EMCConsoleOpened = false;
                         foreach (Process p in processes)
                         {
-                            if ("Prism: EMC Console".Equals(p.MainWindowTitle) || ("" + p.MainWindowTitle).Contains(StringTable.l(-2024260488)))
+                            if (p.MainWindowTitle.Equals("Prism: EMC Console") || p.MainWindowTitle.Contains(StringTable.l(-2024260488)))
                             {
                                 EMCConsoleOpened = true;
                                 break;
