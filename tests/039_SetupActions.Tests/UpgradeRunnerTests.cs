@@ -45,6 +45,9 @@ namespace SetupActions.Tests
     public class UpgradeRunnerTests : IDisposable
     {
         private const string ProductsKey = @"SOFTWARE\EllaVan\";
+
+        /// <summary>ETP, then the products whose console synchronization plug-in is built.</summary>
+        private static readonly eSessionProvider[] Products = { eSessionProvider.ETP, eSessionProvider.Active_Directory, eSessionProvider.VM, eSessionProvider.MetaPENProvider };
         private static readonly Assembly Program = Assembly.Load("SetupActions");
         private readonly ConsoleInstall install = new ConsoleInstall();
         private readonly string shared;
@@ -71,8 +74,8 @@ namespace SetupActions.Tests
         public void Dispose()
         {
             Trace.Listeners.Remove(listener);
-            foreach (string product in new[] { "ETP", "MetaPENProvider", "VMware Change Reporter" })
-                Registry.LocalMachine.DeleteSubKeyTree(ProductsKey + product, false);
+            foreach (eSessionProvider product in Products)
+                Registry.LocalMachine.DeleteSubKeyTree(ProductsKey + Shared_Methods.GetProviderProductCode(product), false);
             install.Dispose();
         }
 
@@ -82,9 +85,9 @@ namespace SetupActions.Tests
         }
 
         /// <summary>The product's install folder (its product key's InstallPath) is the tests' folder, which holds the plug-ins.</summary>
-        private static void InstallProduct(string productCode, string libName)
+        private static void InstallProduct(eSessionProvider product, string libName)
         {
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ProductsKey + productCode))
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ProductsKey + Shared_Methods.GetProviderProductCode(product)))
             {
                 key.SetValue("InstallPath", AppDomain.CurrentDomain.BaseDirectory);
                 if (libName != null)
@@ -138,7 +141,7 @@ namespace SetupActions.Tests
             Assert.Contains("Process result False", trace);
 
             trace.Clear();
-            InstallProduct("ETP", "PEN2ConsoleSynchronization.dll");
+            InstallProduct(eSessionProvider.ETP, "PEN2ConsoleSynchronization.dll");
             Assert.Equal(0, Main("changecredentials", "15"));
             Assert.Contains("Process result True", trace);
         }
@@ -182,7 +185,7 @@ namespace SetupActions.Tests
         [Fact]
         public void ThePenPluginLoadedAsTheUpgradeLoadsItStoresTheDomainInTheConsoleAndRemovesIt()
         {
-            InstallProduct("MetaPENProvider", null);
+            InstallProduct(eSessionProvider.MetaPENProvider, null);
             AddMetaProvider(PenCommon.Consts.DefaultProviderDisplayName, typeof(PenTestProvider), eSessionProvider.MetaPENProvider);
             AddMetaProvider("PEN AD", typeof(LegacyTestProvider), eSessionProvider.MetaPENADFamiliarProvider);
             AddMetaProvider("Other", typeof(LegacyTestProvider), eSessionProvider.FS);
@@ -223,13 +226,23 @@ namespace SetupActions.Tests
         [Fact]
         public void TheVmwarePluginLoadedAsTheUpgradeLoadsItStoresItsServerInTheConsole()
         {
-            InstallProduct("VMware Change Reporter", null);
+            InstallProduct(eSessionProvider.VM, null);
             AddMetaProvider("Change Reporter for VI3", typeof(VmwareTestProvider), eSessionProvider.VM);
 
             Assert.True(InitConfigLogon(eSessionProvider.VM, 1, @"EXAMPLE\svc-crvm", "secret", false));
             ManagedObject server = install.Load().Configuration.ConfigurationRoot.ManagedObjects.Single();
             Assert.Equal(@"EXAMPLE\svc-crvm", server.AccountName);
             Assert.Equal("Change Reporter for VI3", server.ProviderReferences.Single().ProviderName);
+        }
+
+        [Fact]
+        public void EachProductsSynchronizationModuleLoadsAsTheUpgradeLoadsIt()
+        {
+            foreach (eSessionProvider product in Products.Skip(1))
+            {
+                InstallProduct(product, null);
+                Assert.True(InitConfigLogon(product, 2, @"EXAMPLE\svc", "secret", false), product.ToString());
+            }
         }
 
         private sealed class Recorder : TraceListener
