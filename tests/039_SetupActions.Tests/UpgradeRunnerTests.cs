@@ -46,8 +46,8 @@ namespace SetupActions.Tests
     {
         private const string ProductsKey = @"SOFTWARE\EllaVan\";
 
-        /// <summary>ETP, then the products whose console synchronization plug-in is built.</summary>
-        private static readonly eSessionProvider[] Products = { eSessionProvider.ETP, eSessionProvider.Active_Directory, eSessionProvider.VM, eSessionProvider.MetaPENProvider };
+        /// <summary>ETP, then the products whose console synchronization plug-in is built (ELM and FSCR with their upgrade actions).</summary>
+        private static readonly eSessionProvider[] Products = { eSessionProvider.ETP, eSessionProvider.Active_Directory, eSessionProvider.VM, eSessionProvider.ELM, eSessionProvider.MetaPENProvider };
         private static readonly Assembly Program = Assembly.Load("SetupActions");
         private readonly ConsoleInstall install = new ConsoleInstall();
         private readonly string shared;
@@ -236,13 +236,14 @@ namespace SetupActions.Tests
         }
 
         [Fact]
-        public void EachProductsSynchronizationModuleLoadsAsTheUpgradeLoadsIt()
+        public void EachProductsSynchronizationModuleAndUpgradeActionsLoadAsTheUpgradeLoadsThem()
         {
             foreach (eSessionProvider product in Products.Skip(1))
             {
                 InstallProduct(product, null);
                 Assert.True(InitConfigLogon(product, 2, @"EXAMPLE\svc", "secret", false), product.ToString());
             }
+            Assert.IsAssignableFrom<INCMProductUpgrageActions2>(SetupActionMethods.GetNCMProductUpgrageActions(eSessionProvider.ELM));
         }
 
         private sealed class Recorder : TraceListener
