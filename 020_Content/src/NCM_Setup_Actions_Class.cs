@@ -49,7 +49,7 @@ namespace NCM_Setup_Actions
                 {
                     lsArgs = from_.Trim().Split(' ');
                     ti0 = new CTaskInfo();
-                    TaskProfileSettings.ParseSettings(lsArgs, ti0);
+                    CmdLineParser.ParseParams(lsArgs, ti0);
                     OldRepositoryPath = ti0.strLocalSavePath;
                 }
                 catch (Exception  ex)
@@ -78,7 +78,7 @@ namespace NCM_Setup_Actions
         public void StoreNewRepositoryPathAndMoveProfile(string newRepos)
         {
             string strPath = Globals.GetRegInstallPath().TrimEnd(new char[]{'\\'}) +
-                        @"\" + newMOName + Globals.gsConfigFileName;
+                        System.IO.Path.DirectorySeparatorChar + newMOName + Globals.gsConfigFileName;
 
             ti = ti0; 
             ti.strLocalSavePath = newRepos;
@@ -111,11 +111,11 @@ namespace NCM_Setup_Actions
             bool val = false;
             try
             {
-                RegistryKey key1 = Registry.LocalMachine.OpenSubKey(LocalizedMessages.Message10() + LocalizedMessages.Message06());
+                RegistryKey key1 = Registry.LocalMachine.OpenSubKey(LocalizedMessages.Message10() + LocalizedMessages.Message06(), true);
                 InstProdKey = key1;
                 if (InstProdKey == null)
                 {
-                    RegistryKey key2 = Registry.LocalMachine.OpenSubKey(LocalizedMessages.Message09() + LocalizedMessages.Message06());
+                    RegistryKey key2 = Registry.LocalMachine.OpenSubKey(LocalizedMessages.Message09() + LocalizedMessages.Message06(), true);
                     InstProdKey = key2;
                 }
                 if (InstProdKey != null)
