@@ -47,7 +47,7 @@ namespace SetupActions.Tests
         private const string ProductsKey = @"SOFTWARE\EllaVan\";
 
         /// <summary>ETP, then the products whose console synchronization plug-in is built (ELM and FSCR with their upgrade actions).</summary>
-        private static readonly eSessionProvider[] Products = { eSessionProvider.ETP, eSessionProvider.Active_Directory, eSessionProvider.VM, eSessionProvider.ELM, eSessionProvider.MetaPENProvider };
+        private static readonly eSessionProvider[] Products = { eSessionProvider.ETP, eSessionProvider.Active_Directory, eSessionProvider.VM, eSessionProvider.ELM, eSessionProvider.FS, eSessionProvider.MetaPENProvider };
         private static readonly Assembly Program = Assembly.Load("SetupActions");
         private readonly ConsoleInstall install = new ConsoleInstall();
         private readonly string shared;
@@ -244,6 +244,7 @@ namespace SetupActions.Tests
                 Assert.True(InitConfigLogon(product, 2, @"EXAMPLE\svc", "secret", false), product.ToString());
             }
             Assert.IsAssignableFrom<INCMProductUpgrageActions2>(SetupActionMethods.GetNCMProductUpgrageActions(eSessionProvider.ELM));
+            Assert.IsAssignableFrom<INCMProductUpgrageActions>(SetupActionMethods.GetNCMProductUpgrageActions(eSessionProvider.FS));
         }
 
         private sealed class Recorder : TraceListener
