@@ -39,6 +39,13 @@ namespace EllaVan.UAVRProvider.Tests
                 monitoring.Checked = true;
                 Assert.True(ConsoleInstall.Field<Button>(main, "_btnServerMonitorng").Enabled);
                 Assert.True(Saved(install).configurationEnabled);
+
+                // Configuration details: no other product of "lab" keeps a SQL reporting database to integrate with.
+                using (Modals modals = new Modals())
+                {
+                    ConsoleInstall.ClickLink(ConsoleInstall.Field<LinkLabel>(main, "_lblConfigurationDetails"));
+                    Assert.StartsWith("No other product of this managed object", modals.Messages.Single());
+                }
             }
         }
 
