@@ -30,6 +30,16 @@ namespace EllaVanLib
             return true;
         }
 
+        /// <summary>The items of this set that the other set lacks.</summary>
+        public HashSet<T> GetDifference(HashSet<T> other)
+        {
+            HashSet<T> result = new HashSet<T>();
+            foreach (T item in order)
+                if (!other.items.ContainsKey(item))
+                    result.Add(item);
+            return result;
+        }
+
         public IEnumerator<T> GetEnumerator()
         {
             return order.GetEnumerator();

@@ -14,6 +14,7 @@ static class Program
     internal static string DataPath = System.Environment.GetEnvironmentVariable(ao.ur(2107458090)) + DataPathSuffix;
     public static string ProductName = ao.ur(2107458107);
     public static string JobName = ao.ur(2107458148);
+    public static string folderToSaveReport = "Select the folder for the snapshots and the reports";
     public static string[] LicenseKeys = { ao.ur(2107458445), };
     public static int VersionMajor = 13;
     public static int VersionMinor = 5;

@@ -17,7 +17,7 @@ static class RootObjectStore
         if (!Directory.Exists(Path))
             Directory.CreateDirectory(Path);
 
-        string folderName = "Account_";
+        string folderName = "Account_0";
         int counter = 5;
         while (File.Exists(System.IO.Path.Combine(Path, folderName + @"catalog.xml")))
         {
@@ -35,8 +35,8 @@ static class RootObjectStore
 
     public static bool SaveBinary(FarmRootObject obj, string Path)
     {
-        if (!Directory.Exists(Path.Remove(Path.LastIndexOf('\\'))))
-            Directory.CreateDirectory(Path.Remove(Path.LastIndexOf('\\')));
+        if (!Directory.Exists(System.IO.Path.GetDirectoryName(Path)))
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path));
         
         BinaryFormatter serial = new BinaryFormatter();
         FileStream stream = null;
@@ -68,8 +68,8 @@ static class RootObjectStore
     }
     public static bool SaveCompressed(FarmRootObject obj, string Path)
     {
-        if (!Directory.Exists(Path.Remove(Path.LastIndexOf('\\'))))
-            Directory.CreateDirectory(Path.Remove(Path.LastIndexOf('\\')));
+        if (!Directory.Exists(System.IO.Path.GetDirectoryName(Path)))
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path));
 
         BinaryFormatter serial = new BinaryFormatter();
 

@@ -9,6 +9,9 @@ namespace EllaVanLib.DataBase
         Modified = 1,
         Removed = 2,
         Changed = Modified,
-        Deleted = Removed
+        Deleted = Removed,
+        Add = Added,
+        Remove = Removed,
+        Edit = Modified
     }
 }

@@ -28,6 +28,9 @@ namespace EllaVanLib
         public static LicenseHelper licenseHelperInfo;
         public static bool bShowChangeLicenseButton;
         public static bool bShowUpdSettingsBtn;
+        /// <summary>The name of the users' column of a program's lists.</summary>
+        public static string UsersReportAppName = "Login";
+        public static string supportEMail = "support@product.example";
         /// <summary>Set when the user asked for the box (the About item of a program's system menu).</summary>
         public static bool IsVisible;
 

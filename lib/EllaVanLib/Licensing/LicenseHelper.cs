@@ -34,6 +34,11 @@ namespace EllaVanLib
             this.bShowGUI = showGui;
         }
 
+        public LicenseHelper(string productCode, string productName, string[] productCodes, bool showGui, bool isFullVersion)
+            : this(productCode, productName, productCodes, showGui, isFullVersion, 0, 0)
+        {
+        }
+
         /// <summary>The code the licence is kept and looked for under (a provider's web code may replace the product code).</summary>
         public string ProductCode
         {

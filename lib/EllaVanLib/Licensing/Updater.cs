@@ -20,6 +20,11 @@ namespace EllaVanLib
         private readonly string productCode;
         private readonly bool silent;
 
+        public Updater()
+            : this(string.Empty, string.Empty, string.Empty, string.Empty, true, null)
+        {
+        }
+
         public Updater(string productName, string updateCode, string version, string productCode)
             : this(productName, updateCode, version, productCode, false, null)
         {
@@ -45,6 +50,43 @@ namespace EllaVanLib
         public static string GetKey(string productCode)
         {
             return @"Software\EllaVan\" + productCode;
+        }
+
+        /// <summary>Whether the product checks for updates when it starts (the UpdateOn value of its key).</summary>
+        public static bool IsUpdateOn(string productCode)
+        {
+            return Convert.ToBoolean(Microsoft.Win32.Registry.GetValue(@"HKEY_LOCAL_MACHINE\" + GetKey(productCode), "UpdateOn", false));
+        }
+
+        /// <summary>The latest version of the product the vendor's site offers; empty when the site does not answer.</summary>
+        public string GetUpdateInfo(string productCode, string version)
+        {
+            try
+            {
+                using (WebClient client = new WebClient())
+                    return client.DownloadString(string.Format(UpdateUrlFormat, Uri.EscapeDataString(productCode))).Trim();
+            }
+            catch (Exception ex)
+            {
+                Trace.TraceWarning("The update check of {0} failed: {1}", productCode, ex.Message);
+                return string.Empty;
+            }
+        }
+
+        /// <summary>Offers a newer version of the product; the page to download it from, empty when there is none.</summary>
+        public string CheckUpdates(string productCode, string version, bool showDialog, bool showNoUpdates, string title)
+        {
+            string latest = GetUpdateInfo(productCode, version);
+            Version current, offered;
+            if (!Version.TryParse(version, out current) || !Version.TryParse(latest, out offered) || offered <= current)
+            {
+                if (showNoUpdates)
+                    MessageBox.Show(string.Format("{0} is up to date.", title), title);
+                return string.Empty;
+            }
+            if (showDialog)
+                MessageBox.Show(string.Format("{0} {1} is available (installed: {2}).", title, latest, version), title);
+            return "http://www.product.example/download/" + productCode;
         }
 
         /// <summary>The line of a report that names the product and version that wrote it.</summary>

@@ -131,8 +131,8 @@ internal sealed partial class FarmXmlExporter
     {
         try
         {
-            string pathStr = @"PropertyListItem[@Name=""" + nodeName.Replace("[]", string.Empty)
-                + @""" and @ObjectType=""" + objectType + @"""]";
+            string pathStr = nodeName.Replace("[]", string.Empty)
+                + @"[@ObjectType=""" + objectType + @"""]";
             return xmlDoc.SelectSingleNode(pathStr);
         }
         catch (System.Xml.XPath.XPathException)
@@ -164,8 +164,8 @@ internal sealed partial class FarmXmlExporter
         else
             doc = node.OwnerDocument;
 
-        System.Xml.XmlNode result = node.SelectSingleNode("PropertyListItem[@Name=\"" + nodeName +
-            "\" and @ObjectType=\"" + objectType + "\"]");
+        System.Xml.XmlNode result = node.SelectSingleNode(nodeName +
+            "[@ObjectType=\"" + objectType + "\"]");
 
         if (result == null)
         {

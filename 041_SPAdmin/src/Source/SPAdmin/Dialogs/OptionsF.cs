@@ -426,8 +426,8 @@ public sealed partial class SnapshotCompareForm : System.Windows.Forms.Form
             {
                 Cursor.Current = Cursors.WaitCursor;
 
-                string curretChangeFileName1 = ScopeCollection.GetServerFolder(serverCB.Text) + "\\" + ScopeCollection.GetChangeFileName(allChangeDates[oldSnapshotC.SelectedIndex]);
-                string curretChangeFileName2 = ScopeCollection.GetServerFolder(serverCB.Text) + "\\" + ScopeCollection.GetChangeFileName(allChangeDates[newSnapshotC.SelectedIndex]);
+                string curretChangeFileName1 = Path.Combine(ScopeCollection.GetServerFolder(serverCB.Text), ScopeCollection.GetChangeFileName(allChangeDates[oldSnapshotC.SelectedIndex]));
+                string curretChangeFileName2 = Path.Combine(ScopeCollection.GetServerFolder(serverCB.Text), ScopeCollection.GetChangeFileName(allChangeDates[newSnapshotC.SelectedIndex]));
 
                 StreamWriter sw = new StreamWriter(reportFileName);
 
