@@ -25,10 +25,10 @@ public sealed class MailNotifier
 
     public MailNotifier()
     {
-        LogPath = AppDomain.CurrentDomain.BaseDirectory;
+        LogPath = Application.ExecutablePath;
         LogPath = LogPath.Remove(LogPath.LastIndexOf(ResourceStrings.ur(2107458713)));
         LogPath += ResourceStrings.ur(2107458737);
-        ReportPath = AppDomain.CurrentDomain.BaseDirectory;
+        ReportPath = Application.ExecutablePath;
         ReportPath = ReportPath.Remove(ReportPath.LastIndexOf(ResourceStrings.ur(2107458713)));
         ReportPath += ResourceStrings.ur(2107458774);
 
@@ -110,7 +110,7 @@ public sealed class MailNotifier
 
     public static string ComputeBaseDirectory()
     {
-            computedDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            computedDirectory = Application.ExecutablePath;
             computedDirectory = computedDirectory.Remove(computedDirectory.LastIndexOf(ResourceStrings.ur(2107458713)));
             computedDirectory += ResourceStrings.ur(2107458721);
 
