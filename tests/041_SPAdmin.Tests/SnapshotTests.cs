@@ -109,8 +109,7 @@ namespace SPAdmin.Tests
 
             string report = Compare(Path.Combine(dir, "report.html"));
 
-            Assert.Contains("Server SP03", report);
-            Assert.Contains("Added", report);
+            Assert.Contains("<span class=\"added\">Added</span></td><td>local</td><td>Server SP03</td>", report);
             Assert.Contains("changed from \"10.0.0.12\" to \"10.0.0.99\"", report);
             Assert.Contains("Timer job Usage Log File Import", report);
             Assert.DoesNotContain("No changes were found", report);
