@@ -78,8 +78,12 @@ namespace SPAdmin.Tests
             string report = null;
             MailNotifier settings = new MailNotifier();
             settings.ReportPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ReportFilter.xml");
-            using (SnapshotCompareForm form = new SnapshotCompareForm(settings, false))
+            SnapshotCompareForm created = null;
+            DialogWatcher boxes = new DialogWatcher();
+            boxes.Run(() => created = new SnapshotCompareForm(settings, false), f => f.Close());
+            using (SnapshotCompareForm form = created)
             {
+                Assert.Empty(boxes.Messages);
                 Assert.True(form.HasSnapshots());
                 form.Show();
                 Button ok = (Button)typeof(SnapshotCompareForm).GetField("okB", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
