@@ -73,6 +73,9 @@ namespace SPAdmin.Tests
                 Click(form, "btnRemoveUser_Click");
                 Click(form, "btnAddUser_Click");
                 users.Items[users.Items.Count - 1].Text = @"CONTOSO\amy";
+                string exported = Path.Combine(dir, "exported.txt");
+                watcher.Run(() => Field<Button>(form, "btnExportList").PerformClick(), d => FileDialogs.Answer(d, exported));
+                Assert.Equal(new[] { @"CONTOSO\bob", @"CONTOSO\ann", @"CONTOSO\amy" }, File.ReadAllLines(exported));
 
                 Field<TextBox>(form, "txtTrackUser").Text = "admin@example.com;ops@example.com";
                 Field<TextBox>(form, "txtPort").Text = "2525";

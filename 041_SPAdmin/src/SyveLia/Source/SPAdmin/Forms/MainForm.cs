@@ -60,6 +60,7 @@ public sealed class ScheduleTaskForm: System.Windows.Forms.Form
 	private System.Windows.Forms.Label lbl2;
 	private System.Windows.Forms.Button btnRemoveUser;
 	private System.Windows.Forms.Button btnImportList;
+	private System.Windows.Forms.Button btnExportList;
 	private System.Windows.Forms.Button btnConfigureDB;
 	private System.Windows.Forms.Button btnHelp;
 	private System.Windows.Forms.ColumnHeader chLogin;
@@ -170,6 +171,7 @@ public sealed class ScheduleTaskForm: System.Windows.Forms.Form
 		this.labelDev = new System.Windows.Forms.Label();
 		this.txtPort = new System.Windows.Forms.TextBox();
 		this.btnImportList = new System.Windows.Forms.Button();
+		this.btnExportList = new System.Windows.Forms.Button();
 		this.btnRemoveUser = new System.Windows.Forms.Button();
 		this.btnAddUser = new System.Windows.Forms.Button();
 		this.lvExcludedUsers = new System.Windows.Forms.ListView();
@@ -523,6 +525,11 @@ public sealed class ScheduleTaskForm: System.Windows.Forms.Form
 		this.btnImportList.Text = "Import List...";
 		this.btnImportList.UseVisualStyleBackColor = true;
 		this.btnImportList.Click += new System.EventHandler(this.btnImport_Click);
+		this.btnExportList.Location = new System.Drawing.Point(256, 183);
+		this.btnExportList.Name = "btnExportList";
+		this.btnExportList.Size = new System.Drawing.Size(75, 23);
+		this.btnExportList.Text = "Export List...";
+		this.btnExportList.Click += (sender, e) => ChooseExportList(false);
 		// 
 		// btnConfigureDB
 		// 
@@ -580,6 +587,7 @@ public sealed class ScheduleTaskForm: System.Windows.Forms.Form
 		this.Controls.Add(this.btnRemoveUser);
 		this.Controls.Add(this.btnAddUser);
 		this.Controls.Add(this.btnImportList);
+		this.Controls.Add(this.btnExportList);
 		this.Controls.Add(this.labelDev);
 		this.Controls.Add(this.btnSendEmptyMessage);
 		this.Controls.Add(this.label3);
