@@ -65,6 +65,14 @@ namespace EllaVanLib
         }
 
         /// <summary>
+        /// The name of this machine, as a report or a mail names the server it comes from.
+        /// </summary>
+        public static string GetServer()
+        {
+            return Environment.MachineName;
+        }
+
+        /// <summary>
         /// The product version (major and minor) of an assembly's file.
         /// </summary>
         public static void GetProductVersionByAssembly(Assembly assembly, out int major, out int minor)
@@ -72,6 +80,21 @@ namespace EllaVanLib
             FileVersionInfo info = FileVersionInfo.GetVersionInfo(assembly.Location);
             major = info.ProductMajorPart;
             minor = info.ProductMinorPart;
+        }
+
+        /// <summary>The schedule of a real-time task: every day from midnight, repeated all day every 10 minutes.</summary>
+        public static TaskScheduler.DailyTrigger GetRealTimeTrigger()
+        {
+            return GetRealTimeTrigger(10);
+        }
+
+        /// <summary>The schedule of a real-time task: every day from midnight, repeated all day every intervalMinutes.</summary>
+        public static TaskScheduler.DailyTrigger GetRealTimeTrigger(int intervalMinutes)
+        {
+            TaskScheduler.DailyTrigger trigger = new TaskScheduler.DailyTrigger(0, 0);
+            trigger.IntervalMinutes = intervalMinutes;
+            trigger.DurationMinutes = 24 * 60;
+            return trigger;
         }
 
         public static void Perform_GC()

@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using EllaVan.ChangeReporterConfigurator;
 using EllaVan.ComputerCollectionCRProviderType.Forms;
+using EllaVan.ComputerCollectionCRProviderType.Properties;
 using EllaVanLib.WizardFramework;
 using sessioninterfaces;
 using sessioninterfaces.ComputerCollectionTypes;
@@ -270,6 +271,9 @@ namespace EllaVan.ComputerCollectionCRProviderType.Wizard
 			lstTypes.UseCompatibleStateImageBehavior = false;
 			lstTypes.View = System.Windows.Forms.View.Details;
 			lstTypes.ItemSelectionChanged += WizardListViewSelectionChanged;
+			lstTypes.ContextMenuStrip = new ContextMenuStrip();
+			lstTypes.ContextMenuStrip.Items.Add("New platform...", null, NewPlatformButtonClick);
+			lstTypes.ContextMenuStrip.Items.Add("Remove platform", null, RemovePlatformClick);
 			colHeader.Text = "";
 			colHeader.Width = 408;
 			rtbDescription.Anchor =
