@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 using EllaVanLib;
 using EllaVanLib.DataBase.SP;
-using Microsoft.Win32;
 using SPAdmin.Reflection.Comparison.Methods;
 
 /// <summary>
@@ -20,11 +19,9 @@ internal sealed class DatabaseImportForm : Form
 
     public DatabaseImportForm(MailNotifier settings)
     {
-        using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Updater.GetKey(Program.JobName)))
-        {
-            if (key != null && key.GetValue("SQLServer") != null)
-                vq = string.Format("Data Source={0};Initial Catalog={1};Integrated Security=SSPI", key.GetValue("SQLServer"), key.GetValue("DataBase"));
-        }
+        string connection = DB_Utils.GetDBConnectString(string.Empty, Program.JobName);
+        if (!string.IsNullOrEmpty(connection))
+            vq = connection;
         Text = BoolLabels.Title();
         ClientSize = new Size(284, 175);
         servers.Items.AddRange(ScopeCollection.GetServicesName());
