@@ -128,16 +128,16 @@ static class ReportBuilder
 
             switch (rsc.Type)
             {
-                case ChangeType.Add:
+                case ChangeType.Added:
                     tableRow = _columnHeaders_Modified;
                     ++iSumAdd;
                     sbChangeCell.Append(BoolLabels.tb());
                     break;
-                case ChangeType.Remove:
+                case ChangeType.Removed:
                     tableRow = _columnHeaders_Removed;
                     ++iSumRem;
                     break;
-                case ChangeType.Edit:
+                case ChangeType.Modified:
                     tableRow = _columnHeaders_inherited;
                     ++iSumMod;
                     sbChangeCell.Append(BoolLabels.tc());

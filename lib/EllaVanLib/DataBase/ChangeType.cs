@@ -9,9 +9,6 @@ namespace EllaVanLib.DataBase
         Modified = 1,
         Removed = 2,
         Changed = Modified,
-        Deleted = Removed,
-        Add = Added,
-        Remove = Removed,
-        Edit = Modified
+        Deleted = Removed
     }
 }
