@@ -2,38 +2,12 @@ using sessioninterfaces;
 
 namespace ADCRLib
 {
-    /// <summary>
-    /// The names of the AD change reporter's tasks: one task a domain, named
-    /// "EllaVan Management Console - Active Directory Change Reporter - [domain]"; the free edition's task has the old name.
-    /// </summary>
-    public class SheduleTaskNames : IScheduleTasksNames
+    /// <summary>The names of the AD change reporter's tasks: one task a domain.</summary>
+    public class SheduleTaskNames : ProductTaskNames
     {
-        private const string prefix = "EllaVan Management Console";
-        private const string productName = "Active Directory Change Reporter";
-
-        public string MiddlePart
+        public SheduleTaskNames()
+            : base("Active Directory Change Reporter", eSessionProvider.Active_Directory)
         {
-            get { return productName; }
-        }
-
-        public string OldTaskName
-        {
-            get { return "EllaVan " + productName; }
-        }
-
-        public string LongTaskNameSuffix
-        {
-            get { return prefix + " - " + productName + " - {0}"; }
-        }
-
-        public ProviderParameterStyle providerParameterStyle
-        {
-            get { return ProviderParameterStyle.Raw; }
-        }
-
-        public eSessionProvider providerEnum
-        {
-            get { return eSessionProvider.Active_Directory; }
         }
     }
 }

@@ -6,38 +6,12 @@ using sessioninterfaces;
 
 namespace PENLib
 {
-    /// <summary>
-    /// The names of the Password Expiration Notifier's tasks: one task a domain, named
-    /// "EllaVan Management Console - Password Expiration Notifier - [domain]".
-    /// </summary>
-    public class SheduleTaskNames : IScheduleTasksNames
+    /// <summary>The names of the Password Expiration Notifier's tasks: one task a domain.</summary>
+    public class SheduleTaskNames : ProductTaskNames
     {
-        private const string prefix = "EllaVan Management Console";
-        private const string productName = "Password Expiration Notifier";
-
-        public string MiddlePart
+        public SheduleTaskNames()
+            : base("Password Expiration Notifier", eSessionProvider.MetaPENProvider)
         {
-            get { return productName; }
-        }
-
-        public string OldTaskName
-        {
-            get { return "EllaVan " + productName; }
-        }
-
-        public string LongTaskNameSuffix
-        {
-            get { return prefix + " - " + productName + " - {0}"; }
-        }
-
-        public ProviderParameterStyle providerParameterStyle
-        {
-            get { return ProviderParameterStyle.Raw; }
-        }
-
-        public eSessionProvider providerEnum
-        {
-            get { return eSessionProvider.MetaPENProvider; }
         }
     }
 
