@@ -189,6 +189,12 @@ namespace EllaVanLib
             return match.Success;
         }
 
+        /// <summary>The report line that names the computer and the time the report was made on.</summary>
+        public static string GetServerWhereGeneratedString()
+        {
+            return Environment.MachineName + " " + DateTime.Now.ToString();
+        }
+
         /// <summary>The encoding of a text file by its byte order mark; the system's ANSI code page without one.</summary>
         public static Encoding DetectEncoding(string fileName)
         {

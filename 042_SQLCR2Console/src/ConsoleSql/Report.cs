@@ -353,7 +353,7 @@ internal sealed class ChangeReportBuilder {
         comparer.ProgressBar = ProgressBar;
       }
 
-      this.report = comparer.CompareFiles(prevSnapshot, lastSnapshot);
+      this.report = comparer.CompareFiles(lastSnapshot, prevSnapshot);
       CheckCancel();
       report.changes.AddRange(ShowChange(prevSnapshot, lastSnapshot));
       CheckCancel();
@@ -569,7 +569,7 @@ internal sealed class ChangeReportBuilder {
         header.Append(Messages.FailureResult() + StringTable.LookupString(484538725));
       }
       header.Append(StringTable.LookupString(484538725));
-      header.Append(DB_Utils.GetReportsInfo2(Globals.m_bFullVersion, Launcher.JobName + StringTable.LookupString(484538820) + monitorObjectName, Messages.NotAvailableHtml(), string.Empty, sessioninterfaces.Shared_Methods.ConvertEncodedManObjNameToNormal(monitorObjectName)));
+      header.Append(DB_Utils.GetReportsInfo2(Globals.m_bFullVersion, Launcher.JobName + StringTable.LookupString(484538820) + monitorObjectName, Messages.FullVersion(), string.Empty, sessioninterfaces.Shared_Methods.ConvertEncodedManObjNameToNormal(monitorObjectName)));
     }
   }
 

@@ -9,6 +9,10 @@ namespace EllaVanLib.DataBase
         Modified = 1,
         Removed = 2,
         Changed = Modified,
-        Deleted = Removed
+        Deleted = Removed,
+        // The names of the snapshot comparer (SQLCR): an object found only in the first file, only in the second, a changed one.
+        ctAdd = Added,
+        ctDelete = Removed,
+        ctGeneric = Modified
     }
 }

@@ -25,6 +25,7 @@ namespace EllaVanLib
         public bool isCommercial;
         public bool bIsSupportExpire;
         public bool bShowGUI;
+        public string STR_ERR_CANT_ALL_USER_ABOVE_LICENSE_COUNT = "The licence covers {0} servers only; the servers above it are not monitored.";
 
         public LicenseHelper(string productCode, string productName, string[] productCodes, bool showGui, bool isFullVersion, int majorVersion, int minorVersion)
         {
@@ -55,6 +56,12 @@ namespace EllaVanLib
         public bool IsOldLicenseGeneration
         {
             get { return false; }
+        }
+
+        /// <summary>Whether the licence of the SQL change reporter (it counts servers) has expired.</summary>
+        public bool IsLicenseExpiredSQLCR
+        {
+            get { return IsLicenseExpired; }
         }
 
         public bool IsEval()
@@ -135,6 +142,12 @@ namespace EllaVanLib
         public string GenSupportExpireInfo(string title)
         {
             return licensed && bIsSupportExpire ? "<p class=notice>The support contract of " + title + " has expired.</p>" : string.Empty;
+        }
+
+        /// <summary>The address of the page that tells how to get a licence code of this generation.</summary>
+        public static string GetOldLicenseGenerationText(bool forService, string pagePart)
+        {
+            return "www.ellavan.com/" + pagePart + (forService ? "/service" : string.Empty);
         }
 
         public static string GetOldLicenseGenerationText(bool forService, DateTime supportExpired)

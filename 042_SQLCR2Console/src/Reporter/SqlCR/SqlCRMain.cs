@@ -12,7 +12,7 @@ using System.Security.Principal;
 
 using SQLCRLib;
 using EllaVanLib;
-using EllaVan.ChangeReporterProviderLib;
+using sessioninterfaces;
 
 using EllaVanLib.DataBase;
 using EllaVanLib.DataBase.SQLCR;
@@ -389,8 +389,7 @@ sealed class DirectoryChangeComparer
 
         this.arrAllowedObjectTypes = new Hashtable();
 
-        string strPath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
-        strPath = strPath.Remove(strPath.LastIndexOf("\\"));
+        string strPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
         strPath += AppInfo.PatternsOfAllowedObjects();
 
         string str;
@@ -412,8 +411,7 @@ sealed class DirectoryChangeComparer
 
         this.arrGroupRename = new Hashtable();
 
-        strPath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
-        strPath = strPath.Remove(strPath.LastIndexOf("\\"));
+        strPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
         strPath += AppInfo.PatternsOfTypeReplacement();
 
         if (File.Exists(strPath))
@@ -435,8 +433,7 @@ sealed class DirectoryChangeComparer
 
         this.arrAllowedProperties = new Hashtable();
 
-        strPath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
-        strPath = strPath.Remove(strPath.LastIndexOf("\\"));
+        strPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
         strPath += AppInfo.PatternsOfAllowedAttributes();
 
         if (File.Exists(strPath))

@@ -3,7 +3,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Collections;
-using EllaVan.ChangeReporterProviderLib;
+using sessioninterfaces;
 using System.Collections.Generic;
 using SQLCRLib.ServerSessions.Version1;
 using EllaVanLib;

@@ -22,6 +22,9 @@ namespace sessioninterfaces
         private const string ConsoleProductCode = "Management Console";
         private const string ConsoleFileName = "EllaVan Management Console.msc";
 
+        /// <summary>The managed object a product's task collects into when none is configured.</summary>
+        public static readonly string DefaultCompCollectionName = "Default Collection";
+
         private static readonly Dictionary<eSessionProvider, string> ProductCodes = new Dictionary<eSessionProvider, string>
         {
             { eSessionProvider.ELM, "Event Log Manager" },
@@ -175,6 +178,12 @@ namespace sessioninterfaces
         /// registered ("[name].job") go into taskNames; realTaskName becomes the task of the managed object given, or the
         /// only task when none is given, and stays as it was otherwise. False when the tasks cannot be listed.
         /// </summary>
+        /// <summary>The same for a program that holds its licence (the SQL change reporter); the licence names no task.</summary>
+        public static bool GetShedTaskRealName(bool bShowGui, IScheduleTasksNames names, string managedObjectName, ref string realTaskName, out List<string> taskNames, bool bRegKeyShedTaskNameExists, EllaVanLib.LicenseHelper license)
+        {
+            return GetShedTaskRealName(bShowGui, names, managedObjectName, ref realTaskName, out taskNames, bRegKeyShedTaskNameExists);
+        }
+
         public static bool GetShedTaskRealName(bool bShowGui, IScheduleTasksNames names, string managedObjectName, ref string realTaskName, out List<string> taskNames, bool bRegKeyShedTaskNameExists)
         {
             taskNames = new List<string>();

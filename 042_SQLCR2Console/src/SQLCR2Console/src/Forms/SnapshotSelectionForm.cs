@@ -208,7 +208,7 @@ public sealed partial class SnapshotSelectionForm : Form
         int purgeAfter = Launcher.SessionRetryLimit;
         int maxDBSizeMB = Launcher.SessionTimeoutLimit;
 
-        DB_Utils.ConfigureDB(connStr, strDB, migrated, purgeAfter, maxDBSizeMB, this.Owner);
+        DB_Utils.ConfigureDB(connStr, strDB, migrated, purgeAfter, maxDBSizeMB, this.Owner, true);
     }
 
     private void useTCPIP_Click(object sender, EventArgs e)

@@ -105,7 +105,7 @@ static class Launcher
                 string text = null;
                 List<string> list = new List<string>();
                 License = new LicenseHelper(ProductName, JobName, licenseArgs, showGui, SQLCRLib.Globals.m_bFullVersion, SQLCRLib.Funcs.GetVersion().FileMajorPart, SQLCRLib.Funcs.GetVersion().FileMinorPart);
-                bool ok = EllaVan.ChangeReporterProviderLib.Shared_Methods.GetShedTaskRealName(showGui, scheduleTasksNames, string.Empty, ref text, out list, false, License);
+                bool ok = sessioninterfaces.Shared_Methods.GetShedTaskRealName(showGui, scheduleTasksNames, string.Empty, ref text, out list, false, License);
                 if (!ok)
                     return;
 
@@ -133,7 +133,7 @@ static class Launcher
                         if (SQLCRLib.Globals.m_bFullVersion)
                         {
                             TaskInfo.LocalSavePath = Repository.GetConfigurationRepositary(SQLCRLib.Globals.m_bFullVersion);
-                            TaskInfo.strManagmentObjectName = sessioninterfaces.Shared_Methods.ConvertNormalToEncodedManObjName(EllaVan.ChangeReporterProviderLib.Shared_Methods.DefaultCompCollectionName);
+                            TaskInfo.strManagmentObjectName = sessioninterfaces.Shared_Methods.ConvertNormalToEncodedManObjName(sessioninterfaces.Shared_Methods.DefaultCompCollectionName);
                         }
                     }
                     if (!SQLCRLib.Globals.m_bFullVersion)

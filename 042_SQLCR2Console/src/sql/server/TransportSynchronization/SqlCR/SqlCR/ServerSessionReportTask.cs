@@ -40,6 +40,8 @@ sealed class ServerSessionReportTask: ILongTask
 
   public bool IsAborted() => aborted;
 
+  public bool kc() => !reportSaver.IsAborted();
+
   public void RunTask()
   {
     reportSaver.SaveSessionReports(sessions,task,logFolder,reportType);
