@@ -45,7 +45,7 @@ internal static class Messages
     public static string gp() { return "SQL Change Reporter: changes of {0}"; }
     public static string gq() { return "SQL Change Reporter: audited table rows of {0}"; }
     public static string gr() { return "SQL Change Reporter report"; }
-    public static string gt() { return "Unknown command."; }
+    public static string gt() { return "This command is not available in this version."; }
     public static string he() { return "Saving the changes"; }
     public static string hg() { return "</body></html>"; }
     public static string hh() { return "<html><head><title>{0}</title></head><body><h2>{0}</h2>"; }
