@@ -47,7 +47,7 @@ internal sealed class UpgradeRunner
         string CCAssemblyInstallPath = Shared_Methods.GetProviderIntallPath(sessionProvider);
         string CCLibName = Shared_Methods.GetSyncronizationModuleName(sessionProvider);
         CCAssemblyInstallPath = System.IO.Path.Combine(CCAssemblyInstallPath, CCLibName);
-        string className = "ConsoleConfiguration.ConsoleConfigurationSetup";
+        string className = "EllaVan.NMCSynchronizationClass.NCM_Synchronization";
 
         try
         {
