@@ -3,20 +3,13 @@ using EllaVanLib;
 using sessioninterfaces;
 using SQLCRLib.ServerSessions.Version1;
 
-/// <summary>
-/// The names of the SQL change reporter's tasks: one task a managed object, named
-/// "EllaVan Management Console - SQL Change Reporter - [managed object]"; the free edition's task has the old name.
-/// </summary>
-internal sealed class ScheduleTaskNames : IScheduleTasksNames
+/// <summary>The names of the SQL change reporter's tasks: one task a managed object (no provider of the console is SQL's).</summary>
+internal sealed class ScheduleTaskNames : ProductTaskNames
 {
-    private const string prefix = "EllaVan Management Console";
-    private const string productName = "SQL Change Reporter";
-
-    public string MiddlePart { get { return productName; } }
-    public string OldTaskName { get { return "EllaVan " + productName; } }
-    public string LongTaskNameSuffix { get { return prefix + " - " + productName + " - {0}"; } }
-    public ProviderParameterStyle providerParameterStyle { get { return ProviderParameterStyle.Raw; } }
-    public eSessionProvider providerEnum { get { return eSessionProvider.none; } }
+    public ScheduleTaskNames()
+        : base("SQL Change Reporter", eSessionProvider.none)
+    {
+    }
 }
 
 /// <summary>Builds a report under the progress dialog, which can cancel it.</summary>
