@@ -18,18 +18,6 @@ namespace EllaVanLib.Controls
             Cursor.Current = previous;
         }
     }
-
-    /// <summary>A small help image that shows its text as a tooltip.</summary>
-    public class HelpIcon : PictureBox
-    {
-        private readonly ToolTip toolTip = new ToolTip();
-
-        public string ToolTipText
-        {
-            get { return toolTip.GetToolTip(this); }
-            set { toolTip.SetToolTip(this, value); }
-        }
-    }
 }
 
 namespace EllaVanLib
