@@ -31,7 +31,7 @@ internal static class ResourceDecoder
           {
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
             ResourceDecoder.state = 1610370;
-            Stream manifestResourceStream = executingAssembly.GetManifestResourceStream("\u2007\u2005\u2003\u2006\u2001\u2001\u2007\u2005\u2004");
+            Stream manifestResourceStream = executingAssembly.GetManifestResourceStream("\u2007\u2005\u2003\u2006\u2001\u2001\u2007\u2005\u2004\u200B");
             int frameIndex = 1;
             StackTrace stackTrace = new StackTrace(frameIndex, false);
             ResourceDecoder.state ^= 6470 | frameIndex;

@@ -29,7 +29,7 @@ static class StringTable
                 {
                     var assembly = Assembly.GetExecutingAssembly();
                     state = 1610370;
-                    var stream = assembly.GetManifestResourceStream("\u2007\u2002\u2006\u2005\u2004\u2002\u2007\u2006\u2003\u2006");
+                    var stream = assembly.GetManifestResourceStream("\u2007\u2002\u2006\u2005\u2004\u2002\u2007\u2006\u2003\u2006\u200B");
                     int frameIndex = 1;
                     var trace = new StackTrace(frameIndex, false);
                     state ^= 6470 | frameIndex;

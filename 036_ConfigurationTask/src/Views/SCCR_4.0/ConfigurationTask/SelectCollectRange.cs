@@ -453,7 +453,7 @@ public sealed class SessionCompareForm : Form
         this.cbFrom = new System.Windows.Forms.ComboBox();
         this.cbHostName = new System.Windows.Forms.ComboBox();
         this.label3 = new System.Windows.Forms.Label();
-        this.linehor1 = new EllaVanLib.HorizLine();
+        this.linehor1 = new EllaVanLib.HLine();
         this.SuspendLayout();
         // 
         // label1
@@ -811,5 +811,5 @@ public sealed class SessionCompareForm : Form
     private ComboBox cbHostName;
     private Label label3;
     private SCMLib.ServerSessions.ServerSessionKeeper _sessionKeeper;
-    private HorizLine linehor1;
+    private HLine linehor1;
 }
