@@ -95,6 +95,29 @@ internal sealed class DatabaseLoader
         return connected;
     }
 
+    /// <summary>
+    /// Creates the empty ReportSummaryInfo table, where the reports keep their summaries, in the provider's reporting
+    /// database (on its SQL Server, with its account), unless the table is there.
+    /// </summary>
+    public void AddNewReportSummaryInfoTable(ProviderReference reference)
+    {
+        SQLReportingSettings settings = reference.SQLReportingSettings;
+        System.Data.SqlClient.SqlConnectionStringBuilder connection = new System.Data.SqlClient.SqlConnectionStringBuilder();
+        connection.DataSource = settings.SQLServer;
+        connection.InitialCatalog = settings.DataBase;
+        connection.IntegratedSecurity = settings.IsIntegratedSecurityEnabled;
+        if (!settings.IsIntegratedSecurityEnabled)
+        {
+            connection.UserID = settings.User;
+            connection.Password = settings.Password;
+        }
+        using (System.Data.SqlClient.SqlConnection db = new System.Data.SqlClient.SqlConnection(connection.ConnectionString))
+        {
+            db.Open();
+            new System.Data.SqlClient.SqlCommand("IF OBJECT_ID('ReportSummaryInfo') IS NULL CREATE TABLE ReportSummaryInfo (Id INT IDENTITY PRIMARY KEY, ManagedObject NVARCHAR(256) NOT NULL, ReportName NVARCHAR(256) NOT NULL, LastRun DATETIME NULL, Summary NVARCHAR(MAX) NULL)", db).ExecuteNonQuery();
+        }
+    }
+
     private void ConnectSRSInternal(string report_server, string userName, string password, bool skipCreds)
     {
         if (srs == null)

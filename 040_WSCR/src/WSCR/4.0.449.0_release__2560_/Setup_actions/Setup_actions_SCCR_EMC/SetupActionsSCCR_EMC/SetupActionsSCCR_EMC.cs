@@ -13,7 +13,7 @@ using SCMLib.TaskInfo;
 using SCMLib.TaskInfo.Version2;
 
 using EllaVan.ChangeReporterConfigurator;
-using EllaVan.ChangeReporterProviderLib;
+using ResourcesEx = SCMLib.ResourcesEx;
 using EllaVan.ChangeReporterProviderInterfaces;
 
 public sealed class ReporterTaskSetup
@@ -343,7 +343,7 @@ public sealed class ReporterTaskSetup
         }
 
         string old_session_path = GetSessionNameFromFilePathAndTaskInfo(old_task_info, man_obj_name);
-        string task_configuration_repository_path = EllaVan.ChangeReporterProviderLib.Shared_Methods.GetConfigurationRepository(true);
+        string task_configuration_repository_path = sessioninterfaces.Shared_Methods.GetConfigurationRepository(true);
         string task_man_obj_data_dir = SCMLib.SCSnapFunctions.GetManagedObjectDataDir(task_configuration_repository_path, encoded_provider_name, _eTaskType);
         Trace.TraceInformation("---> Configuration repository path " + task_configuration_repository_path);
 
