@@ -28,6 +28,7 @@ namespace sessioninterfaces
             { eSessionProvider.ELMVista, "Event Log Manager" },
             { eSessionProvider.VM, "VMware Change Reporter" },
             { eSessionProvider.spVMEnterprise, "VMware Change Reporter" },
+            { eSessionProvider.FS, "File Server Change Reporter" },
             { eSessionProvider.Active_Directory, "Active Directory Change Reporter" },
         };
 
@@ -104,6 +105,13 @@ namespace sessioninterfaces
                     // a process this account may not inspect is not one the provider started for it
                 }
             }
+        }
+
+        /// <summary>Whether the provider traces: its product key holds a TraceLevel above 0.</summary>
+        public static bool GetTraceLevelFromReg(eSessionProvider provider)
+        {
+            int level;
+            return int.TryParse(GetProviderRegistryValue(GetProviderProductCode(provider), "TraceLevel", "0"), out level) && level > 0;
         }
 
         public static string GetProviderRegistryValue(string productCode, string valueName)
