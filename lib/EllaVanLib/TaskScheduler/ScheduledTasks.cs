@@ -42,6 +42,13 @@ namespace EllaVanLib.TaskScheduler
             return new Task(service, name, registered.Definition, registered);
         }
 
+        /// <summary>The task of that name; when there is none, a new one if create is set, else null.</summary>
+        public Task OpenTask(string name, bool create)
+        {
+            Task task = OpenTask(name);
+            return task != null || !create ? task : CreateTask(name);
+        }
+
         /// <summary>A new task of that name, written by its Save; a task of that name must not exist.</summary>
         public Task CreateTask(string name)
         {

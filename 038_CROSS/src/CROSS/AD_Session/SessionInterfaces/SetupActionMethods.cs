@@ -136,5 +136,36 @@ namespace sessioninterfaces
                 MessageBox.Show(owner, string.Format("Cannot move the repository from {0} to {1}: {2}", oldPath, newPath, ex.Message), Shared_Methods.GetProviderProductCode(provider), MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
+
+        /// <summary>Whether a task's working folder is not the product's install folder any more (the product moved).</summary>
+        public static bool IsNecessaryInstallPathReset(Task task, eSessionProvider provider)
+        {
+            return !ArePathesEqual(task.WorkingDirectory, Shared_Methods.GetProviderIntallPath(provider));
+        }
+
+        /// <summary>A folder's full path without a trailing separator; an empty path stays as it is.</summary>
+        public static string NormalizePath(string path)
+        {
+            if (string.IsNullOrEmpty(path))
+                return path;
+            return Path.GetFullPath(path).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+        }
+
+        public static bool ArePathesEqual(string first, string second)
+        {
+            return string.Equals(NormalizePath(first) ?? string.Empty, NormalizePath(second) ?? string.Empty, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>Moves the SQL settings of a product's managed object from the product's old key to the new one.</summary>
+        public static void UpdateSQLSettings(eSessionProvider provider, string managedObjectName, string encodedManagedObjectName)
+        {
+            Shared_Methods.UpgradeSQLSettings(provider, managedObjectName);
+        }
+
+        /// <summary>Moves a repository of a product that has no upgrade actions of its own.</summary>
+        public static void MoveRepository(string newPath, string oldPath, IWin32Window owner, eSessionProvider provider)
+        {
+            MoveRepository(newPath, oldPath, owner, null, provider);
+        }
     }
 }

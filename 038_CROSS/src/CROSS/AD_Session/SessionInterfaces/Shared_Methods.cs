@@ -322,5 +322,14 @@ namespace sessioninterfaces
             }
             Registry.LocalMachine.DeleteSubKeyTree(prevKeyName, false);
         }
+
+        /// <summary>The Repository folder of the management console's install folder, where the products keep their data; created when create is set.</summary>
+        public static string GetConfigurationRepository(bool create)
+        {
+            string path = Path.Combine(GetEMC_CorePath(), "Repository");
+            if (create)
+                Directory.CreateDirectory(path);
+            return path;
+        }
     }
 }
