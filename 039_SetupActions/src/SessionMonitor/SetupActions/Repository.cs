@@ -1,4 +1,3 @@
-using System.IO;
 using sessioninterfaces;
 
 /// <summary>The repository of the management console (EMC), where the products keep their data after an upgrade.</summary>
@@ -7,9 +6,6 @@ internal static class Repository
     /// <summary>The Repository folder of the console's install folder; created when create is set.</summary>
     public static string GetConfigurationRepositaryFromEMC(bool create)
     {
-        string path = Path.Combine(Shared_Methods.GetEMC_CorePath(), "Repository");
-        if (create)
-            Directory.CreateDirectory(path);
-        return path;
+        return Shared_Methods.GetConfigurationRepository(create);
     }
 }
