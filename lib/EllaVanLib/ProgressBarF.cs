@@ -19,6 +19,11 @@ namespace EllaVanLib
     public class ProgressBarF : Form
     {
         public int max = 100;
+        public int min;
+        public int current;
+        public string title = string.Empty;
+        /// <summary>Set by a job exported to a file from a command line: the dialog is not shown then.</summary>
+        public static bool ExportToSharedMemory_Progress;
         public volatile bool doCancel;
         private volatile bool completed;
         private ILongTask task;
@@ -49,6 +54,7 @@ namespace EllaVanLib
 
         public void ShowProgress(int value, string text)
         {
+            current = value;
             Post(() =>
             {
                 bar.Maximum = max;
@@ -56,6 +62,11 @@ namespace EllaVanLib
                 if (text != null)
                     step.Text = text;
             });
+        }
+
+        public void ShowTitle(string text)
+        {
+            Post(() => Text = text);
         }
 
         public void Complete()
