@@ -48,6 +48,8 @@ namespace EllaVan.UAVRProvider.Tests
         {
             Console.Dispose();
             Registry.LocalMachine.DeleteSubKeyTree(ProductKey, false);
+            // The SQL retention settings of "lab" (045's DbSettings keeps them under the product's database key).
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Wow6432Node\EllaVan\User Activity Video Reporter", false);
         }
     }
 }

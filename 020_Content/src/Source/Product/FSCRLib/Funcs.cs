@@ -7,7 +7,6 @@ using System.IO;
 using Microsoft.Win32;
 using EllaVanLib.TaskScheduler;
 using sessioninterfaces;
-using EllaVan.ChangeReporterProviderLib;
 using System.Drawing;
 using System.Runtime.Serialization.Formatters.Binary;
 
@@ -58,6 +57,8 @@ namespace FSCRLib
         {
             string s1TrimmedEnd = string.Empty;
             char[] pathSeprator = { '\\' };
+            if (!string.IsNullOrEmpty(s1) && s1.IndexOf('\\') < 0 && s1.IndexOf('/') >= 0)
+                pathSeprator[0] = '/'; // a path of Mono on Linux keeps its own separator
             if (!string.IsNullOrEmpty(s1))
                 s1TrimmedEnd = s1;
 
@@ -204,6 +205,10 @@ namespace FSCRLib
         {
             Regex regex = new Regex(Regex.Escape(strToken), RegexOptions.IgnoreCase);
             return regex.Replace(strInput, strReplaceWith, count);
+        }
+        public static string ReplaceCI(string strInput, string strToken, string strReplaceWith)
+        {
+            return ReplaceCI(strInput, strToken, strReplaceWith, -1);
         }
         public static T DeepCopy<T>(T obj)
         {
