@@ -14,6 +14,22 @@ namespace UAVR.Common
         private string _filename;
         private bool _disposed;
 
+        private readonly Ellavan.UAVR.AuditArchive.SessionPosition _position;
+        private long _read;
+
+        /// <summary>A reader that starts after the records the position counts, and moves the position on when told.</summary>
+        public ActionLogReader(string filename, Ellavan.UAVR.AuditArchive.SessionPosition position) : this(filename)
+        {
+            _position = position;
+        }
+
+        /// <summary>Records that all records read so far are done with.</summary>
+        public void UpdateSessionPosition()
+        {
+            if (_position != null)
+                _position.Update(_read);
+        }
+
         public ActionLogReader(string filename)
         {
             if (string.IsNullOrEmpty(filename) || ! File.Exists(filename.Trim()))
@@ -31,10 +47,13 @@ namespace UAVR.Common
             _stream.BaseStream.Position = 0;
             _stream.DiscardBufferedData();
             
+            _read = 0;
             LogRecord record = ReadRecord();
             while (record != null)
             {
-                yield return record;
+                _read++;
+                if (_position == null || _read > _position.Position)
+                    yield return record;
                 record = ReadRecord();
             }
         }
