@@ -140,7 +140,7 @@ namespace UAVRServer
                 new InstallationManagementTask(
                     this.computerRegistry,
                     this.compositeProcessor,
-                    new AgentInstaller(Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName)),
+                    new AgentInstaller(Path.GetDirectoryName(typeof(MainService).Assembly.Location)),
                     new InstalledProductSearcherFactory(),
                     agentStatusByConfigResolver,
                     this.eventLogWriter),

@@ -16,6 +16,16 @@ namespace Configuration
         /// Availability of report generation by e-mail
         /// </summary>
         public bool IsEnabled { get; set; }
+
+        /// <summary>
+        /// Attach the report's details as CSV
+        /// </summary>
+        public bool AttachDetailsAsCSV { get; set; }
+
+        /// <summary>
+        /// Compress the report's attachments
+        /// </summary>
+        public bool CompressAttachments { get; set; }
         
         /// <summary>
         /// Period between reports

@@ -22,6 +22,8 @@ namespace UAVRServer.Persistence
         public UAVR.Tasks.Reporting.ReporterState ReportState;
         public UAVRServer.Tasks.SessionReplication.SRSReplicationState SRSReplicationState;
 
+        public ManagedObjectPersistenceRecord(){}
+
         public ManagedObjectPersistenceRecord(string name, UAVR.Tasks.SessionRetention.RetentionState retentionState, UAVR.Tasks.Reporting.ReporterState reportState, UAVRServer.Tasks.SessionReplication.SRSReplicationState sessionReplicationState)
         {
             Name = name;
@@ -38,6 +40,7 @@ namespace UAVRServer.Persistence
         public AgentStateRecord AgentState;
         public InstallInfoRecord InstallInfoRecord;
         public string ComputerSource;
+        public SharedComputerRegistryRecord(){}
         public SharedComputerRegistryRecord(string uniqId, IEnumerable<Owner<ComputerSettings>> owners,  ComputerSettings settings, AgentState agentState)
         {
             UniqID = uniqId;

@@ -12,6 +12,8 @@ namespace UAVRServer
 
         public static void InitializeCOMSecurity()
         {
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return;
             int hr = CoInitializeSecurity(IntPtr.Zero, -1, IntPtr.Zero, IntPtr.Zero, RpcAuthLevel.Default,
                 RpcImpLevel.Identify, IntPtr.Zero, EoAuthnCap.DynamicCloaking | EoAuthnCap.AppId, IntPtr.Zero);
             if (hr < 0)

@@ -166,7 +166,7 @@ namespace UAVRServer.Facades.Handlers
                 throw;
             }
 
-            ThreadPool.QueueUserWorkItem(_ =>  wcf.PollDataLoop());
+            ThreadPool.QueueUserWorkItem(_ => { wcf.PollDataLoop(managedObject.AgentRequestProcessor, comp); CloseProxyAndRemoveFromSet(uniqId, wcf); });
             return ServerConnectionResultEnum.Connected;
         }
 
