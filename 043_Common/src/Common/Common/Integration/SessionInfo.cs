@@ -5,7 +5,8 @@ namespace UAVR.Common
 {
     /// <summary>
     /// A recorded user session as the server stores it: its files are
-    /// &lt;storage&gt;\&lt;server&gt;\&lt;user&gt;\&lt;start&gt;_&lt;id&gt;&lt;suffix&gt;, its description &lt;...&gt;sessioninfo.xml.
+    /// &lt;storage&gt;\&lt;server&gt;\&lt;domain.user&gt;\&lt;yyyy&gt;\&lt;MMdd&gt;\&lt;HHmmss_ffff&gt;&lt;suffix&gt; (the layout the
+    /// server's retention reads), its description &lt;...&gt;sessioninfo.xml.
     /// </summary>
     [Serializable]
     public class SessionInfo
@@ -35,12 +36,12 @@ namespace UAVR.Common
 
         public string GetServerFolder()
         {
-            return Path.Combine(server ?? string.Empty, (FullUserName ?? string.Empty).Replace('\\', '_'));
+            return Path.Combine(server ?? string.Empty, (FullUserName ?? string.Empty).Replace('\\', '.'), startTime.ToString("yyyy"), startTime.ToString("MMdd"));
         }
 
         public string GetServerFileBase()
         {
-            return startTime.ToString("yyyyMMdd_HHmmss") + "_" + id.ToString("N");
+            return startTime.ToString("HHmmss_ffff");
         }
 
         public string GetServerFilePath(string basePath, string suffix)

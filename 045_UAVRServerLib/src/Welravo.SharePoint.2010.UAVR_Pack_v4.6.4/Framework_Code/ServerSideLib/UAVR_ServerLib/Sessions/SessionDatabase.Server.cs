@@ -94,7 +94,7 @@ namespace UAVR.ServerLib
                 List<string> users;
                 if (!result.TryGetValue(session.server ?? string.Empty, out users))
                     result[session.server ?? string.Empty] = users = new List<string>();
-                string user = Path.GetFileName(session.GetServerFolder());
+                string user = session.FullUserName ?? string.Empty;
                 if (!users.Contains(user))
                     users.Add(user);
             }
