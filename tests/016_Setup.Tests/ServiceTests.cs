@@ -44,6 +44,55 @@ namespace UAVRServer.Tests
             }
         }
 
+        private static bool WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+                System.Threading.Thread.Sleep(100);
+            return condition();
+        }
+
+        [Fact]
+        public void ReconfigurationCreatesAndDisposesManagedObjectsFromTheConfiguration()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "uavr-reconfig-" + Guid.NewGuid().ToString("N"));
+            string data = Path.Combine(folder, "data"), archive = Path.Combine(folder, "archive");
+            Directory.CreateDirectory(data);
+            ConfigServerFactory.Folder = Path.Combine(folder, "ellavan");
+            Directory.CreateDirectory(ConfigServerFactory.Folder);
+            string config = Path.Combine(ConfigServerFactory.Folder, "ConfigServer.xml");
+            string state = Path.Combine(data, "ManagedObjectState.XML");
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
+            {
+                key.SetValue("DataPath", data);
+                key.SetValue("ServerPort", FreePort());
+            }
+            try
+            {
+                foreach (string name in new[] { "alpha", "bravo" })
+                {
+                    File.WriteAllText(config, "<ConfigServer><UavrCommon archivePath='" + archive + "'/><ManagedObjects>" +
+                        "<mo managedObjectName='" + name + "' videoRetentionPeriodDays='30'/></ManagedObjects></ConfigServer>");
+                    var service = new Host();
+                    service.Start();
+                    Assert.True(WaitFor(() => Directory.Exists(Path.Combine(archive, "MonitoredObjects", name))), "the storage folder of " + name + " is created");
+                    service.Stop();
+                    string saved = File.ReadAllText(state);
+                    Assert.Contains(name, saved);
+                    if (name == "bravo")
+                        Assert.DoesNotContain("alpha", saved);
+                }
+            }
+            finally
+            {
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
+                {
+                    key.DeleteValue("DataPath", false);
+                    key.DeleteValue("ServerPort", false);
+                }
+                Directory.Delete(folder, true);
+            }
+        }
+
         [Fact]
         public void ServiceStartsListeningAndSavesItsStateOnStop()
         {
