@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Ellavan.Interop;
@@ -44,6 +45,25 @@ namespace UAVRServer.Tests
             }
         }
 
+        private static void Use(string data, int port)
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
+            {
+                key.SetValue("DataPath", data);
+                key.SetValue("ServerPort", port);
+            }
+        }
+
+        private static void Clean(string folder)
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
+            {
+                key.DeleteValue("DataPath", false);
+                key.DeleteValue("ServerPort", false);
+            }
+            Directory.Delete(folder, true);
+        }
+
         private static bool WaitFor(Func<bool> condition)
         {
             for (int i = 0; i < 200 && !condition(); i++)
@@ -61,11 +81,7 @@ namespace UAVRServer.Tests
             Directory.CreateDirectory(ConfigServerFactory.Folder);
             string config = Path.Combine(ConfigServerFactory.Folder, "ConfigServer.xml");
             string state = Path.Combine(data, "ManagedObjectState.XML");
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
-            {
-                key.SetValue("DataPath", data);
-                key.SetValue("ServerPort", FreePort());
-            }
+            Use(data, FreePort());
             try
             {
                 foreach (string name in new[] { "alpha", "bravo" })
@@ -84,12 +100,63 @@ namespace UAVRServer.Tests
             }
             finally
             {
-                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
+                Clean(folder);
+            }
+        }
+
+        private static string Xml(object value)
+        {
+            var text = new StringWriter();
+            using (var writer = System.Xml.XmlWriter.Create(text, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                new System.Xml.Serialization.XmlSerializer(value.GetType()).Serialize(writer, value);
+            return text.ToString();
+        }
+
+        [Fact]
+        public void AgentCheckInThroughTheEndpointRegistersTheConnectionOfItsComputer()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "uavr-checkin-" + Guid.NewGuid().ToString("N"));
+            string data = Path.Combine(folder, "data"), archive = Path.Combine(folder, "archive");
+            Directory.CreateDirectory(data);
+            ConfigServerFactory.Folder = Path.Combine(folder, "ellavan");
+            Directory.CreateDirectory(ConfigServerFactory.Folder);
+            File.WriteAllText(Path.Combine(ConfigServerFactory.Folder, "ConfigServer.xml"), "<ConfigServer><UavrCommon archivePath='" + archive +
+                "'/><ManagedObjects><mo managedObjectName='alpha' videoRetentionPeriodDays='30'><source id='1' user='svc' domain='CORP' password='secret'>" +
+                Xml(new sessioninterfaces.ComputerCollectionTypes.DiscoverySharedObject(sessioninterfaces.ComputerCollectionTypes.PlatformCollection.DefaulCollection[4],
+                    new sessioninterfaces.ComputerCollectionTypes.ComputerNameSource("localhost"))) + "</source></mo></ManagedObjects></ConfigServer>");
+            string registry = Path.Combine(data, "ServerAgentStorage.XML");
+            var account = new Ellavan.UAVR.ConfigServer.SecuredAccount { Username = "svc", Domain = "CORP", CleanPassword = "secret" };
+            UAVR.Common.Helpers.SerializationHelper.Obj2XmlFile(new System.Collections.Generic.List<UAVRServer.Persistence.SharedComputerRegistryRecord>
+            {
+                new UAVRServer.Persistence.SharedComputerRegistryRecord
                 {
-                    key.DeleteValue("DataPath", false);
-                    key.DeleteValue("ServerPort", false);
-                }
-                Directory.Delete(folder, true);
+                    UniqID = "agent-1",
+                    Owners = new System.Collections.Generic.List<UAVRServer.Persistence.OwnerRecord> { new UAVRServer.Persistence.OwnerRecord { Name = "alpha", ComputerName = "localhost", Account = account } },
+                    AgentState = new UAVRServer.Persistence.AgentStateRecord(),
+                    InstallInfoRecord = new UAVRServer.Persistence.InstallInfoRecord { ComputerName = "localhost", Account = account },
+                },
+            }, registry);
+            int port = FreePort();
+            Use(data, port);
+            try
+            {
+                var service = new Host();
+                service.Start();
+                Assert.True(WaitFor(() => Directory.Exists(Path.Combine(archive, "MonitoredObjects", "alpha"))), "the managed object is configured");
+                var binding = new System.ServiceModel.NetTcpBinding();
+                binding.Security.Mode = System.ServiceModel.SecurityMode.None;
+                var agent = new System.ServiceModel.ChannelFactory<Ellavan.UAVR.Server.Interfaces.IUAVRServer>(binding, "net.tcp://localhost:" + port + "/UAVRServer/");
+                agent.CreateChannel().Connect("agent-1", FreePort());
+                agent.Close();
+                System.Threading.Thread.Sleep(2000);
+                service.Stop();
+
+                var saved = UAVR.Common.Helpers.SerializationHelper.XmlFile2Obj<System.Collections.Generic.List<UAVRServer.Persistence.SharedComputerRegistryRecord>>(registry);
+                Assert.NotNull(saved.Single(r => r.UniqID == "agent-1").AgentState.LastConnectionTime);
+            }
+            finally
+            {
+                Clean(folder);
             }
         }
 
@@ -101,11 +168,7 @@ namespace UAVRServer.Tests
             Directory.CreateDirectory(data);
             ConfigServerFactory.Folder = Path.Combine(folder, "ellavan");
             int port = FreePort();
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
-            {
-                key.SetValue("DataPath", data);
-                key.SetValue("ServerPort", port);
-            }
+            Use(data, port);
             try
             {
                 var service = new Host();
@@ -124,12 +187,7 @@ namespace UAVRServer.Tests
             }
             finally
             {
-                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
-                {
-                    key.DeleteValue("DataPath", false);
-                    key.DeleteValue("ServerPort", false);
-                }
-                Directory.Delete(folder, true);
+                Clean(folder);
             }
         }
     }

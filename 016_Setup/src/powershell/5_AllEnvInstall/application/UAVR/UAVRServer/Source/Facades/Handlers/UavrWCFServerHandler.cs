@@ -30,6 +30,10 @@ namespace UAVRServer.Facades.Handlers
         #endregion
 
         #region Constructor
+        public UavrWCFServerHandler()
+        {
+        }
+
         public UavrWCFServerHandler(ILogger logger, IComputerRegistry computerRegistry,
             ManagedObjectCollection managedObjectColletion)
         {
