@@ -10,6 +10,7 @@ using Xunit;
 namespace UAVRServer.Tests
 {
     /// <summary>The service as its host runs it: OnStart, then OnStop.</summary>
+    [Collection("ConfigServerFolder")]
     public class ServiceTests
     {
         private const string UavrRegistryKey = @"SOFTWARE\EllaVan\User Activity Video Reporter";
