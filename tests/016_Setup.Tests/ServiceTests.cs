@@ -162,6 +162,34 @@ namespace UAVRServer.Tests
         }
 
         [Fact]
+        public void StatusesOfTheManagedObjectAndItsItemsArePublishedToTheConfigurationServer()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "uavr-status-" + Guid.NewGuid().ToString("N"));
+            string data = Path.Combine(folder, "data");
+            Directory.CreateDirectory(data);
+            ConfigServerFactory.Folder = Path.Combine(folder, "ellavan");
+            Directory.CreateDirectory(ConfigServerFactory.Folder);
+            string config = Path.Combine(ConfigServerFactory.Folder, "ConfigServer.xml");
+            File.WriteAllText(config, "<ConfigServer><UavrCommon archivePath='" + Path.Combine(folder, "archive") +
+                "'/><ManagedObjects><mo managedObjectName='alpha' videoRetentionPeriodDays='30'><source id='src-1'>" +
+                Xml(new sessioninterfaces.ComputerCollectionTypes.DiscoverySharedObject(sessioninterfaces.ComputerCollectionTypes.PlatformCollection.DefaulCollection[4],
+                    new sessioninterfaces.ComputerCollectionTypes.ComputerNameSource("WS01"))) + "</source></mo></ManagedObjects></ConfigServer>");
+            Use(data, FreePort());
+            try
+            {
+                var service = new Host();
+                service.Start();
+                Assert.True(WaitFor(() => File.ReadAllText(config).Contains("<item name=\"src-1\"")), "the source's status is published");
+                Assert.Contains("<managedObject name=\"alpha\" status=\"Running\">", File.ReadAllText(config));
+                service.Stop();
+            }
+            finally
+            {
+                Clean(folder);
+            }
+        }
+
+        [Fact]
         public void ServiceStartsListeningAndSavesItsStateOnStop()
         {
             string folder = Path.Combine(Path.GetTempPath(), "uavr-service-" + Guid.NewGuid().ToString("N"));
