@@ -14,7 +14,7 @@ namespace UAVRServer.Tests
     public class MailReportTests
     {
         [Fact]
-        public void TheReportTaskMailsItsReportThroughTheNotificationClient()
+        public void TheUnlicensedProductsReportTaskMailsTheLicenceExpiredReportThroughTheNotificationClient()
         {
             string folder = Path.Combine(Path.GetTempPath(), "uavr-mail-" + Guid.NewGuid().ToString("N"));
             ConfigServerFactory.Folder = folder;
@@ -37,8 +37,8 @@ namespace UAVRServer.Tests
                 string[] sent = Directory.GetFiles(Path.Combine(folder, "Outbox"));
                 Assert.Single(sent);
                 string message = File.ReadAllText(sent[0]);
-                Assert.Contains("ReportName=\"UAVR Activity Report\" ManagedObject=\"alpha\"", message);
-                Assert.Contains("LicenseType=\"" + ProductInfo.GetLicenseInfo().Type + "\"", message);
+                Assert.Contains("ReportName=\"UAVR License Expired Report\" ManagedObject=\"alpha\"", message);
+                Assert.Contains("LicenseDaysLeft=\"0\"", message);
             }
             finally
             {

@@ -1,7 +1,7 @@
 namespace UAVR.Licensing
 {
     /// <summary>
-    /// The product's licence state: the full edition needs a valid licence, the free edition runs without one.
+    /// The product's licence state. No licence key or validator is part of this build, so no licence is valid here.
     /// </summary>
     public class LicenseInfo
     {
@@ -17,10 +17,10 @@ namespace UAVR.Licensing
             get { return _isFull; }
         }
 
-        /// <summary>No licence key is here: only the free edition is valid.</summary>
+        /// <summary>No licence key is here: the product is unlicensed.</summary>
         public bool IsValid
         {
-            get { return !_isFull; }
+            get { return false; }
         }
 
         /// <summary>The edition's name, as reports show it.</summary>
