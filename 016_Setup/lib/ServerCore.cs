@@ -4,6 +4,8 @@ using System;
 using System.Globalization;
 using UAVR.Common;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("016_Setup.Tests")]
+
 namespace UAVR
 {
     public class ServerEngineConfiguration
