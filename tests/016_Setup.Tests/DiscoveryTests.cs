@@ -10,6 +10,9 @@ using Ellavan.UAVR.ServerLib.Configuration;
 using UAVRServer.ManagedObjectManagement;
 using sessioninterfaces.ComputerCollectionTypes;
 using UAVRServer.ManagedObjectManagement.ComputerIdentification;
+using UAVRServer.ManagedObjectManagement.ComputerManagement;
+using UAVRServer.Persistence;
+using UavrServer.ManagedObjectManagement.ComputerManagement.ComputerRegistry;
 using Xunit;
 
 namespace UAVRServer.Tests
@@ -47,6 +50,38 @@ namespace UAVRServer.Tests
                 ComputerIdentity identity = new RegistryIdentityProvider(events).Identify("lab", "WS01", "WS01");
                 Assert.False(identity.IsValid, "no remote registry: the computer is not identified");
                 Assert.Single(events.Records);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void TheGlobalRegistryKeepsOneComputerForTheManagedObjectsThatFindItAndItsFirstOwner()
+        {
+            string file = Path.GetTempFileName();
+            try
+            {
+                var registry = new GlobalComputerRegistry(new DefaultPersistanceProvider<SharedComputerRegistryRecord>(UAVR.TraceService.GlobalRegistryLogger, file));
+                var alpha = new UavrServer.ManagedObjectManagement.ComputerManagement.ComputerCollection("alpha", registry);
+                var bravo = new UavrServer.ManagedObjectManagement.ComputerManagement.ComputerCollection("bravo", registry);
+                Func<ComputerDefinition[]> ws01 = () => new[] { new ComputerDefinition { InitialName = "WS01", ComputerIdentity = new ComputerIdentity("WS01", "uid-1"), Account = new SecuredAccount() } };
+
+                alpha.ChangeMonitoredComputers(ws01());
+                bravo.ChangeMonitoredComputers(ws01());
+                var computer = registry.Computers.Single();
+                Assert.Equal(new[] { "alpha", "bravo" }, computer.Owners.Select(o => o.OwnerName).ToArray());
+                Assert.True(computer.IsCurrentOwner("alpha"), "the first finder owns the agent");
+                Assert.Equal(UAVR.AgentStatuses.InstallationStatus.Pending, computer.InstallInfo.State.Status);
+
+                bravo.ChangeMonitoredComputers(new ComputerDefinition[0]);
+                registry.Save();
+                var saved = UAVR.Common.Helpers.SerializationHelper.XmlFile2Obj<List<SharedComputerRegistryRecord>>(file).Single();
+                Assert.Equal(new[] { "alpha" }, saved.Owners.Select(o => o.Name).ToArray());
+
+                alpha.ChangeMonitoredComputers(new ComputerDefinition[0]);
+                Assert.Equal(UAVR.AgentStatuses.InstallationOperationType.Uninstall, computer.InstallInfo.State.Type);
             }
             finally
             {
