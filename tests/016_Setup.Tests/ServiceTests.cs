@@ -15,13 +15,13 @@ namespace UAVRServer.Tests
     {
         private const string UavrRegistryKey = @"SOFTWARE\EllaVan\User Activity Video Reporter";
 
-        private class Host : MainService
+        internal class Host : MainService
         {
             public void Start() { OnStart(new string[0]); }
             public void Stop() { OnStop(); }
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -46,7 +46,7 @@ namespace UAVRServer.Tests
             }
         }
 
-        private static void Use(string data, int port)
+        internal static void Use(string data, int port)
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
             {
@@ -55,7 +55,7 @@ namespace UAVRServer.Tests
             }
         }
 
-        private static void Clean(string folder)
+        internal static void Clean(string folder)
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
             {
@@ -65,7 +65,7 @@ namespace UAVRServer.Tests
             Directory.Delete(folder, true);
         }
 
-        private static bool WaitFor(Func<bool> condition)
+        internal static bool WaitFor(Func<bool> condition)
         {
             for (int i = 0; i < 200 && !condition(); i++)
                 System.Threading.Thread.Sleep(100);
@@ -105,7 +105,7 @@ namespace UAVRServer.Tests
             }
         }
 
-        private static string Xml(object value)
+        internal static string Xml(object value)
         {
             var text = new StringWriter();
             using (var writer = System.Xml.XmlWriter.Create(text, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
