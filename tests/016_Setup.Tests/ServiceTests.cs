@@ -113,10 +113,9 @@ namespace UAVRServer.Tests
             return text.ToString();
         }
 
-        [Fact]
-        public void AgentCheckInThroughTheEndpointRegistersTheConnectionOfItsComputer()
+        /// <summary>The managed object alpha, whose source's account discovery can't log on with, owns the computer agent-1 (localhost).</summary>
+        internal static void AlphaOwnsAnAgent(string folder)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "uavr-checkin-" + Guid.NewGuid().ToString("N"));
             string data = Path.Combine(folder, "data"), archive = Path.Combine(folder, "archive");
             Directory.CreateDirectory(data);
             ConfigServerFactory.Folder = Path.Combine(folder, "ellavan");
@@ -137,6 +136,15 @@ namespace UAVRServer.Tests
                     InstallInfoRecord = new UAVRServer.Persistence.InstallInfoRecord { ComputerName = "localhost", Account = account },
                 },
             }, registry);
+        }
+
+        [Fact]
+        public void AgentCheckInThroughTheEndpointRegistersTheConnectionOfItsComputer()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "uavr-checkin-" + Guid.NewGuid().ToString("N"));
+            string data = Path.Combine(folder, "data"), archive = Path.Combine(folder, "archive");
+            AlphaOwnsAnAgent(folder);
+            string registry = Path.Combine(data, "ServerAgentStorage.XML");
             int port = FreePort();
             Use(data, port);
             try
