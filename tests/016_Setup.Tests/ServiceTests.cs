@@ -15,13 +15,13 @@ namespace UAVRServer.Tests
     {
         private const string UavrRegistryKey = @"SOFTWARE\EllaVan\User Activity Video Reporter";
 
-        private class Host : MainService
+        internal class Host : MainService
         {
             public void Start() { OnStart(new string[0]); }
             public void Stop() { OnStop(); }
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -46,7 +46,7 @@ namespace UAVRServer.Tests
             }
         }
 
-        private static void Use(string data, int port)
+        internal static void Use(string data, int port)
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
             {
@@ -55,7 +55,7 @@ namespace UAVRServer.Tests
             }
         }
 
-        private static void Clean(string folder)
+        internal static void Clean(string folder)
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrRegistryKey))
             {
@@ -65,7 +65,7 @@ namespace UAVRServer.Tests
             Directory.Delete(folder, true);
         }
 
-        private static bool WaitFor(Func<bool> condition)
+        internal static bool WaitFor(Func<bool> condition)
         {
             for (int i = 0; i < 200 && !condition(); i++)
                 System.Threading.Thread.Sleep(100);
@@ -105,7 +105,7 @@ namespace UAVRServer.Tests
             }
         }
 
-        private static string Xml(object value)
+        internal static string Xml(object value)
         {
             var text = new StringWriter();
             using (var writer = System.Xml.XmlWriter.Create(text, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
@@ -113,10 +113,9 @@ namespace UAVRServer.Tests
             return text.ToString();
         }
 
-        [Fact]
-        public void AgentCheckInThroughTheEndpointRegistersTheConnectionOfItsComputer()
+        /// <summary>The managed object alpha, whose source's account discovery can't log on with, owns the computer agent-1 (localhost).</summary>
+        internal static void AlphaOwnsAnAgent(string folder)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "uavr-checkin-" + Guid.NewGuid().ToString("N"));
             string data = Path.Combine(folder, "data"), archive = Path.Combine(folder, "archive");
             Directory.CreateDirectory(data);
             ConfigServerFactory.Folder = Path.Combine(folder, "ellavan");
@@ -137,6 +136,15 @@ namespace UAVRServer.Tests
                     InstallInfoRecord = new UAVRServer.Persistence.InstallInfoRecord { ComputerName = "localhost", Account = account },
                 },
             }, registry);
+        }
+
+        [Fact]
+        public void AgentCheckInThroughTheEndpointRegistersTheConnectionOfItsComputer()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "uavr-checkin-" + Guid.NewGuid().ToString("N"));
+            string data = Path.Combine(folder, "data"), archive = Path.Combine(folder, "archive");
+            AlphaOwnsAnAgent(folder);
+            string registry = Path.Combine(data, "ServerAgentStorage.XML");
             int port = FreePort();
             Use(data, port);
             try
