@@ -162,7 +162,7 @@ namespace Ellavan.AuditCore
 
     public static class ArConstants
     {
-        public const string ActionLogDirectory = ".actions.log";
+        public const string ActionLogDirectory = ".log";
     }
 
     public static class UAVRMessages

@@ -77,7 +77,7 @@ namespace UAVRServer.Tests
             var agent = new Agent { Session = new SessionInfo { id = Guid.NewGuid(), server = "WS01", domain = "CORP", user = "jdoe", startTime = DateTime.UtcNow.AddHours(-1), EndTime = DateTime.UtcNow } };
             byte[] video = Enumerable.Range(0, 100000).Select(i => (byte)i).ToArray();
             agent.Files["session.avi"] = video;
-            agent.Files["session.actions.log"] = System.Text.Encoding.UTF8.GetBytes(new LogRecord { time = DateTime.UtcNow, type = "WindowStarted", application = "notepad.exe" } + "\n");
+            agent.Files["session.log"] = System.Text.Encoding.UTF8.GetBytes(new LogRecord { time = DateTime.UtcNow, type = "WindowStarted", application = "notepad.exe" } + "\n");
             var binding = new NetTcpBinding();
             binding.Security.Mode = SecurityMode.None;
             var host = new ServiceHost(agent);
@@ -113,7 +113,7 @@ namespace UAVRServer.Tests
 
                 Assert.Equal("", string.Join(Environment.NewLine, events.Messages));
                 Assert.Equal(video, File.ReadAllBytes(agent.Session.GetServerFilePath(storage, ".avi")));
-                Assert.Equal(agent.Files["session.actions.log"], File.ReadAllBytes(agent.Session.GetServerFilePath(storage, ActionLogReader.actionLogFileName)));
+                Assert.Equal(agent.Files["session.log"], File.ReadAllBytes(agent.Session.GetServerFilePath(storage, ActionLogReader.actionLogFileName)));
                 Assert.True(database.HasSession(agent.Session.id), "the session is in the database");
                 Assert.Equal(new[] { agent.Session.id }, new SessionDatabase { StoragePath = storage }.GetSessions(new SessionQuery()).Select(s => s.id).ToArray());
                 Assert.Equal("WS01", sessionsMap.GetItemInfo(agent.Session.id).ItemValue);

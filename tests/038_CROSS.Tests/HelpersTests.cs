@@ -2,6 +2,9 @@ using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
+// Mono's WinForms runs one X connection: two test classes' windows on two threads at once hang or crash it.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace sessioninterfaces.Tests
 {
     public class HelpersTests

@@ -9,6 +9,9 @@ using EllaVanLib.TaskScheduler;
 using sessioninterfaces.Tests;
 using Xunit;
 
+// Mono's WinForms runs one X connection: two test classes' windows on two threads at once hang or crash it.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SPAdmin.Tests
 {
     /// <summary>The roles with a window or a message box, run in this process as Program.Main and the forms run them.</summary>
