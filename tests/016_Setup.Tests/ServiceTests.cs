@@ -65,9 +65,9 @@ namespace UAVRServer.Tests
             Directory.Delete(folder, true);
         }
 
-        internal static bool WaitFor(Func<bool> condition)
+        internal static bool WaitFor(Func<bool> condition, int seconds = 20)
         {
-            for (int i = 0; i < 200 && !condition(); i++)
+            for (int i = 0; i < seconds * 10 && !condition(); i++)
                 System.Threading.Thread.Sleep(100);
             return condition();
         }
@@ -187,7 +187,8 @@ namespace UAVRServer.Tests
             {
                 var service = new Host();
                 service.Start();
-                Assert.True(WaitFor(() => File.ReadAllText(config).Contains("<item name=\"src-1\"")), "the source's status is published");
+                // The status task runs every 30 seconds: its first run may come before the managed object is configured.
+                Assert.True(WaitFor(() => File.ReadAllText(config).Contains("<item name=\"src-1\""), 45), "the source's status is published");
                 Assert.Contains("<managedObject name=\"alpha\" status=\"Running\">", File.ReadAllText(config));
                 service.Stop();
             }
