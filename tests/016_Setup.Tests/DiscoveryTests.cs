@@ -19,16 +19,6 @@ namespace UAVRServer.Tests
 {
     public class DiscoveryTests
     {
-        private class Events : ILogWriter
-        {
-            public readonly List<EventRecord> Records = new List<EventRecord>();
-
-            public void AppendRecord(EventRecord record)
-            {
-                Records.Add(record);
-            }
-        }
-
         [Fact]
         public void SourcesNameTheirComputersAndIdentificationStopsAtTheRemoteRegistry()
         {

@@ -51,16 +51,6 @@ namespace UAVRServer.Tests
             }
         }
 
-        private class Events : ILogWriter
-        {
-            public readonly List<string> Messages = new List<string>();
-
-            public void AppendRecord(EventRecord record)
-            {
-                Messages.Add(record.Message);
-            }
-        }
-
         /// <summary>The download that AgentRequestProcessor.AcceptAgent starts after a check-in, from the DownloadManager on, built as
         /// ManagedObject builds it with no storage account; the agent is called back without transport security (Mono's WCF has no
         /// Windows transport security, which the running server asks for).</summary>
@@ -111,7 +101,7 @@ namespace UAVRServer.Tests
                 downloads.LoadSessions(client, computers.GetComputerByUniqId("agent-1"));
                 client.Close();
 
-                Assert.Equal("", string.Join(Environment.NewLine, events.Messages));
+                Assert.Equal("", string.Join(Environment.NewLine, events.Records.Select(r => r.Message)));
                 Assert.Equal(video, File.ReadAllBytes(agent.Session.GetServerFilePath(storage, ".avi")));
                 Assert.Equal(agent.Files["session.log"], File.ReadAllBytes(agent.Session.GetServerFilePath(storage, ActionLogReader.actionLogFileName)));
                 Assert.True(database.HasSession(agent.Session.id), "the session is in the database");

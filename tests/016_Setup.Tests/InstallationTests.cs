@@ -20,17 +20,6 @@ namespace UAVRServer.Tests
     [Collection("ConfigServerFolder")]
     public class InstallationTests
     {
-        private class Events : ILogWriter
-        {
-            public readonly List<EventRecord> Records = new List<EventRecord>();
-
-            public void AppendRecord(EventRecord record)
-            {
-                lock (Records)
-                    Records.Add(record);
-            }
-        }
-
         [Fact]
         public void TheDeploymentTaskRunsToTheWmiLaunchAndRecordsItsFailureInTheComputersState()
         {
@@ -67,9 +56,7 @@ namespace UAVRServer.Tests
                     new AgentStatusByConfigResolver(UAVR.TraceService.ComputerCollectionLogger), events).Execute();
 
                 var computer = registry.GetComputerByUniqId("agent-1");
-                for (int i = 0; i < 300 && !computer.IsFailed; i++)
-                    System.Threading.Thread.Sleep(100);
-                Assert.True(computer.IsFailed, "the deployment failed");
+                Assert.True(ServiceTests.WaitFor(() => computer.IsFailed, 30), "the deployment failed");
                 Assert.Equal(new[] { InstallationMessages.WMIFailure }, computer.InstallInfo.State.Messages);
                 Assert.True(Directory.GetFiles(folder, "*install.xpl", SearchOption.AllDirectories).Length == 2, "the package was copied before the launch");
                 Assert.Contains(events.Records, r => r.Message.EndsWith(InstallationMessages.WMIFailure));
