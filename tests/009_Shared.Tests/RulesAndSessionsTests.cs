@@ -13,7 +13,7 @@ namespace ELMLib.Tests
         {
             using (ElmInstall elm = new ElmInstall())
             {
-                string folder = elm.Path2("Rules", "corp");
+                string folder = elm.Combine("Rules", "corp");
                 RuleCollection rules = new RuleCollection(folder);
                 rules.Add(Rule.GetDefaultArchivingRule());
                 foreach (Rule alert in Rule.GetDefaultAlertRules(new[] { "admin@corp.example" }.ToList()))
@@ -45,7 +45,7 @@ namespace ELMLib.Tests
         {
             using (ElmInstall elm = new ElmInstall())
             {
-                string repository = elm.Path2("Repository");
+                string repository = elm.Combine("Repository");
                 string encoded = Shared_Methods.ConvertNormalToEncodedManObjName("corp/east");
                 SessionProvider writer = new SessionProvider();
                 writer.Initialize(repository, encoded, eSessionProvider.ELMVista);

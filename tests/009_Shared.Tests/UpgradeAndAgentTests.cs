@@ -37,8 +37,8 @@ namespace ELMLib.Tests
         {
             using (ElmInstall elm = new ElmInstall())
             {
-                string old = elm.Path2("old");
-                string oldRepository = elm.Path2("OldRepository");
+                string old = elm.Combine("old");
+                string oldRepository = elm.Combine("OldRepository");
                 Directory.CreateDirectory(Path.Combine(old, "Data", "corp"));
                 Directory.CreateDirectory(Path.Combine(old, "Rules", "corp"));
                 File.WriteAllText(Path.Combine(old, "Data", "corp", "elm_params.xml"), string.Format(OldParams, oldRepository, AD_Utils.EncodeString("secret")));
@@ -62,7 +62,7 @@ namespace ELMLib.Tests
                 Assert.Equal("secret", settings.SmtpSettings.Password);
                 Assert.Equal(587, settings.SmtpSettings.Port);
 
-                RuleCollection rules = new RuleCollection(elm.Path2("Rules", "corp"));
+                RuleCollection rules = new RuleCollection(elm.Combine("Rules", "corp"));
                 Rule archiving = rules.Single(r => r.Type == RuleType.Archiving);
                 Assert.Equal(new[] { "All Windows Logs", "Logons", "Application", "Security", "System" }, archiving.IncludingFilters.Select(f => f.Name));
                 Filter logons = archiving.IncludingFilters[1];
@@ -88,13 +88,13 @@ namespace ELMLib.Tests
             using (ElmInstall elm = new ElmInstall())
             {
                 PlatformCollection platforms = PlatformCollection.DefaulCollection;
-                string list = elm.Path2("computers.txt");
+                string list = elm.Combine("computers.txt");
                 File.WriteAllText(list, "srv2\n\n  srv3 \nsrv2\n");
                 TaskInfoState state = new TaskInfoState();
                 state.SharedObjectList.Add(new DiscoverySharedObject(platforms[4], new ComputerNameSource("srv1")));
                 state.SharedObjectList.Add(new DiscoverySharedObject(platforms[4], new FilePathSource(list)));
                 state.SharedObjectList.Add(new DiscoverySharedObject(platforms[6], new ComputerNameSource("sql1")));
-                XmlUtility.WriteToFile(XmlUtility.Obj2XmlStr(state), elm.Path2("Data", "corp east", "settings.xml"));
+                XmlUtility.WriteToFile(XmlUtility.Obj2XmlStr(state), elm.Combine("Data", "corp east", "settings.xml"));
 
                 string log = Path.Combine(Path.GetDirectoryName(typeof(AgentRemover).Assembly.Location), "Tracing", "AgentRemover.log");
                 long before = File.Exists(log) ? new FileInfo(log).Length : 0;

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using EllaVan.ChangeReporterConfigurator;
-using Microsoft.Win32;
+using EllaVan.Tests;
 using sessioninterfaces;
 using Xunit;
 
@@ -19,18 +19,12 @@ namespace EllaVan.NMCSynchronizationClass.Tests
     {
         private const string ConsoleKey = @"SOFTWARE\EllaVan\Management Console";
         private const string ComputerCollection = "cf8c0002-b548-48ab-97d1-029bd6e4d6b4";
-        private readonly object previousInstallPath;
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "emc-" + Guid.NewGuid().ToString("N"));
+        private readonly ProductInstall console = new ProductInstall(ConsoleKey, "emc");
 
         public ConsoleSynchronizationTests()
         {
-            Directory.CreateDirectory(Path.Combine(folder, "Providers"));
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ChangeReporterConfiguration.xml"), Path.Combine(folder, "ChangeReporterConfiguration.xml"));
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ConsoleKey))
-            {
-                previousInstallPath = key.GetValue("InstallPath");
-                key.SetValue("InstallPath", folder);
-            }
+            Directory.CreateDirectory(console.Combine("Providers"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ChangeReporterConfiguration.xml"), console.Combine("ChangeReporterConfiguration.xml"));
             AddProvider("ELM", (int)eSessionProvider.ELM);
             AddProvider("FSCR", (int)eSessionProvider.FS);
 
@@ -43,7 +37,7 @@ namespace EllaVan.NMCSynchronizationClass.Tests
 
         private void AddProvider(string name, int order)
         {
-            File.WriteAllText(Path.Combine(folder, "Providers", name + ".xml"),
+            File.WriteAllText(console.Combine("Providers", name + ".xml"),
                 "<Provider><ProviderName>" + name + "</ProviderName><ProviderType>Missing." + name + "</ProviderType><AssemblyName>" + name +
                 "</AssemblyName><AssemblyPath>" + name + ".dll</AssemblyPath><ProviderDisplayName>" + name + "</ProviderDisplayName><ProviderOrder>" +
                 order + "</ProviderOrder><RegistryName>" + name + "</RegistryName></Provider>");
@@ -104,9 +98,9 @@ namespace EllaVan.NMCSynchronizationClass.Tests
         public void StoringTheConfigurationStopsAtTheTaskLookupWithoutTheTaskScheduler()
         {
             IConsoleConfigurationSetup plugIn = LoadPlugIn();
-            string before = File.ReadAllText(Path.Combine(folder, "ChangeReporterConfiguration.xml"));
+            string before = File.ReadAllText(console.Combine("ChangeReporterConfiguration.xml"));
             plugIn.ProcessStoringConfiguration();
-            Assert.Equal(before, File.ReadAllText(Path.Combine(folder, "ChangeReporterConfiguration.xml")));
+            Assert.Equal(before, File.ReadAllText(console.Combine("ChangeReporterConfiguration.xml")));
 
             // with the account set, it looks up the ELM task for its profile: there is no task here, so no profile
             plugIn.Account_Name = "CORP\\elm";
@@ -123,19 +117,12 @@ namespace EllaVan.NMCSynchronizationClass.Tests
                 Trace.Listeners.Remove(listener);
             }
             Assert.Contains("ProcessStoringConfiguration - profile name is empty", trace.ToString());
-            Assert.Equal(before, File.ReadAllText(Path.Combine(folder, "ChangeReporterConfiguration.xml")));
+            Assert.Equal(before, File.ReadAllText(console.Combine("ChangeReporterConfiguration.xml")));
         }
 
         public void Dispose()
         {
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ConsoleKey))
-            {
-                if (previousInstallPath == null)
-                    key.DeleteValue("InstallPath", false);
-                else
-                    key.SetValue("InstallPath", previousInstallPath);
-            }
-            Directory.Delete(folder, true);
+            console.Dispose();
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using EllaVan.ChangeReporterProviderInterfaces;
+using EllaVan.Tests;
 using EllaVanLib.TaskScheduler;
 using EllaVanLib.WizardFramework;
 using Microsoft.Win32;
@@ -18,28 +19,20 @@ namespace EllaVan.ChangeReporterConfigurator.Tests
     /// A console installed in a temporary folder: its product key points there, the fresh-install configuration
     /// file is in place, and the provider meta files the test writes name providers of this test assembly.
     /// </summary>
-    internal sealed class ConsoleInstall : IDisposable
+    internal sealed class ConsoleInstall : ProductInstall
     {
         public const string ConsoleKey = @"SOFTWARE\EllaVan\Management Console";
         public const string ProviderProductKey = @"SOFTWARE\EllaVan\Test Provider";
-        private readonly object previousInstallPath;
-
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "emc-" + Guid.NewGuid().ToString("N"));
 
         public string ConfigFile
         {
             get { return Path.Combine(Folder, "ChangeReporterConfiguration.xml"); }
         }
 
-        public ConsoleInstall()
+        public ConsoleInstall() : base(ConsoleKey, "emc")
         {
             Directory.CreateDirectory(Path.Combine(Folder, "Providers"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ChangeReporterConfiguration.xml"), ConfigFile);
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ConsoleKey))
-            {
-                previousInstallPath = key.GetValue("InstallPath");
-                key.SetValue("InstallPath", Folder);
-            }
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ProviderProductKey))
                 key.SetValue("InstallPath", AppDomain.CurrentDomain.BaseDirectory);
         }
@@ -76,17 +69,10 @@ namespace EllaVan.ChangeReporterConfigurator.Tests
             return configurator;
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ConsoleKey))
-            {
-                if (previousInstallPath == null)
-                    key.DeleteValue("InstallPath", false);
-                else
-                    key.SetValue("InstallPath", previousInstallPath);
-            }
             Registry.LocalMachine.DeleteSubKeyTree(ProviderProductKey, false);
-            Directory.Delete(Folder, true);
+            base.Dispose();
         }
     }
 

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using EllaVan.ChangeReporterConfigurator;
+using EllaVan.Tests;
 using Microsoft.ManagementConsole;
 using Microsoft.ManagementConsole.Host;
 using Microsoft.Win32;
@@ -20,14 +21,11 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
     /// The console installed in a temporary folder (its product key points there, the fresh-install configuration file
     /// is in place) with the providers the test adds, and the console window opened on it.
     /// </summary>
-    internal sealed class ConsoleInstall : IDisposable
+    internal sealed class ConsoleInstall : ProductInstall
     {
         public const string ConsoleKey = @"SOFTWARE\EllaVan\Management Console";
         public const string ProviderProductKey = @"SOFTWARE\EllaVan\Snap-In Test Provider";
         public const string Root = "EllaVan Management Console";
-        private readonly object previousInstallPath;
-
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "emc-" + Guid.NewGuid().ToString("N"));
         public readonly List<Form> Dialogs = new List<Form>();
         public ConsoleWindow Window;
 
@@ -36,15 +34,10 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
             get { return Path.Combine(Folder, "ChangeReporterConfiguration.xml"); }
         }
 
-        public ConsoleInstall()
+        public ConsoleInstall() : base(ConsoleKey, "emc")
         {
             Directory.CreateDirectory(Path.Combine(Folder, "Providers"));
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ChangeReporterConfiguration.xml"), ConfigFile);
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ConsoleKey))
-            {
-                previousInstallPath = key.GetValue("InstallPath");
-                key.SetValue("InstallPath", Folder);
-            }
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ProviderProductKey))
                 key.SetValue("InstallPath", AppDomain.CurrentDomain.BaseDirectory);
             TestProvider.Properties.Clear();
@@ -164,19 +157,12 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
                 import.WaitForExit();
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             if (Window != null)
                 Window.Close();
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ConsoleKey))
-            {
-                if (previousInstallPath == null)
-                    key.DeleteValue("InstallPath", false);
-                else
-                    key.SetValue("InstallPath", previousInstallPath);
-            }
             Registry.LocalMachine.DeleteSubKeyTree(ProviderProductKey, false);
-            Directory.Delete(Folder, true);
+            base.Dispose();
         }
     }
 
