@@ -21,14 +21,14 @@ namespace Ellavan.UAVR.Common
 
     public static class RemoteConstants
     {
-        public const string ActionLogFileName = ".log";
+        public const string ActionLogFileName = ActionLogReader.actionLogFileName;
         public const string AgentInstallerFilesFolder = "AgentInstaller";
         public const string TempExtention = ".tmp";
     }
 
     public static class Consts
     {
-        public const string ActionsSuffix = ".log";
+        public const string ActionsSuffix = ActionLogReader.actionLogFileName;
         public const string PositionSuffix = ".position";
     }
 

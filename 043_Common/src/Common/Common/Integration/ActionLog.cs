@@ -9,7 +9,7 @@ namespace UAVR.Common
 {
     public class ActionLogReader : IEnumerable<LogRecord>, IDisposable
     {
-        public static string actionLogFileName = ".log";
+        public const string actionLogFileName = ".log";
         private StreamReader _stream;
         private string _filename;
         private bool _disposed;
