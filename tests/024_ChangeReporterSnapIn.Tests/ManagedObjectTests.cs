@@ -68,16 +68,18 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
         }
 
         [Fact]
-        public void AccountPageRefusesAnAccountNameTooLongForWindows()
+        public void AccountPageNamesTheDefaultAccountAndRefusesAnAccountNameTooLongForWindows()
         {
             using (ConsoleInstall install = Install())
             {
+                install.Configure(configurator => configurator.Configuration.Settings.ScheduleSettings.AccountName = @"CORP\svc-reports");
                 ConsoleWindow window = install.Open();
                 window.SelectNode(Lab);
                 PropertySheetDialog sheet = window.OpenProperties();
                 Control page = sheet.Pages[0].Control;
                 Assert.Equal("lab", ConsoleInstall.Field<TextBox>(page, "ObjectName").Text);
                 Assert.True(ConsoleInstall.Field<RadioButton>(page, "UseDefaultAccountRadio").Checked);
+                Assert.Equal(@"Use CORP\svc-reports account", ConsoleInstall.Field<RadioButton>(page, "UseDefaultAccountRadio").Text);
 
                 using (Modals modals = new Modals())
                 {

@@ -58,6 +58,9 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
                 wizard.Show();
                 ConsoleInstall.Pump();
                 Button next = ConsoleInstall.Find<Button>(wizard, "_btnNext");
+                // The type page selects the first type and builds the wizard's other pages: Next, and no Finish before them.
+                Assert.True(next.Enabled);
+                Assert.False(ConsoleInstall.Find<Button>(wizard, "_btnFinish").Enabled);
                 ListView types = ConsoleInstall.Find<ListView>(wizard, "_typesList");
                 Assert.Equal(new[] { "Test System" }, types.Groups["CurrentItemsGroup"].Items.Cast<ListViewItem>().Select(item => item.Text).ToArray());
                 types.Items.Cast<ListViewItem>().Single(item => item.Text == "Computer Collection").Selected = true;

@@ -112,6 +112,10 @@ namespace EllaVan.ComputerCollectionCRProviderType.Tests
                 // Each provider receives only the sources it audits.
                 Assert.Equal(new[] { "srv1", "ws1", "ws2", "10.0.0.1-10.0.0.3" }, Sources(managedObject.ProviderReferences[0].SharedProviderConfigurationOverride));
                 Assert.Equal(new[] { @"\\fs1\data", @"\\fs2" }, Sources(managedObject.ProviderReferences[1].SharedProviderConfigurationOverride));
+                // The console's configuration file holds the scope.
+                ManagedObject saved = install.Install.Saved().ConfigurationRoot.ManagedObjects.Single();
+                Assert.Equal(Sources(managedObject.SharedProviderConfiguration), Sources(saved.SharedProviderConfiguration));
+                Assert.Equal(Sources(managedObject.ProviderReferences[0].SharedProviderConfigurationOverride), Sources(saved.ProviderReferences[0].SharedProviderConfigurationOverride));
                 Assert.Equal(6, TestProvider.Calls.Count(call => call == "CollectionProvider UpdateScheduleTask lab"));
                 Assert.Equal(6, TestProvider.Calls.Count(call => call == "FileServerProvider UpdateScheduleTask lab"));
             }

@@ -184,7 +184,7 @@ internal static class SnapinConstants
     public static readonly string DefaultAccountName = "not specified";
 
     /// <summary>The place in the default account option's text that takes the account name.</summary>
-    public static readonly string DefaultNameDesriptor = "%DEFAULT%";
+    public static readonly string DefaultNameDesriptor = "{0}";
 }
 
 internal static class RepositorySettingsUserControlStrings

@@ -204,16 +204,17 @@ namespace EllaVanLib.WizardFramework
             if (activePage != null)
                 pagePanel.Controls.Remove(activePage);
             activePage = page;
+            UpdateNavigation();
             page.Dock = DockStyle.Fill;
             pagePanel.Controls.Add(page);
             UpdateHeadline();
-            UpdateNavigation();
             navigationBar.EnableButton(NavButtonType.Cancel, true);
             page.OnActivated();
         }
 
         /// <summary>Back, Next and Finish as the active page's place among the pages allows; pages added or removed
-        /// while a page is active (pages that build the rest of the wizard on the fly) move them.</summary>
+        /// while a page is active (pages that build the rest of the wizard on the fly) move them. A wizard's first page
+        /// offers no Finish: the pages after it are not built yet.</summary>
         private void UpdateNavigation()
         {
             int index = pages.IndexOf(activePage);
@@ -221,7 +222,7 @@ namespace EllaVanLib.WizardFramework
                 return;
             navigationBar.EnableButton(NavButtonType.Previous, index > 0);
             navigationBar.EnableButton(NavButtonType.Next, index < pages.Count - 1);
-            navigationBar.EnableButton(NavButtonType.Finish, index == pages.Count - 1);
+            navigationBar.EnableButton(NavButtonType.Finish, index > 0 && index == pages.Count - 1);
         }
 
         private void FitSizeToPages()

@@ -46,9 +46,11 @@ namespace EllaVan.ComputerCollectionCRProviderType
             };
         }
 
-        /// <summary>The scope was changed (<see cref="ComputerCollectionEventArgs"/>): it is saved already, nothing more to do here.</summary>
+        /// <summary>The scope was changed (<see cref="ComputerCollectionEventArgs"/>): the managed object holds it, and its
+        /// configuration is saved.</summary>
         public void Update(IChangeReporterProviderClientProxy2 clientProxy, object sender, EventArgs args)
         {
+            ((ComputerCollectionEventArgs)args).ManagedObject.Configuration.Configurator.Save();
         }
     }
 
