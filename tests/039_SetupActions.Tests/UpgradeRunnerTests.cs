@@ -126,9 +126,17 @@ namespace SetupActions.Tests
         }
 
         [Fact]
-        public void OptimizeAndCheckDotnetGoOnWhenTheConsoleSecretCannotBeStored()
+        public void OptimizeAndCheckDotnetGiveTheConsolesSecretToTheLsaAndGoOnWhenItCannotBeStored()
         {
-            Assert.Equal(0, Main("CheckDotnet"));
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EllaVan.ChangeReporterConfigurator.dll"), install.Combine("EllaVan.ChangeReporterConfigurator.dll"));
+            // The program as setup starts it; Mono traces the exception where the LSA call (advapi32) stops.
+            ProcessStartInfo start = new ProcessStartInfo("mono", "--trace=E:System.DllNotFoundException \"" + Program.Location + "\" CheckDotnet") { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process run = Process.Start(start))
+            {
+                Assert.Contains("at EllaVanLib.LSA_Utils.SavePrivateData", run.StandardOutput.ReadToEnd());
+                run.WaitForExit();
+                Assert.Equal(0, run.ExitCode);
+            }
             Assert.False(File.Exists(InvokedFile));
             Assert.Equal(0, Main("optimize", "15"));
             Assert.EndsWith(" /upgrade 1004 OPTIMIZE", File.ReadAllText(InvokedFile).Trim());

@@ -683,9 +683,9 @@ internal sealed class UpgradeRunner
         try
         {
             string emC_Core_Path = GetEMC_Core_Path();
-            string asmpath = Path.Combine(emC_Core_Path, "AssemblyLoader.exe");
+            string asmpath = Path.Combine(emC_Core_Path, "EllaVan.ChangeReporterConfigurator.dll");
 
-            ObjectHandle oh = Activator.CreateInstanceFrom(asmpath, "EllaVanLib.AssemblyLoader");
+            ObjectHandle oh = Activator.CreateInstanceFrom(asmpath, "EllaVan.ChangeReporterConfigurator.ExportingValues");
             IConsoleSec conSec = (IConsoleSec)oh.Unwrap();
             LSA_Utils lsaUtil = new LSA_Utils(conSec.Sec);
             lsaUtil.SavePrivateData("EMC_SECRET_KEY");
