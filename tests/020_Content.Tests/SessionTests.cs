@@ -9,10 +9,10 @@ namespace FSCRLib.Tests
 {
     public class SessionTests
     {
-        /// <summary>A server's dump as the collector leaves it: [repository]/Changes/[task]/[server]/[dump].</summary>
+        /// <summary>A server's dump as the collector of the edition here (free, without Changes) leaves it: [repository]/[task]/[server]/[dump].</summary>
         private static string WriteDump(string repository, string server, string content, string errors)
         {
-            Globals.m_bFullVersion = true;
+            Globals.m_bFullVersion = EllaVanLib.AD_Utils.IsFullVersion(Globals.ProductCode);
             string dump = FSSnapFunctions.GetDumpPath(repository, "Finance", server);
             Directory.CreateDirectory(Path.GetDirectoryName(dump));
             if (content != null)

@@ -281,7 +281,8 @@ namespace FSCRLib
                 parent = parent.Parent;
                 mo = parent.Name;
                 parent = parent.Parent;
-                parent = parent.Parent;
+                if (Funcs.GetChangesName().Length != 0)
+                    parent = parent.Parent;
                 path = Funcs.Combine(parent.FullName, SESSION_REPOS_SUBDIR);
                 path = Funcs.Combine(path, mo);
                 path = Funcs.Combine(path, PROV_NAME);
