@@ -3,7 +3,7 @@ using System.Diagnostics;
 
 namespace EllaVanLib
 {
-    /// <summary>The entries of a product program in the Application event log, under the program's source.</summary>
+    /// <summary>The entries of a product program in the Application event log, under the program's source (by default its job's name).</summary>
     public class CEventLog
     {
         private static readonly CEventLog instance = new CEventLog();
@@ -24,6 +24,8 @@ namespace EllaVanLib
         {
             try
             {
+                if (sourceId.Length == 0)
+                    sourceId = TaskScheduler.CScheduledTaskMaster.GetJobName();
                 if (!EventLog.SourceExists(sourceId))
                     EventLog.CreateEventSource(sourceId, "Application");
                 EventLog.WriteEntry(sourceId, message, (EventLogEntryType)Enum.Parse(typeof(EventLogEntryType), type, true));

@@ -38,6 +38,7 @@ namespace SPAdmin.Tests
             };
             start.EnvironmentVariables["SHAREPOINT_FARM"] = farm;
             start.EnvironmentVariables["TMPDIR"] = dir;
+            start.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + Path.Combine(dir, "events");
             start.EnvironmentVariables.Remove("USERDNSDOMAIN");
             using (Process p = Process.Start(start))
                 Assert.True(p.WaitForExit(120000));
@@ -141,10 +142,13 @@ namespace SPAdmin.Tests
         }
 
         [Fact]
-        public void UnlicensedCollectionMailsTheLicenceNoticeAndStopsAtSmtp()
+        public void UnlicensedCollectionMailsTheLicenceNoticeAndStopsAtSmtpWritingTheEventLogEntry()
         {
             string log = Run("collect.exe");
             Assert.Contains("Cannot send the report to spadmin@localhost", log);
+            string entry = File.ReadAllText(Path.Combine(dir, "events", "Application", "1.log"));
+            Assert.Contains("Source: SPAdmin collection", entry);
+            Assert.Contains("Cannot send the report to spadmin@localhost", entry);
         }
     }
 }
