@@ -173,23 +173,17 @@ namespace UAVRServer.Tests
         public void StatusesOfTheManagedObjectAndItsItemsArePublishedToTheConfigurationServer()
         {
             string folder = Path.Combine(Path.GetTempPath(), "uavr-status-" + Guid.NewGuid().ToString("N"));
-            string data = Path.Combine(folder, "data");
-            Directory.CreateDirectory(data);
-            ConfigServerFactory.Folder = Path.Combine(folder, "ellavan");
-            Directory.CreateDirectory(ConfigServerFactory.Folder);
+            AlphaOwnsAnAgent(folder);
             string config = Path.Combine(ConfigServerFactory.Folder, "ConfigServer.xml");
-            File.WriteAllText(config, "<ConfigServer><UavrCommon archivePath='" + Path.Combine(folder, "archive") +
-                "'/><ManagedObjects><mo managedObjectName='alpha' videoRetentionPeriodDays='30'><source id='src-1'>" +
-                Xml(new sessioninterfaces.ComputerCollectionTypes.DiscoverySharedObject(sessioninterfaces.ComputerCollectionTypes.PlatformCollection.DefaulCollection[4],
-                    new sessioninterfaces.ComputerCollectionTypes.ComputerNameSource("WS01"))) + "</source></mo></ManagedObjects></ConfigServer>");
-            Use(data, FreePort());
+            Use(Path.Combine(folder, "data"), FreePort());
             try
             {
                 var service = new Host();
                 service.Start();
                 // The status task runs every 30 seconds: its first run may come before the managed object is configured.
-                Assert.True(WaitFor(() => File.ReadAllText(config).Contains("<item name=\"src-1\""), 45), "the source's status is published");
+                Assert.True(WaitFor(() => File.ReadAllText(config).Contains("<item name=\"1\""), 45), "the source's status is published");
                 Assert.Contains("<managedObject name=\"alpha\" status=\"Running\">", File.ReadAllText(config));
+                Assert.True(WaitFor(() => File.ReadAllText(config).Contains("<node name=\"localhost\""), 45), "the status of the computer it owns is published");
                 service.Stop();
             }
             finally
