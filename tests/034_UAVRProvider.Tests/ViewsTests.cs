@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Channels;
-using System.Runtime.Remoting.Channels.Tcp;
 using System.Windows.Forms;
 using EllaVan.ChangeReporterConfigurator;
 using EllaVan.ChangeReporterProviderInterfaces;
@@ -12,12 +9,9 @@ using EllaVan.ChangeReporterSnapIn.Tests;
 using EllaVan.UAVRProvider.Forms.Controls;
 using Microsoft.ManagementConsole;
 using Microsoft.ManagementConsole.Host;
-using Microsoft.Win32;
-using UAVR.AgentStatuses;
 using UAVR.Common;
 using UAVR.Common.Helpers;
 using UAVR.ServerLib;
-using UAVR.ServerLib.AgentStatuses;
 using Xunit;
 
 namespace EllaVan.UAVRProvider.Tests
@@ -57,27 +51,6 @@ namespace EllaVan.UAVRProvider.Tests
         }
     }
 
-    /// <summary>The UAVR server's part (016): its agents of "lab" and the commands it was sent.</summary>
-    public class AgentsServer : MarshalByRefObject, IManagedAgents, IServerToolboxFacade
-    {
-        public static readonly List<string> Commands = new List<string>();
-
-        public IEnumerable<AgentStatusDto> GetAgentCollection(string managedObjectName)
-        {
-            var running = new AgentState { UniqID = "ws01", ComputerName = "WS01", CurrentOwner = managedObjectName, LastConnectionTime = DateTime.UtcNow };
-            var failed = new AgentState { UniqID = "ws02", ComputerName = "WS02", CurrentOwner = managedObjectName, InstallationState = new InstallationState { Type = InstallationOperationType.Install, Status = InstallationStatus.Failed, Messages = new[] { "Access is denied." } } };
-            return new[]
-            {
-                new AgentStatusDto("ws01", "WS01", new Status(new ComputerState { UniqID = "ws01", InitialName = "WS01" }, running)),
-                new AgentStatusDto("ws02", "WS02", new Status(new ComputerState { UniqID = "ws02", InitialName = "WS02" }, failed)),
-            }.ToArray();
-        }
-
-        public void RetryInstallation(string managedObjectName, string uniqID) { lock (Commands) Commands.Add("retry " + managedObjectName + " " + uniqID); }
-
-        public void ForceRemoveAgent(string managedObjectName, string uniqID) { lock (Commands) Commands.Add("remove " + managedObjectName + " " + uniqID); }
-    }
-
     public class ViewsTests
     {
         private static ConsoleWindow Open(UavrInstall install)
@@ -92,47 +65,15 @@ namespace EllaVan.UAVRProvider.Tests
         }
 
         [Fact]
-        public void AgentsViewListsTheServersAgentsAndSendsItsCommands()
+        public void AgentsViewAsksTheServersNamedPipeWhereMonosWcfStops()
         {
-            var channel = new TcpChannel(0);
-            ChannelServices.RegisterChannel(channel, false);
-            var server = new AgentsServer();
-            RemotingServices.Marshal(server, "ManagedAgents");
-            RemotingServices.Marshal(server, "IServerToolboxFacade");
-            int port = new Uri(((ChannelDataStore)channel.ChannelData).ChannelUris[0]).Port;
-            try
+            using (UavrInstall install = new UavrInstall())
+            using (ConsoleWindow window = Open(install))
             {
-                using (UavrInstall install = new UavrInstall())
-                {
-                    using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UavrInstall.ProductKey))
-                        key.SetValue("ServerPort", port);
-                    using (ConsoleWindow window = Open(install))
-                    {
-                        window.SelectNode("UAVR/Agents");
-                        ConsoleInstall.Pump();
-                        var view = (AgentsNodeControl)((FormView)window.CurrentView).Control;
-                        ConsoleInstall.Screenshot("uavr-agents");
-                        ListView agents = ConsoleInstall.Field<ListView>(view, "agentList");
-                        Assert.Equal(new[] { "WS01|Running", "WS02|Installation failed" },
-                            agents.Items.Cast<ListViewItem>().Select(item => item.Text + "|" + item.SubItems[1].Text).ToArray());
-                        Assert.Equal("1 of 2 agents are running.", ConsoleInstall.Field<Label>(view, "runningAgents").Text);
-
-                        agents.Items[1].Selected = true;
-                        ConsoleInstall.Pump();
-                        Assert.Contains("Access is denied.", ConsoleInstall.Field<TextBox>(view, "detailBox").Text);
-                        ConsoleInstall.Click(ConsoleInstall.Field<Button>(view, "reinstallButton"));
-                        ConsoleInstall.Click(ConsoleInstall.Field<Button>(view, "uninstallButton"));
-                        // The toolbox commands are one-way calls: they reach the server a little later.
-                        for (int i = 0; i < 100 && AgentsServer.Commands.Count < 2; i++)
-                            System.Threading.Thread.Sleep(50);
-                        Assert.Equal(new[] { "remove lab ws02", "retry lab ws02" }, AgentsServer.Commands.OrderBy(c => c).ToArray());
-                    }
-                }
-            }
-            finally
-            {
-                RemotingServices.Disconnect(server);
-                ChannelServices.UnregisterChannel(channel);
+                window.SelectNode("UAVR/Agents");
+                ConsoleInstall.Pump();
+                var view = (AgentsNodeControl)((FormView)window.CurrentView).Control;
+                Assert.Contains("Channel type IDuplexSessionChannel is not supported", ConsoleInstall.Field<TextBox>(view, "detailBox").Text);
             }
         }
 

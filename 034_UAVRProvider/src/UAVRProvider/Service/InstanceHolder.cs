@@ -1,19 +1,20 @@
 using System;
 using System.Collections.Generic;
+using System.ServiceModel;
 using System.ServiceProcess;
 using Microsoft.Win32;
 using UAVR.ServerLib;
 using UAVR.ServerLib.AgentStatuses;
 
 /// <summary>
-/// The UAVR server as the console reaches it: the state of its Windows service, and its agents through .NET Remoting
-/// (tcp://[ServerName]:[ServerPort]/ManagedAgents and /IServerToolboxFacade; the values are read from
-/// HKLM\SOFTWARE\EllaVan\User Activity Video Reporter, by default this computer and port 8095).
+/// The UAVR server as the console reaches it: the state of its Windows service, its agents at the server's named pipe
+/// (WCF), and its agent commands through .NET Remoting (tcp://[ServerName]:[ServerPort]/IServerToolboxFacade; the values
+/// are read from HKLM\SOFTWARE\EllaVan\User Activity Video Reporter, by default this computer and port 8095).
 /// </summary>
 internal sealed class InstanceHolder
 {
     internal const string ServiceName = "UAVRServer";
-    internal const string ManagedAgentsUri = "ManagedAgents";
+    internal const string ManagedAgentsAddress = "net.pipe://localhost/UAVRServer/ManagedAgents";
     internal const string ToolboxUri = "IServerToolboxFacade";
 
     private static readonly InstanceHolder instance = new InstanceHolder();
@@ -56,8 +57,15 @@ internal sealed class InstanceHolder
         /// <summary>The agents of a managed object and their states.</summary>
         internal IEnumerable<AgentStatusDto> an(string managedObjectName)
         {
-            var agents = (IManagedAgents)Activator.GetObject(typeof(IManagedAgents), Url(ManagedAgentsUri));
-            return agents.GetAgentCollection(managedObjectName);
+            var factory = new ChannelFactory<IManagedAgents>(new NetNamedPipeBinding(NetNamedPipeSecurityMode.None), ManagedAgentsAddress);
+            try
+            {
+                return factory.CreateChannel().GetAgentCollection(managedObjectName);
+            }
+            finally
+            {
+                factory.Abort();
+            }
         }
 
         /// <summary>Removes (uninstalls) the agent of a computer.</summary>
