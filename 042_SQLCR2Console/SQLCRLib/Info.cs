@@ -11,13 +11,13 @@ using SQLCRLib.DatabaseManagment;
 
 namespace SQLCRLib.DatabaseManagment
 {
-    /// <summary>The connection string of a monitored server: Windows logon, or SQL logon "[server];[user];[password]".</summary>
+    /// <summary>The connection string of a monitored server: Windows logon, or SQL logon "[server]|[user]|[password]".</summary>
     public static class ScriptsDB
     {
         public static string GetConnectionString(string server)
         {
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
-            string[] parts = server.Split(';');
+            string[] parts = server.Split('|');
             builder.DataSource = parts[0];
             builder.InitialCatalog = "master";
             builder.ConnectTimeout = 15;

@@ -9,6 +9,7 @@ using sessioninterfaces;
 using sessioninterfaces.Tests;
 using SQLCRLib;
 using SQLCRLib.ReportBuilding;
+using SQLCRLib.DatabaseManagment;
 using SQLCRLib.ServerSessions;
 using SQLCRLib.ServerSessions.Version1;
 using SQLCRLib.SQLSnapshot;
@@ -102,6 +103,17 @@ namespace SQLCR.Tests
             traces.Clear();
             Main("-servers=a -bogus=1");
             Assert.Contains("The parameters of the task are not valid.", Traced);
+        }
+
+        [Fact]
+        public void AServerWithASqlLogonIsOneServerOfTheTaskReachedWithThatLogon()
+        {
+            CTaskInfo task = new CTaskInfo();
+            Assert.True(CmdLineParser.ParseParams("-servers=" + Uri.EscapeDataString("127.0.0.1,1|sa|" + AD_Utils.EncodeString("secret") + ";127.0.0.1,2"), ref task));
+            List<string> connections = task.ServerList.ConvertAll(ScriptsDB.GetConnectionString);
+            Assert.Equal(2, connections.Count);
+            Assert.Contains("Data Source=127.0.0.1,1;Initial Catalog=master;User ID=sa;Password=secret", connections[0]);
+            Assert.Contains("Data Source=127.0.0.1,2;Initial Catalog=master;Integrated Security=True", connections[1]);
         }
 
         [Fact]
