@@ -17,7 +17,7 @@ using SQLCRLib.ServerSessions.Version1;
 internal class TaskSettingsPanel : Panel
 {
     private readonly CTaskInfo task;
-    private readonly TextBox txtServers = new TextBox { Multiline = true, ScrollBars = ScrollBars.Vertical, Size = new Size(330, 60) };
+    private readonly TextBox txtServers = new TextBox { Multiline = true, AcceptsReturn = true, ScrollBars = ScrollBars.Vertical, Size = new Size(330, 60) };
     private readonly TextBox txtSavePath = new TextBox { Size = new Size(330, 20) };
     private readonly TextBox txtAdmins = new TextBox { Size = new Size(330, 20) };
     private readonly TextBox txtSmtpServer = new TextBox { Size = new Size(230, 20) };

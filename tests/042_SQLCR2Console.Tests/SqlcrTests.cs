@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using EllaVanLib;
@@ -182,6 +183,29 @@ namespace SQLCR.Tests
             Assert.Equal(new[] { "ManagementForm", "ReportForm", "WizardForm", "NMCEnterprise" }, opened);
             Assert.Equal(new[] { "This command is not available in this version." }, watcher.Messages);
             Directory.Delete(saveRoot, true);
+        }
+
+        /// <summary>Runs the management form: the action given, then Save, which stops at the Task Scheduler.</summary>
+        private void Manage(Action<ManagementForm> act)
+        {
+            DialogWatcher watcher = new DialogWatcher();
+            watcher.Run(() => Main("/manage"), form =>
+                form.BeginInvoke((MethodInvoker)delegate { act((ManagementForm)form); form.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick(); form.Close(); }));
+            Assert.Equal(new[] { "Cannot save the scheduled task: The Task Scheduler is a service of Windows." }, watcher.Messages);
+        }
+
+        [Fact]
+        public void ServersTypedOnTwoLinesOfTheManagementFormAreTwoServersOfTheTask()
+        {
+            Manage(form =>
+            {
+                TextBox servers = form.Controls[0].Controls.OfType<TextBox>().First();
+                servers.Text = "sql1";
+                Message enter = Message.Create(servers.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero); // WM_KEYDOWN, offered to the form first
+                if (!servers.PreProcessMessage(ref enter))
+                    servers.AppendText(Environment.NewLine + "sql2");
+            });
+            Assert.Equal(new[] { "sql1", "sql2" }, Launcher.TaskInfo.ServerList);
         }
 
         [Fact]
