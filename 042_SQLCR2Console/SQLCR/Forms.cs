@@ -79,10 +79,10 @@ internal class TaskSettingsPanel : Panel
     }
 
     /// <summary>Writes the task's command line into the scheduled task; tells when Task Scheduler refuses it.</summary>
-    public static bool SaveTask(CTaskInfo task, IWin32Window owner)
+    public static bool SaveTask(CTaskInfo task, IWin32Window owner, string account, string password)
     {
         string error = string.Empty;
-        if (CScheduledTaskMaster.SetScheduledTaskInfo(CmdLineParser.GenerateCmdLine(task), true, string.Empty, string.Empty, ref error))
+        if (CScheduledTaskMaster.SetScheduledTaskInfo(CmdLineParser.GenerateCmdLine(task), true, account, password, ref error))
             return true;
         MessageBox.Show(owner, "Cannot save the scheduled task: " + error, Messages.fl(), MessageBoxButtons.OK, MessageBoxIcon.Error);
         return false;
@@ -94,6 +94,7 @@ public sealed class ManagementForm : Form
 {
     private readonly CTaskInfo task;
     private readonly TaskSettingsPanel settings;
+    private string account = string.Empty, password = string.Empty;
 
     public ManagementForm(CTaskInfo task)
     {
@@ -111,7 +112,7 @@ public sealed class ManagementForm : Form
         Button btnSave = new Button { Text = "Save", Location = new Point(308, 275), Size = new Size(75, 23) };
         Button btnClose = new Button { Text = "Close", Location = new Point(393, 275), Size = new Size(75, 23), DialogResult = DialogResult.Cancel };
         btnMail.Click += delegate { using (SettingsForm form = new SettingsForm(task)) form.ShowDialog(this); };
-        btnAccount.Click += delegate { using (ScheduledTaskAccountDialog dialog = new ScheduledTaskAccountDialog()) dialog.ShowDialog(this); };
+        btnAccount.Click += delegate { using (ScheduledTaskAccountDialog dialog = new ScheduledTaskAccountDialog()) if (dialog.ShowDialog(this) == DialogResult.OK) { account = dialog.AccountBox.Text; password = dialog.PasswordBox.Text; } };
         btnReport.Click += delegate
         {
             ReportForm form = new ReportForm(task);
@@ -120,7 +121,7 @@ public sealed class ManagementForm : Form
         };
         btnSave.Click += delegate
         {
-            if (settings.Apply() && TaskSettingsPanel.SaveTask(task, this))
+            if (settings.Apply() && TaskSettingsPanel.SaveTask(task, this, account, password))
                 Close();
         };
         btnClose.Click += delegate { Close(); };
@@ -261,7 +262,7 @@ public sealed class WizardForm : Form
                 return;
             using (SettingsForm mail = new SettingsForm(task))
                 mail.ShowDialog(this);
-            if (TaskSettingsPanel.SaveTask(task, this))
+            if (TaskSettingsPanel.SaveTask(task, this, string.Empty, string.Empty))
                 Close();
         };
         btnCancel.Click += delegate { Close(); };

@@ -186,12 +186,19 @@ namespace SQLCR.Tests
         }
 
         /// <summary>Runs the management form: the action given, then Save, which stops at the Task Scheduler.</summary>
-        private void Manage(Action<ManagementForm> act)
+        private ManagementForm Manage(Action<ManagementForm> act, Action<ScheduledTaskAccountDialog> account = null)
         {
+            ManagementForm management = null;
             DialogWatcher watcher = new DialogWatcher();
             watcher.Run(() => Main("/manage"), form =>
-                form.BeginInvoke((MethodInvoker)delegate { act((ManagementForm)form); form.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick(); form.Close(); }));
+            {
+                if (form is ScheduledTaskAccountDialog)
+                    account((ScheduledTaskAccountDialog)form);
+                else
+                    form.BeginInvoke((MethodInvoker)delegate { act(management = (ManagementForm)form); form.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick(); form.Close(); });
+            });
             Assert.Equal(new[] { "Cannot save the scheduled task: The Task Scheduler is a service of Windows." }, watcher.Messages);
+            return management;
         }
 
         [Fact]
@@ -206,6 +213,23 @@ namespace SQLCR.Tests
                     servers.AppendText(Environment.NewLine + "sql2");
             });
             Assert.Equal(new[] { "sql1", "sql2" }, Launcher.TaskInfo.ServerList);
+        }
+
+        [Fact]
+        public void TheAccountChosenWithAccountIsKeptForTheScheduledTask()
+        {
+            ManagementForm management = Manage(form =>
+            {
+                form.Controls[0].Controls.OfType<TextBox>().First().Text = "sql1";
+                form.Controls.OfType<Button>().First(b => b.Text == "Account...").PerformClick();
+            }, dialog =>
+            {
+                dialog.AccountBox.Text = @"EXAMPLE\svc";
+                dialog.PasswordBox.Text = "pw";
+                dialog.DialogResult = DialogResult.OK; // as OK does once Windows accepts the logon (LogonUser is not here)
+            });
+            Func<string, object> field = name => typeof(ManagementForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(management);
+            Assert.Equal(new object[] { @"EXAMPLE\svc", "pw" }, new[] { field("account"), field("password") });
         }
 
         [Fact]
