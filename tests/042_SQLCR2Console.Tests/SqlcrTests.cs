@@ -177,10 +177,10 @@ namespace SQLCR.Tests
             WriteSessions("sql03", "Default", saveRoot);
             DialogWatcher watcher = new DialogWatcher();
             List<string> opened = new List<string>();
-            Action<Form> close = form => { opened.Add(form.GetType().Name); form.BeginInvoke((MethodInvoker)form.Close); };
+            Action<Form> close = form => { opened.Add(form.Text); form.BeginInvoke((MethodInvoker)form.Close); };
             foreach (string verb in new[] { "/manage", "/report", "/wizard", "/enterprise", "/snapshots" })
                 watcher.Run(() => Main(verb), close);
-            Assert.Equal(new[] { "ManagementForm", "ReportForm", "WizardForm", "NMCEnterprise" }, opened);
+            Assert.Equal(new[] { " - Management", " - Reports", " - Setup" }.Select(t => "EllaVan SQL Change Reporter" + t).Concat(new[] { "SQL Change Reporter Enterprise" }), opened);
             Assert.Equal(new[] { "This command is not available in this version." }, watcher.Messages);
             Directory.Delete(saveRoot, true);
         }

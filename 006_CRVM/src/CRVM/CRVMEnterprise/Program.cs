@@ -103,7 +103,7 @@ internal static class Program
 
             if (args.Length > 0 && args[0].CompareTo(ResourceStrings.GetString(-1044473980)) == 0)
             {
-                Application.Run(new sessioninterfaces.NMCEnterprise());
+                Application.Run(new sessioninterfaces.NMCEnterprise(eSessionProvider.spVMEnterprise));
                 return;
             }
 

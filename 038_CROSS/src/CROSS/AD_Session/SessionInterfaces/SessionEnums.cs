@@ -40,7 +40,8 @@ namespace sessioninterfaces
         eSPNetAuditor = 26,
         eSPOrigLogonLogoffTracker = 27,
         eSPRecentLogonLogoffTracker = 28,
-        MetaPENProvider = 29
+        MetaPENProvider = 29,
+        SQL = 30
     }
 
     /// <summary>

@@ -34,6 +34,7 @@ namespace sessioninterfaces
             { eSessionProvider.spVMEnterprise, "VMware Change Reporter" },
             { eSessionProvider.FS, "File Server Change Reporter" },
             { eSessionProvider.Active_Directory, "Active Directory Change Reporter" },
+            { eSessionProvider.SQL, "SQL Change Reporter" },
         };
 
         /// <summary>

@@ -11,10 +11,12 @@ namespace sessioninterfaces
     public class NMCEnterprise : Form
     {
         private readonly Button btnRunConsole;
+        private readonly eSessionProvider provider;
 
-        public NMCEnterprise()
+        public NMCEnterprise(eSessionProvider provider)
         {
-            Label lblInfo = new Label { Location = new Point(12, 12), Size = new Size(360, 48), Text = "The changes and configuration of the VMware servers are reported in the EllaVan Management Console. Open the console to view them or to manage the servers." };
+            this.provider = provider;
+            Label lblInfo = new Label { Location = new Point(12, 12), Size = new Size(360, 48), Text = "The changes and configuration that the " + Shared_Methods.GetProviderProductCode(provider) + " collects are reported in the EllaVan Management Console. Open the console to view them or to manage the servers." };
             btnRunConsole = new Button { Location = new Point(164, 72), Size = new Size(127, 23), Text = "Open the console" };
             Button btnClose = new Button { Location = new Point(297, 72), Size = new Size(75, 23), Text = "Close" };
             btnRunConsole.Click += new EventHandler(btnRunConsole_Click);
@@ -29,13 +31,13 @@ namespace sessioninterfaces
             MaximizeBox = false;
             MinimizeBox = false;
             StartPosition = FormStartPosition.CenterScreen;
-            Text = "VMware Change Reporter Enterprise";
+            Text = Shared_Methods.GetProviderProductCode(provider) + " Enterprise";
             ResumeLayout(false);
         }
 
         private void btnRunConsole_Click(object sender, EventArgs e)
         {
-            if (Shared_Methods.Run_NCRM(eSessionProvider.spVMEnterprise) == 0)
+            if (Shared_Methods.Run_NCRM(provider) == 0)
                 Close();
         }
     }

@@ -95,7 +95,7 @@ static class Launcher
 
                 if (args.Length > 0 && args[0].CompareTo(StringTable.LookupString(484527588)) == 0)
                 {
-                    Application.Run(new NMCEnterprise());
+                    Application.Run(new NMCEnterprise(eSessionProvider.SQL));
                     return;
                 }
 
