@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using EllaVanLib;
@@ -9,6 +10,7 @@ using sessioninterfaces;
 using sessioninterfaces.Tests;
 using SQLCRLib;
 using SQLCRLib.ReportBuilding;
+using SQLCRLib.DatabaseManagment;
 using SQLCRLib.ServerSessions;
 using SQLCRLib.ServerSessions.Version1;
 using SQLCRLib.SQLSnapshot;
@@ -105,6 +107,17 @@ namespace SQLCR.Tests
         }
 
         [Fact]
+        public void AServerWithASqlLogonIsOneServerOfTheTaskReachedWithThatLogon()
+        {
+            CTaskInfo task = new CTaskInfo();
+            Assert.True(CmdLineParser.ParseParams("-servers=" + Uri.EscapeDataString("127.0.0.1,1|sa|" + AD_Utils.EncodeString("secret") + ";127.0.0.1,2"), ref task));
+            List<string> connections = task.ServerList.ConvertAll(ScriptsDB.GetConnectionString);
+            Assert.Equal(2, connections.Count);
+            Assert.Contains("Data Source=127.0.0.1,1;Initial Catalog=master;User ID=sa;Password=secret", connections[0]);
+            Assert.Contains("Data Source=127.0.0.1,2;Initial Catalog=master;Integrated Security=True", connections[1]);
+        }
+
+        [Fact]
         public void TheReportOfTwoSessionsListsAddedRemovedAndModifiedObjectsWithOldAndNewValues()
         {
             List<ServerSession> sessions = WriteSessions("sql01");
@@ -164,12 +177,59 @@ namespace SQLCR.Tests
             WriteSessions("sql03", "Default", saveRoot);
             DialogWatcher watcher = new DialogWatcher();
             List<string> opened = new List<string>();
-            Action<Form> close = form => { opened.Add(form.GetType().Name); form.BeginInvoke((MethodInvoker)form.Close); };
+            Action<Form> close = form => { opened.Add(form.Text); form.BeginInvoke((MethodInvoker)form.Close); };
             foreach (string verb in new[] { "/manage", "/report", "/wizard", "/enterprise", "/snapshots" })
                 watcher.Run(() => Main(verb), close);
-            Assert.Equal(new[] { "ManagementForm", "ReportForm", "WizardForm", "NMCEnterprise" }, opened);
+            Assert.Equal(new[] { " - Management", " - Reports", " - Setup" }.Select(t => "EllaVan SQL Change Reporter" + t).Concat(new[] { "SQL Change Reporter Enterprise" }), opened);
             Assert.Equal(new[] { "This command is not available in this version." }, watcher.Messages);
             Directory.Delete(saveRoot, true);
+        }
+
+        /// <summary>Runs the management form: the action given, then Save, which stops at the Task Scheduler.</summary>
+        private ManagementForm Manage(Action<ManagementForm> act, Action<ScheduledTaskAccountDialog> account = null)
+        {
+            ManagementForm management = null;
+            DialogWatcher watcher = new DialogWatcher();
+            watcher.Run(() => Main("/manage"), form =>
+            {
+                if (form is ScheduledTaskAccountDialog)
+                    account((ScheduledTaskAccountDialog)form);
+                else
+                    form.BeginInvoke((MethodInvoker)delegate { act(management = (ManagementForm)form); form.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick(); form.Close(); });
+            });
+            Assert.Equal(new[] { "Cannot save the scheduled task: The Task Scheduler is a service of Windows." }, watcher.Messages);
+            return management;
+        }
+
+        [Fact]
+        public void ServersTypedOnTwoLinesOfTheManagementFormAreTwoServersOfTheTask()
+        {
+            Manage(form =>
+            {
+                TextBox servers = form.Controls[0].Controls.OfType<TextBox>().First();
+                servers.Text = "sql1";
+                Message enter = Message.Create(servers.Handle, 0x100, (IntPtr)Keys.Enter, IntPtr.Zero); // WM_KEYDOWN, offered to the form first
+                if (!servers.PreProcessMessage(ref enter))
+                    servers.AppendText(Environment.NewLine + "sql2");
+            });
+            Assert.Equal(new[] { "sql1", "sql2" }, Launcher.TaskInfo.ServerList);
+        }
+
+        [Fact]
+        public void TheAccountChosenWithAccountIsKeptForTheScheduledTask()
+        {
+            ManagementForm management = Manage(form =>
+            {
+                form.Controls[0].Controls.OfType<TextBox>().First().Text = "sql1";
+                form.Controls.OfType<Button>().First(b => b.Text == "Account...").PerformClick();
+            }, dialog =>
+            {
+                dialog.AccountBox.Text = @"EXAMPLE\svc";
+                dialog.PasswordBox.Text = "pw";
+                dialog.DialogResult = DialogResult.OK; // as OK does once Windows accepts the logon (LogonUser is not here)
+            });
+            Func<string, object> field = name => typeof(ManagementForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(management);
+            Assert.Equal(new object[] { @"EXAMPLE\svc", "pw" }, new[] { field("account"), field("password") });
         }
 
         [Fact]
