@@ -24,7 +24,7 @@ namespace SCMLib.Agent
 
         private AgentConfigurator()
         {
-            PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"EllaVan\SCCR Agent");
+            PersistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "EllaVan", "SCCR Agent");
             SnapshotInterval = TimeSpan.FromHours(1);
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Globals.ProductRegistryPath + @"\Agent"))
             {
