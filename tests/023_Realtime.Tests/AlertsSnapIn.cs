@@ -40,6 +40,7 @@ namespace EllaVan.ChangeReporterRealTime.Tests
         {
             Controls.Add(FilterName);
             Controls.Add(FilterDescription);
+            Controls.Add(new Button { Text = "OK", Top = 60, DialogResult = DialogResult.OK });
             FormClosing += (sender, e) =>
             {
                 if (DialogResult != DialogResult.OK) return;
@@ -84,19 +85,17 @@ namespace EllaVan.ChangeReporterRealTime.Tests
 
     /// <summary>
     /// A provider with real-time alerts: it hands the library its filter and template types and editors, keeps the rules
-    /// of each managed object in RulesFolder/&lt;object&gt; and offers two default rules.
+    /// of each managed object in &lt;console install folder&gt;/Rules/&lt;object&gt; and offers two default rules.
     /// </summary>
     public class RealTimeTestProvider : TestProvider, IChangeReporterRealTime
     {
-        public static string RulesFolder;
-
         public object FilterEditor(IChangeReporterProviderClientProxy clientProxy) { return new ChangeFilterEditor(); }
         public object TemplateEditor { get { return new ChangeAlertTemplateEditor(); } }
         public object AlertName { get { return "change alert"; } }
         public object MultipleAlertName { get { return "change alerts"; } }
         public object FilterName { get { return "change filter"; } }
         public object MultipleFilterName { get { return "change filters"; } }
-        public object ProviderRulesFolderPath(string MOName) { return Path.Combine(RulesFolder, MOName); }
+        public object ProviderRulesFolderPath(string MOName) { return Path.Combine(ConfigurationSettings.GetChangeReporterInstallPath(), "Rules", MOName); }
         public object CurrentRulesNames { get; set; }
 
         public object DefaultRules

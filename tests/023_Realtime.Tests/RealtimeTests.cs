@@ -66,8 +66,7 @@ namespace EllaVan.ChangeReporterRealTime.Tests
             {
                 Install.AddProvider(typeof(RealTimeTestProvider), 60);
                 Install.Configure(configurator => ConsoleInstall.AddManagedObject(configurator, "lab", typeof(RealTimeTestProvider)));
-                RealTimeTestProvider.RulesFolder = Path.Combine(Install.Folder, "Rules");
-                Folder = Path.Combine(RealTimeTestProvider.RulesFolder, Install.Load().Configuration.ConfigurationRoot.ManagedObjects[0].Name);
+                Folder = Path.Combine(Install.Folder, "Rules", Install.Load().Configuration.ConfigurationRoot.ManagedObjects[0].Name);
                 foreach (string name in new[] { "Lockouts" }.Concat(moreRules))
                     new TestRules(Folder, new TestNames()).Add(NewRule(name, true));
                 Window = Install.Window = new ConsoleWindow(new AlertsSnapIn());
