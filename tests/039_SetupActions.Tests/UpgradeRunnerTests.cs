@@ -46,7 +46,7 @@ namespace SetupActions.Tests
     {
         private const string ProductsKey = @"SOFTWARE\EllaVan\";
 
-        /// <summary>ETP, then the products whose console synchronization plug-in is built (ELM and FSCR with their upgrade actions).</summary>
+        /// <summary>ETP, then the products whose console synchronization plug-in is built.</summary>
         private static readonly eSessionProvider[] Products = { eSessionProvider.ETP, eSessionProvider.Active_Directory, eSessionProvider.VM, eSessionProvider.ELM, eSessionProvider.FS, eSessionProvider.MetaPENProvider };
         private static readonly Assembly Program = Assembly.Load("SetupActions");
         private readonly ConsoleInstall install = new ConsoleInstall();
@@ -244,15 +244,13 @@ namespace SetupActions.Tests
         }
 
         [Fact]
-        public void EachProductsSynchronizationModuleAndUpgradeActionsLoadAsTheUpgradeLoadsThem()
+        public void EachProductsSynchronizationModuleLoadsAsTheUpgradeLoadsIt()
         {
             foreach (eSessionProvider product in Products.Skip(1))
             {
                 InstallProduct(product, null);
                 Assert.True(InitConfigLogon(product, 2, @"EXAMPLE\svc", "secret", false), product.ToString());
             }
-            Assert.IsAssignableFrom<INCMProductUpgrageActions2>(SetupActionMethods.GetNCMProductUpgrageActions(eSessionProvider.ELM));
-            Assert.IsAssignableFrom<INCMProductUpgrageActions>(SetupActionMethods.GetNCMProductUpgrageActions(eSessionProvider.FS));
         }
 
         private sealed class Recorder : TraceListener

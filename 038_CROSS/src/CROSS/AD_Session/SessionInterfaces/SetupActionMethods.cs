@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.Remoting;
@@ -24,12 +23,6 @@ namespace sessioninterfaces
         }
 
         private const string UpgradeActionsClassName = "NCM_Setup_Actions.NCM_Setup_Actions_Class";
-
-        private static readonly Dictionary<eSessionProvider, string> UpgradeActionsLibNames = new Dictionary<eSessionProvider, string>
-        {
-            { eSessionProvider.ELM, "ELMLib.dll" },
-            { eSessionProvider.FS, "FSCRLib.dll" },
-        };
 
         /// <summary>
         /// The process whose window owns the setup's dialogs: the setup (msiexec) when it shows a window, else this
@@ -94,10 +87,7 @@ namespace sessioninterfaces
         /// <summary>The upgrade actions of a product, from its library in its install folder.</summary>
         public static INCMProductUpgrageActions GetNCMProductUpgrageActions(eSessionProvider provider)
         {
-            string libName;
-            if (!UpgradeActionsLibNames.TryGetValue(provider, out libName))
-                libName = Shared_Methods.GetProviderLibName(provider);
-            ObjectHandle handle = Activator.CreateInstanceFrom(Path.Combine(Shared_Methods.GetProviderIntallPath(provider), libName), UpgradeActionsClassName);
+            ObjectHandle handle = Activator.CreateInstanceFrom(Path.Combine(Shared_Methods.GetProviderIntallPath(provider), Shared_Methods.GetProviderLibName(provider)), UpgradeActionsClassName);
             return (INCMProductUpgrageActions)handle.Unwrap();
         }
 
