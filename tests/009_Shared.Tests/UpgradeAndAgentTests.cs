@@ -27,7 +27,7 @@ namespace ELMLib.Tests
 
         private static INCMProductUpgrageActions2 LoadUpgradePlugIn()
         {
-            // as the upgrade runner 039 loads it: the class by its full name from the product's assembly file
+            // as a product's setup loads it: the class by its full name from the product's assembly file
             string assembly = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ELMLib.dll");
             return (INCMProductUpgrageActions2)Activator.CreateInstanceFrom(assembly, "NCM_Setup_Actions.NCM_Setup_Actions_Class").Unwrap();
         }

@@ -29,7 +29,7 @@ namespace FSCRLib.Tests
     public class PluginTests
     {
         [Fact]
-        public void TheUpgradeActionsLoadedAsTheUpgradeLoadsThemTakeTheOldRepositoryAndStoreTheNewOne()
+        public void TheUpgradeActionsLoadedAsSetupLoadsThemTakeTheOldRepositoryAndStoreTheNewOne()
         {
             using (FscrInstall install = new FscrInstall())
             {
