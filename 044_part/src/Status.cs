@@ -37,9 +37,12 @@ namespace UAVR.ServerLib.AgentStatuses
             get { return ComputerState != null; }
         }
 
+        /// <summary>
+        /// True when the agent has an owner other than the given one: its callers report such an agent as "Duplicate".
+        /// </summary>
         public bool IsOwnedBy(string owner)
         {
-            return AgentState != null && AgentState.CurrentOwner == owner;
+            return AgentState != null && !string.IsNullOrEmpty(AgentState.CurrentOwner) && !string.Equals(AgentState.CurrentOwner, owner, StringComparison.OrdinalIgnoreCase);
         }
 
         public bool HasInstallationInfo

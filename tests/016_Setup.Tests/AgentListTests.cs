@@ -40,7 +40,7 @@ namespace UAVRServer.Tests
                 AgentStatusDto agent = Assert.Single(agents);
                 Assert.Equal("agent-1", agent.UniqID);
                 Assert.Equal("localhost", agent.ComputerName);
-                Assert.True(agent.Status.IsOwnedBy("alpha"), "its agent's owner is the managed object");
+                Assert.Equal("alpha", agent.Status.AgentState.CurrentOwner);
                 Assert.Equal(UAVR.AgentStatuses.InstallationStatus.NotStarted, agent.Status.AgentState.InstallationState.Status);
             }
             finally

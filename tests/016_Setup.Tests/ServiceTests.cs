@@ -120,10 +120,12 @@ namespace UAVRServer.Tests
             Directory.CreateDirectory(data);
             ConfigServerFactory.Folder = Path.Combine(folder, "ellavan");
             Directory.CreateDirectory(ConfigServerFactory.Folder);
-            File.WriteAllText(Path.Combine(ConfigServerFactory.Folder, "ConfigServer.xml"), "<ConfigServer><UavrCommon archivePath='" + archive +
-                "'/><ManagedObjects><mo managedObjectName='alpha' videoRetentionPeriodDays='30'><source id='1' user='svc' domain='CORP' password='secret'>" +
+            string source = "<source id='1' user='svc' domain='CORP' password='secret'>" +
                 Xml(new sessioninterfaces.ComputerCollectionTypes.DiscoverySharedObject(sessioninterfaces.ComputerCollectionTypes.PlatformCollection.DefaulCollection[4],
-                    new sessioninterfaces.ComputerCollectionTypes.ComputerNameSource("localhost"))) + "</source></mo></ManagedObjects></ConfigServer>");
+                    new sessioninterfaces.ComputerCollectionTypes.ComputerNameSource("localhost"))) + "</source>";
+            File.WriteAllText(Path.Combine(ConfigServerFactory.Folder, "ConfigServer.xml"), "<ConfigServer><UavrCommon archivePath='" + archive +
+                "'/><ManagedObjects><mo managedObjectName='alpha' videoRetentionPeriodDays='30'>" + source +
+                "</mo><mo managedObjectName='beta' videoRetentionPeriodDays='30'>" + source + "</mo></ManagedObjects></ConfigServer>");
             string registry = Path.Combine(data, "ServerAgentStorage.XML");
             var account = new Ellavan.UAVR.ConfigServer.SecuredAccount { Username = "svc", Domain = "CORP", CleanPassword = "secret" };
             UAVR.Common.Helpers.SerializationHelper.Obj2XmlFile(new System.Collections.Generic.List<UAVRServer.Persistence.SharedComputerRegistryRecord>
@@ -131,7 +133,8 @@ namespace UAVRServer.Tests
                 new UAVRServer.Persistence.SharedComputerRegistryRecord
                 {
                     UniqID = "agent-1",
-                    Owners = new System.Collections.Generic.List<UAVRServer.Persistence.OwnerRecord> { new UAVRServer.Persistence.OwnerRecord { Name = "alpha", ComputerName = "localhost", Account = account } },
+                    Owners = new System.Collections.Generic.List<UAVRServer.Persistence.OwnerRecord> { new UAVRServer.Persistence.OwnerRecord { Name = "alpha", ComputerName = "localhost", Account = account },
+                        new UAVRServer.Persistence.OwnerRecord { Name = "beta", ComputerName = "localhost", Account = account } },
                     AgentState = new UAVRServer.Persistence.AgentStateRecord(),
                     InstallInfoRecord = new UAVRServer.Persistence.InstallInfoRecord { ComputerName = "localhost", Account = account },
                 },
@@ -183,8 +186,11 @@ namespace UAVRServer.Tests
                 // The status task runs every 30 seconds: its first run may come before the managed object is configured.
                 Assert.True(WaitFor(() => File.ReadAllText(config).Contains("<item name=\"1\""), 45), "the source's status is published");
                 Assert.Contains("<managedObject name=\"alpha\" status=\"Running\">", File.ReadAllText(config));
-                Assert.True(WaitFor(() => File.ReadAllText(config).Contains("<node name=\"localhost\""), 45), "the status of the computer it owns is published");
+                Assert.True(WaitFor(() => File.ReadAllText(config).Split(new[] { "<node name=\"localhost\"" }, StringSplitOptions.None).Length == 3, 45), "the statuses of the computer that alpha owns and beta shares are published");
+                var published = System.Xml.Linq.XDocument.Load(config);
                 service.Stop();
+                Assert.NotEqual("Duplicate", (string)published.Descendants("alpha").Single().Descendants("node").Single().Attribute("status"));
+                Assert.Equal("Duplicate", (string)published.Descendants("beta").Single().Descendants("node").Single().Attribute("status"));
             }
             finally
             {
