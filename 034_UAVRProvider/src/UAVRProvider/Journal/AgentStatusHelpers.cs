@@ -20,7 +20,7 @@ namespace EllaVan.UAVRProvider.AgentStatuses
             AgentState agent = status.AgentState;
             if (agent == null)
                 return status.HasInitialComputerInfo ? ComputerStatusEnum.Identified : ComputerStatusEnum.Unknown;
-            if (!string.IsNullOrEmpty(agent.CurrentOwner) && !string.Equals(agent.CurrentOwner, managedObjectName, StringComparison.OrdinalIgnoreCase))
+            if (status.IsOwnedBy(managedObjectName))
                 return ComputerStatusEnum.Duplicate;
             if (status.HasInstallationInfo)
             {

@@ -16,7 +16,8 @@ namespace sessioninterfaces
         public NMCEnterprise(eSessionProvider provider)
         {
             this.provider = provider;
-            Label lblInfo = new Label { Location = new Point(12, 12), Size = new Size(360, 48), Text = "The changes and configuration that the " + Shared_Methods.GetProviderProductCode(provider) + " collects are reported in the EllaVan Management Console. Open the console to view them or to manage the servers." };
+            string product = Shared_Methods.GetProviderProductCode(provider);
+            Label lblInfo = new Label { Location = new Point(12, 12), Size = new Size(360, 48), Text = "The changes and configuration that the " + product + " collects are reported in the EllaVan Management Console. Open the console to view them or to manage the servers." };
             btnRunConsole = new Button { Location = new Point(164, 72), Size = new Size(127, 23), Text = "Open the console" };
             Button btnClose = new Button { Location = new Point(297, 72), Size = new Size(75, 23), Text = "Close" };
             btnRunConsole.Click += new EventHandler(btnRunConsole_Click);
@@ -31,7 +32,7 @@ namespace sessioninterfaces
             MaximizeBox = false;
             MinimizeBox = false;
             StartPosition = FormStartPosition.CenterScreen;
-            Text = Shared_Methods.GetProviderProductCode(provider) + " Enterprise";
+            Text = product + " Enterprise";
             ResumeLayout(false);
         }
 
