@@ -130,7 +130,7 @@ static class ServiceInstaller
             }
             catch (System.ComponentModel.Win32Exception e)
             {
-                if (e.ErrorCode == 1073 || e.ErrorCode == 1078)
+                if (e.NativeErrorCode == 1073 || e.NativeErrorCode == 1078)
                 {
                     Tracer.TraceFormatInfo(StringTable.GetString(419400165), e);
                     try
@@ -160,7 +160,7 @@ static class ServiceInstaller
             }
             catch (System.ComponentModel.Win32Exception e)
             {
-                if (e.ErrorCode == 1073 || e.ErrorCode == 1078)
+                if (e.NativeErrorCode == 1073 || e.NativeErrorCode == 1078)
                 {
                     Tracer.TraceFormatInfo(StringTable.GetString(419399865), e);
                     try
@@ -255,6 +255,7 @@ static class ServiceInstaller
             catch (Exception e)
             {
                 Tracer.TraceFormatInfo(StringTable.GetString(419401683), e);
+                throw;
             }
         }
     }
