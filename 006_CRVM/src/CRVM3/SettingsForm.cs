@@ -684,7 +684,9 @@ public sealed class SettingsForm : Form
 		if(Program.IsFullVersion)
 		{
 			m_taskInfo.bSaveHistory = m_chkSaveHist.Checked;
-			m_taskInfo.iMonthsToSave = System.Convert.ToInt32(m_nMonths.Text);
+			int nMonths;
+			if(int.TryParse(m_nMonths.Text, out nMonths))
+				m_taskInfo.iMonthsToSave = nMonths;
 		}
 
 		CredentialFormOnePass cf = new CredentialFormOnePass(Resources2.GetResourceText10(), Resources2.GetResourceText09());
@@ -796,7 +798,8 @@ public sealed class SettingsForm : Form
 			return false;
 		}
 		// verify save history months
-		if(m_chkSaveHist.Checked && (m_nMonths.Text.Length == 0))
+		int nMonths;
+		if(m_chkSaveHist.Checked && !int.TryParse(m_nMonths.Text, out nMonths))
 		{
 			ShowErrorMessage(Resources2.GetResourceText26());
 			m_nMonths.Focus();
