@@ -70,7 +70,7 @@ public sealed class SnapshotRangeForm : Form
                 int startIndex = this.snapshotDates.FindIndex(date => date.Ticks >= SnapshotRangeForm.RangeStart.Ticks);
                 int endIndex = this.snapshotDates.FindLastIndex(date => date.Ticks <= SnapshotRangeForm.RangeEnd.Ticks);
 
-                if (startIndex == endIndex || startIndex == -1 || endIndex == -1)
+                if (startIndex >= endIndex || startIndex == -1 || endIndex == -1)
                 {
                     this.RangeValid = false;
                     if (startIndex == -1)
@@ -94,7 +94,14 @@ public sealed class SnapshotRangeForm : Form
         }
         catch (Exception ex)
         {
-            MessageBox.Show(Resources2.GetResourceText33() + ex.Message, Resources2.GetResourceText11(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            if (!SnapshotRangeForm.Unattended)
+            {
+                MessageBox.Show(Resources2.GetResourceText33() + ex.Message, Resources2.GetResourceText11(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+            else
+            {
+                Trace.TraceError("Report generation failed. Reason: {0}, Stack: {1}", ex.Message, ex.StackTrace);
+            }
             this.Close();
         }
     }
