@@ -379,7 +379,7 @@ namespace CRVM
             int valueIndex = 0;
             int patternIndex = 0;
             int nextValueIndex = 0;
-            int starPatternIndex = 0;
+            int starPatternIndex = -1;
             while (valueIndex < value.Length)
             {
                 if (patternIndex < pattern.Length && pattern[patternIndex] == '*')
@@ -402,6 +402,10 @@ namespace CRVM
                             valueIndex++;
                             continue;
                         }
+                    }
+                    if (starPatternIndex < 0)
+                    {
+                        return false;
                     }
                     patternIndex = starPatternIndex;
                     valueIndex = nextValueIndex++;
@@ -960,12 +964,14 @@ namespace CRVM
             if (!string.IsNullOrEmpty(det.strOldVal))
             {
                 int ind = det.strOldVal.IndexOf(pattern);
-                det.strOldVal = det.strOldVal.Remove(ind, pattern.Length);
+                if (ind >= 0)
+                    det.strOldVal = det.strOldVal.Remove(ind, pattern.Length);
             }
             if (!string.IsNullOrEmpty(det.strNewVal))
             {
                 int ind = det.strNewVal.IndexOf(pattern);
-                det.strNewVal = det.strNewVal.Remove(ind, pattern.Length);
+                if (ind >= 0)
+                    det.strNewVal = det.strNewVal.Remove(ind, pattern.Length);
             }
         }
 
