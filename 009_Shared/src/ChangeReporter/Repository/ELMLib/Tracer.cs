@@ -18,7 +18,7 @@ namespace ELMLib
         {
             T result = defaultValue;
             string keyPath = EllaVanLib.Updater.GetKey("Event Log Manager");
-            RegistryKey ManagerKey = Registry.LocalMachine.OpenSubKey(keyPath, true);
+            RegistryKey ManagerKey = Registry.LocalMachine.OpenSubKey(keyPath, false);
             if (ManagerKey != null)
             {
                 result = (T)ManagerKey.GetValue(valueName, defaultValue);
