@@ -23,13 +23,13 @@ namespace ELMLib
         // Extracts the profile name from params
         public static string GetProfileName(string strParams)
         {
-            Match m = Regex.Match(strParams, @"(?<=-profile=)[^ ]+(?= |$)");
+            Match m = Regex.Match(strParams, @"(?<=-profile=).+?(?= -\w+=|$)");
             return m.Value;
         }
 
         public static bool ParseParams(string strParams, TaskInfo ti)
         {
-            string[] arrParams = strParams.Split(" ".ToCharArray());
+            string[] arrParams = Regex.Split(strParams, @" (?=-\w+=)");
             return ParseParams(arrParams, ti);
         }
 
