@@ -98,11 +98,11 @@ public sealed class GuidNameResolver : ADChangeSecure
             return;
         }
 
-        servers = new List<string>();
+        List<string> loaded = new List<string>();
         string dnsName = string.Empty;
         string netbiosName = string.Empty;
         AD_Utils.GetDomainParameters(domain, ref netbiosName, ref dnsName);
-        servers.Add(dnsName);
+        loaded.Add(dnsName);
         Trace.TraceInformation(string.Format(ResourceStrings2.GetString(261880578), dnsName));
 
         using (DirectoryEntry root = new DirectoryEntry(string.Format(ResourceStrings2.GetString(261880638), dnsName)))
@@ -116,7 +116,7 @@ public sealed class GuidNameResolver : ADChangeSecure
                     string serverName = searchResult.Properties[ResourceStrings2.GetString(261880803)][0].ToString();
                     if (!string.IsNullOrEmpty(serverName))
                     {
-                        servers.Add(serverName);
+                        loaded.Add(serverName);
                         Trace.TraceInformation(string.Format(ResourceStrings2.GetString(261880822), serverName));
                     }
                 }
@@ -126,6 +126,7 @@ public sealed class GuidNameResolver : ADChangeSecure
                 }
             }
         }
+        servers = loaded;
     }
 
     private static string FindName(string octetGuid, string attribute, string server, string id)
