@@ -12,6 +12,7 @@ public sealed class DirectoryNameResolver : ADChangeSecure
     private static Dictionary<string, INameTranslator> translators = new Dictionary<string, INameTranslator>();
     private static IList<string> attributeNames = new List<string>(new string[] { StringTable.Get(-2128898317), StringTable.Get(-2128898405) });
     private static IList<string> domainControllers = null;
+    private static string domainControllersDomain = null;
 
     private bool TryTranslate(string name, string domain, out string result)
     {
@@ -61,7 +62,7 @@ public sealed class DirectoryNameResolver : ADChangeSecure
 
         string filterValue = ToFilterValue(guid);
         Trace.TraceInformation(string.Format(StringTable.Get(-2128898398), filterValue));
-        if (domainControllers == null)
+        if (domainControllers == null || !string.Equals(domainControllersDomain, domain, StringComparison.OrdinalIgnoreCase))
         {
             LoadDomainControllers(domain);
         }
@@ -93,12 +94,13 @@ public sealed class DirectoryNameResolver : ADChangeSecure
     private static void LoadDomainControllers(string domain)
     {
         Trace.TraceInformation(string.Format(StringTable.Get(-2128898581), domain));
-        if (domainControllers != null)
+        if (domainControllers != null && string.Equals(domainControllersDomain, domain, StringComparison.OrdinalIgnoreCase))
         {
             return;
         }
 
         domainControllers = new List<string>();
+        domainControllersDomain = domain;
         string server = string.Empty;
         string domainPath = string.Empty;
         AD_Utils.GetDomainParameters(domain, ref domainPath, ref server);
