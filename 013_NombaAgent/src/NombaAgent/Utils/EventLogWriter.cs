@@ -251,7 +251,10 @@ sealed class AuditLogger
                 bool isResolved = false;
                 sid = sidCache.ResolveName(user_name, DomainLocator.GetDomainName(), ref isResolved);
                 sid = isResolved ? sid : String.Empty;
-                sidList.Add(user_name, sid);
+                if (isResolved)
+                {
+                    sidList.Add(user_name, sid);
+                }
             }
         }
         catch (Exception ex)
