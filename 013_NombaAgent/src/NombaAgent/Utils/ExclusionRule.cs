@@ -79,6 +79,7 @@ sealed class ExclusionRule
         catch (Exception ex)
         {
             Trace.TraceWarning(StringTable.Get(-2128899604), ex.ToString());
+            names = new List<string>();
         }
     }
 
