@@ -54,6 +54,8 @@ namespace UAVRServer.Tasks.SessionRetention
                 foreach (var timePeriod in timePeriods)
                 {
                     var path = timePeriod;
+                    if (!Directory.Exists(path))
+                        continue;
                     var years = Directory.GetDirectories(path);
                     for (int i = 0; i < years.Length; i++)
                     {
@@ -131,7 +133,7 @@ namespace UAVRServer.Tasks.SessionRetention
 
         private static void DeleteIfEmpty(string directory)
         {
-            if (Directory.GetDirectories(directory).Length == 0)
+            if (Directory.Exists(directory) && Directory.GetDirectories(directory).Length == 0)
                 Directory.Delete(directory);
         }
 
