@@ -111,9 +111,12 @@ namespace UAVR.Tasks.InstallationTasks
 
         protected bool VersionSameOrLess(UAVR.Common.InstalledProductsSearcher.ProductInfo si)
         {
-            return si.Version.Major <= GetInstallationVersion().Major
-                && si.Version.Minor <= GetInstallationVersion().Minor
-                && !(si.Version.Build > GetInstallationVersion().Build);
+            Version current = GetInstallationVersion();
+            if (si.Version.Major != current.Major)
+                return si.Version.Major < current.Major;
+            if (si.Version.Minor != current.Minor)
+                return si.Version.Minor < current.Minor;
+            return !(si.Version.Build > current.Build);
         }
     }
 }
