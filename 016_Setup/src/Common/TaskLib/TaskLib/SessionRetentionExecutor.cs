@@ -75,7 +75,7 @@ namespace UAVR.Tasks.SessionRetention
 
         private static void DeleteIfEmpty(string moFolder)
         {
-            if (Directory.GetDirectories(moFolder).Length == 0)
+            if (Directory.GetFileSystemEntries(moFolder).Length == 0)
                 Directory.Delete(moFolder);
         }
 
