@@ -36,7 +36,7 @@ namespace UAVR.AgentInstallation
         {
             string libLocalPath = getLibLocalPath(getProductFolder(), serverName);
 
-            string command = string.Format("\"{0}\" install rs{1}", libLocalPath, getTargetWorkFolder(serverName), "install-options");
+            string command = string.Format("\"{0}\" install \"{1}\" rs \"{2}\"", libLocalPath, getTargetWorkFolder(serverName), "install-options");
 
             if (parameters != null)
                 foreach (var item in parameters)
