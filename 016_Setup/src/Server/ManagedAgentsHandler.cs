@@ -13,6 +13,7 @@ using Ellavan.UAVR.ServerLib.Configuration;
 
 namespace UAVR.Facades.Handlers
 {
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
     class ManagedAgentsHandler : BaseHandler, IManagedAgents
     {
         private readonly ManagedObjectCollection _managedObjects;
@@ -34,7 +35,7 @@ namespace UAVR.Facades.Handlers
             
             NetNamedPipeBinding binding = new NetNamedPipeBinding(NetNamedPipeSecurityMode.None);
 
-            _host = new ServiceHost(typeof(ManagedAgentsHandler));
+            _host = new ServiceHost(this);
 
              _host.AddServiceEndpoint(
                  typeof(IManagedAgents),
