@@ -50,7 +50,7 @@ namespace UAVR.ManagedObjectManagement.ComputerManagement
 
 		public override int GetHashCode()
 		{
-			return InitialName.GetHashCode() ^
+			return StringComparer.InvariantCultureIgnoreCase.GetHashCode(InitialName) ^
 				SourceType.GetHashCode();
 		}
 
