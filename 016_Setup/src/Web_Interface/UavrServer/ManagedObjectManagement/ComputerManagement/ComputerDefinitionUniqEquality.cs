@@ -14,7 +14,7 @@ namespace UAVR.ManagedObjectManagement.ComputerManagement
 
 		public int GetHashCode(ComputerDefinition obj)
 		{
-			return obj.ComputerIdentity.UniqID.GetHashCode();
+			return StringComparer.InvariantCultureIgnoreCase.GetHashCode(obj.ComputerIdentity.UniqID);
 		}
 
 		#endregion
