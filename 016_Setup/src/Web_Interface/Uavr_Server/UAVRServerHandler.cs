@@ -113,7 +113,7 @@ namespace UAVR.Facades
             }
             computer.RegisterConnection();
             ThreadPool.QueueUserWorkItem(arg => owner.CommitDeferredInstallInfoUpdates());
-            return ServerConnectionResultEnum.DowngradeRequired;
+            return ServerConnectionResultEnum.Accepted;
         }
 
         private void LogChannelInfo(IUAVRRemoteAgent pRemoteAgent)
