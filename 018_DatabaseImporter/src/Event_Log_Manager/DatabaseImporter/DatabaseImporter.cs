@@ -62,6 +62,7 @@ namespace EventManager
         }
 
         private const int DBVersion = 3;
+        private static readonly System.Threading.Mutex createStructureMutex = new System.Threading.Mutex();
         private string DbImportPath;
         private List<ManagedObjectDBFiles> filesToImport;
         private string repositoryPath = String.Empty;
@@ -90,7 +91,7 @@ namespace EventManager
                 //add database structure to DBMS
                 if (!DB_Utils.CheckDBVersionBeforeSaveProductChanges("Database Settings", ProductCode + "\\" + profileName, 0, DBVersion))
                 {
-                    System.Threading.Mutex mutex = new System.Threading.Mutex();
+                    System.Threading.Mutex mutex = createStructureMutex;
                     mutex.WaitOne();
                     try
                     {
