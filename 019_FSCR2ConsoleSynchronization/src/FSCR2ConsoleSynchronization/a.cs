@@ -267,7 +267,7 @@ namespace EllaVan.NMCSynchronizationClass
                             }
 
                             ComputerCollectionConfigurator m_CCConfigurator = new ComputerCollectionConfigurator();
-                            m_CCConfigurator.Load(m_CCConfigurator.DefaultConfiguration);
+                            m_CCConfigurator.Load(string.IsNullOrEmpty(ManagedObj.SharedProviderConfiguration) ? m_CCConfigurator.DefaultConfiguration : ManagedObj.SharedProviderConfiguration);
 
                             List<SharedObject> lstLocalSharedObjects = new List<SharedObject>();
                             foreach (SharedObject sh_obj in m_CCConfigurator.Configuration.SharedObjects)
