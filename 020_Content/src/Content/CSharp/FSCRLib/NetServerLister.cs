@@ -11,12 +11,15 @@ internal sealed partial class NetServerLister {
         int entriesread = 0;
         int totalentries = 0;
         List<FSCRLib.ClusterManagement.SERVER_INFO_101> servers = new List<FSCRLib.ClusterManagement.SERVER_INFO_101>();
+        IntPtr resumeHandle = Marshal.AllocHGlobal(sizeof(int));
+        Marshal.WriteInt32(resumeHandle, 0);
 
+        try {
         do {
             IntPtr pointer = default(IntPtr);
             FSCRLib.ClusterManagement.SERVER_INFO_101 serverInformation;
 
-            int result = NetServerEnum(null, 101, out pointer, -1, ref entriesread, ref totalentries, serverType, null, IntPtr.Zero);
+            int result = NetServerEnum(null, 101, out pointer, -1, ref entriesread, ref totalentries, serverType, null, resumeHandle);
 
             if ((long)result == 0 || (result == 234) || (entriesread > 0)) {
                 var ptr = pointer;
@@ -40,6 +43,10 @@ internal sealed partial class NetServerLister {
                 throw new System.ComponentModel.Win32Exception(result);
             }
         } while (entriesread < totalentries && (entriesread != 0));
+        }
+        finally {
+            Marshal.FreeHGlobal(resumeHandle);
+        }
 
         return servers;
     }
