@@ -161,6 +161,7 @@ internal sealed class TaskProfileSettings {
             res = StringDecoder.DecodeString(1412858893) + t.profileName;
         }
         catch (Exception) {
+            res = BuildSettingsText(t);
         }
         return res;
     }
