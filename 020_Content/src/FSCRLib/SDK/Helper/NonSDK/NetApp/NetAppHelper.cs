@@ -129,23 +129,26 @@ namespace FSCRLib.NetAppFunctions.Helper.NonSDK
 
 			string strReq = doc.OuterXml;
 			ASCIIEncoding enc = new ASCIIEncoding();
-			Byte[] buffer = enc.GetBytes(strReq);
+			MemoryStream bodyStream = new MemoryStream();
+			XmlWriter docwr = new XmlTextWriter(bodyStream, System.Text.Encoding.ASCII);
+			doc.WriteContentTo(docwr);
+			docwr.Flush();
+			Byte[] buffer = bodyStream.ToArray();
+			docwr.Close();
 			webReq.ContentLength = buffer.Length;
 
 			Stream reqStream = webReq.GetRequestStream();
-			XmlWriter docwr = new XmlTextWriter(reqStream, System.Text.Encoding.ASCII);
-			doc.WriteContentTo(docwr);
-			docwr.Flush();
-			docwr.Close();
+			reqStream.Write(buffer, 0, buffer.Length);
 			reqStream.Flush();
 			reqStream.Close();
 
-			WebResponse response = webReq.GetResponse();
-			Stream respStream = response.GetResponseStream();
-
 			XmlDocument resultdoc = new XmlDocument();
 			resultdoc.XmlResolver = null;
-			resultdoc.Load(respStream);
+			using (WebResponse response = webReq.GetResponse())
+			using (Stream respStream = response.GetResponseStream())
+			{
+				resultdoc.Load(respStream);
+			}
 
 			return resultdoc;
 		}
