@@ -174,7 +174,7 @@ namespace FSCRLib.VolumeManagement
                 return mpdList;
             }
 
-            if (path[0] == '\\')
+            if (path[0] == '\\' && !path.StartsWith(PREFIX))
             {
                 List<MountPointData> recDiscover = DiscoverPathMountPoints(@"\\?\" + path);
                 foreach (MountPointData mpd in recDiscover)
