@@ -118,10 +118,10 @@ namespace FSCRLib
 						try
 						{
 							m_objStreamWriter.Flush();
-							m_objStreamWriter.Dispose();
 						}
-						catch
+						finally
 						{
+							m_objStreamWriter.Dispose();
 						}
 					}
 			m_IsDisposed = true;
