@@ -226,6 +226,8 @@ namespace FSCRLib
                 string[] files = Directory.GetFiles(session, "*" + SESSION_FILE_EXT);
                 foreach (string file in files)
                 {
+                    try
+                    {
                     XmlDocument doc = new XmlDocument();
                     doc.Load(file);
                     XmlNodeList rootList = doc.GetElementsByTagName(Constants.ROOT_XML_NODE);
@@ -264,6 +266,8 @@ namespace FSCRLib
                         }
                         lstSessions.Add(dSession);
                     }
+                    }
+                    catch (Exception) { }
                 }
             }
 
