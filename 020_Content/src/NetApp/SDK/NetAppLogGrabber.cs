@@ -215,11 +215,12 @@ namespace FSCRLib.NetAppFunctions
 							string tf = Funcs.Combine(localDir, Path.GetFileName(f));
 							try 
 							{
-								File.Copy(f, tf);
+								File.Copy(f, tf, true);
 							}
 							catch (Exception ex)
 							{
 								Tracer.TraceFormatInfo("An exception occured during copy {0} file to {1} : {2}", f, tf, ex);
+								continue;
 							}
 
 							result.Add(tf);							
