@@ -158,14 +158,14 @@ namespace FSCRLib.NetAppFunctions.Helper.NonSDK
         public List<string> FilterLogsWithTimestampExt(List<string> files)
         {
             string logPat = GetLogPtrnWithoutPath();
-            string onlyNamePattern = logPat.Substring(0, logPat.IndexOf('*'));
+            string onlyNamePattern = logPat.IndexOf('*') != -1 ? logPat.Substring(0, logPat.IndexOf('*')) : logPat;
             string regStrPattern = @"^" + onlyNamePattern + FSCRLib.Properties.Settings.Default.AUTOSAVE_TIMESTAMP_EXT_REGEX;
             return FilterFiles(files, regStrPattern);
         }
         public List<string> FilterLogsWithCounterExt(List<string> files)
         {
             string logPat = GetLogPtrnWithoutPath();
-            string onlyNamePattern = logPat.Substring(0, logPat.IndexOf('*'));
+            string onlyNamePattern = logPat.IndexOf('*') != -1 ? logPat.Substring(0, logPat.IndexOf('*')) : logPat;
             string regStrPattern = @"^" + onlyNamePattern + FSCRLib.Properties.Settings.Default.AUTOSAVE_COUNTER_EXT_REGEX;
             return FilterFiles(files, regStrPattern);
         }
