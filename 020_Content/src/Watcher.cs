@@ -111,6 +111,7 @@ namespace FSCRLib
 
             mySmtpClient.EnableSsl = ti.SmtpUseSSL;
 
+            System.Net.Security.RemoteCertificateValidationCallback prevCallback = ServicePointManager.ServerCertificateValidationCallback;
             if (mySmtpClient.EnableSsl)
             {
                 ServicePointManager.ServerCertificateValidationCallback =
@@ -153,11 +154,18 @@ namespace FSCRLib
                     if (GetAskToSSLRegVal() != 0)
                         myMail = createMessageWithAttachment(string.Format(LocalizedMessages2.GetMessageGv(), mySmtpClient.Host));
 
-                    foreach (string s in ti.lstAdminAddrs)
+                    try
                     {
-                        myMail.To.Clear();
-                        myMail.To.Add(s);
-                        mySmtpClient.Send(myMail);
+                        foreach (string s in ti.lstAdminAddrs)
+                        {
+                            myMail.To.Clear();
+                            myMail.To.Add(s);
+                            mySmtpClient.Send(myMail);
+                        }
+                    }
+                    finally
+                    {
+                        ServicePointManager.ServerCertificateValidationCallback = prevCallback;
                     }
 
                 }
