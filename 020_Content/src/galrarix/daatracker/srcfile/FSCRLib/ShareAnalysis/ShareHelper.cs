@@ -251,7 +251,8 @@ namespace FSCRLib.ShareAnalysis
                     {
                         if (!startPath.GetSharePathList().Contains(item))
                         {
-                            SharePathChain branch = startPath;
+                            SharePathChain branch = new SharePathChain();
+                            branch.GetSharePathList().AddRange(startPath.GetSharePathList());
                             if (added)
                             {
                                 branch = new SharePathChain();
@@ -304,7 +305,8 @@ namespace FSCRLib.ShareAnalysis
                     {
                         if (!startPath.GetLocalPathList().Contains(item))
                         {
-                            LocalPathChain branch = startPath;
+                            LocalPathChain branch = new LocalPathChain();
+                            branch.GetLocalPathList().AddRange(startPath.GetLocalPathList());
                             if (added)
                             {
                                 branch = new LocalPathChain();
