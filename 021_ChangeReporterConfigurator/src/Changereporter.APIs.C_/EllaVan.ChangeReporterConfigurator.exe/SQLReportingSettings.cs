@@ -504,7 +504,8 @@ namespace EllaVan.ChangeReporterConfigurator
 					(DataBase == settings.DataBase) &&
 					(SRSReportServer == settings.SRSReportServer) &&
 					(SRSReportManager == settings.SRSReportManager) &&
-					(OverwriteDataSource == settings.OverwriteDataSource);
+					(OverwriteDataSource == settings.OverwriteDataSource) &&
+					(SQLReportingEnabled == settings.SQLReportingEnabled);
 		}
 		public bool Equals(SQLReportingSettings settings)
 		{
@@ -529,7 +530,8 @@ namespace EllaVan.ChangeReporterConfigurator
 
 					(SRSReportManager == settings.SRSReportManager) &&
 
-					(OverwriteDataSource == settings.OverwriteDataSource);
+					(OverwriteDataSource == settings.OverwriteDataSource) &&
+					(SQLReportingEnabled == settings.SQLReportingEnabled);
 		}
 		public override int GetHashCode()
 		{
