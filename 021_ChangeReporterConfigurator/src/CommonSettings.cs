@@ -781,7 +781,7 @@ namespace EllaVan.ChangeReporterConfigurator
 			try
 			{
 				XmlSerializer xs = new XmlSerializer(typeof(Provider));
-				using (FileStream fs = new FileStream(providerFile, FileMode.Open))
+				using (FileStream fs = new FileStream(providerFile, FileMode.Open, FileAccess.Read, FileShare.Read))
 				{
 					if (fs.Length > 0)
 					{
