@@ -439,7 +439,7 @@ public class EditFiltersUserControl<FilterType, AlertTemplateType> : UserControl
 			recipientList.Items.Remove(item);
 			eoAddressesCashe.Remove(item.Text);
 		}
-		eoRule.Recipients.Clear();
+		eoRule.Recipients.RemoveAll((RecipientConfiguration<AlertTemplateType> r) => !eoAddressesCashe.ContainsValue(r.Email));
 		UpdateConfigurationAddresses();
 		if (eoFiltersChangedEvent != null)
 		{
