@@ -121,6 +121,7 @@ namespace EllaVan.ChangeReporterRealTime.ProviderWizardPages
             {
                 List<Rule<FilterType, AlertTemplateType>> defaultRules = (List<Rule<FilterType, AlertTemplateType>>)providerRef.SupportedInterface<IChangeReporterRealTime>().DefaultRules;
                 InitRules(defaultRules);
+                Wizard.EnableButton(NavButtonType.NEXT, !WizardListIsEmpty());
                 m_createDefaultSet = false;
                 return;
             }
@@ -302,6 +303,7 @@ namespace EllaVan.ChangeReporterRealTime.ProviderWizardPages
 			{
 				RemoveListItem(listItem);
 			}
+			Wizard.EnableButton(NavButtonType.NEXT, !WizardListIsEmpty());
 		}
 		#endregion
 
