@@ -202,7 +202,7 @@ namespace EllaVan.ChangeReporterSnapIn
                                 status = UiResources.GetText105();
                                 description = Shared_Methods.RemoveHTMLTags(tmpSession.ErrorText);
                             }
-                            if (tmpSession.Status == SessionStatus.In_Process || tmpSession.Status == SessionStatus.Open)
+                            else if (tmpSession.Status == SessionStatus.In_Process || tmpSession.Status == SessionStatus.Open)
                             {
                                 status = UiResources.GetText105();
                                 description = Shared_Methods.RemoveHTMLTags(tmpSession.ErrorText);
