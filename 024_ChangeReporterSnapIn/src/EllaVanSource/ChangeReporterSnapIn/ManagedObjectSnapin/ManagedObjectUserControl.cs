@@ -232,7 +232,7 @@ namespace EllaVan.ChangeReporterSnapIn
         private void UpdateMO()
         {
             managedObjectNameLabel.Text = m_node.ManagedObject.DisplayName;
-            managedObjectImagePictureBox.Image = m_node.ManagedObject.ManagedObjectIcon.ToBitmap();
+            managedObjectImagePictureBox.Image = GetObjectImage();
             providerCountLabel.Text = string.Format(UiResources.GetText080(), m_node.ManagedObject.ProviderReferences.Count, GetAllProviders().Count());
             InitializeProviderIconList();
             InitializeListView();
