@@ -623,6 +623,7 @@ namespace EllaVan.ChangeReporterSnapIn
 
             if (IsExceptionOccurred(e.Error))
             {
+                this.GetOldPath();
                 return;
             }
             else
@@ -630,6 +631,10 @@ namespace EllaVan.ChangeReporterSnapIn
                 if (!e.Cancelled)
                 {
                     MessageBox.Show(UiResources.GetText125(), ResourcesEx.MessageBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                }
+                else
+                {
+                    this.GetOldPath();
                 }
             }
         }
