@@ -340,6 +340,16 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
                         if (isCanceled)
                             return;
 
+                        if (arg.Error != null)
+                        {
+                            Trace.TraceError("Error while download installer: " + arg.Error.Message);
+                            if (!pageInProgress)
+                            {
+                                SetupErrorResultPage(arg.Error.Message);
+                            }
+                            return;
+                        }
+
                         needTransferPage = true;
 
                         if (!pageInProgress)
@@ -406,7 +416,7 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
         {
             while (true)
             {
-                if (_proxyCredentials.ShowDialog(this) == DialogResult.Cancel)
+                if ((DialogResult)Invoke(new Func<DialogResult>(() => _proxyCredentials.ShowDialog(this))) == DialogResult.Cancel)
                 {
 
                     return false;
@@ -462,8 +472,8 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
                 }
                 catch
                 {
-                    MessageBox.Show(Res.Warning.Warning_unable_connect_to_server,
-                                    Res.Warning.Warning_unable_connect_to_server, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    Invoke(new MethodInvoker(() => MessageBox.Show(this, Res.Warning.Warning_unable_connect_to_server,
+                                    Res.Warning.Warning_unable_connect_to_server, MessageBoxButtons.OK, MessageBoxIcon.Error)));
                 }
             }
         }
