@@ -52,7 +52,7 @@ namespace EllaVan.SqlWizard.SharedData.SRS
             // 
             // btnCancelOK
             // 
-            this.btnCancelOK.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btnCancelOK.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnCancelOK.Location = new System.Drawing.Point(136, 96);
             this.btnCancelOK.Name = "btnCancelOK";
             this.btnCancelOK.Size = new System.Drawing.Size(75, 23);

@@ -149,6 +149,7 @@ namespace EllaVan.SqlWizard.SharedData.SRS
             {
                 btnCancelOK.Enabled = state;
                 btnCancelOK.Text = text ? "OK" : "Cancel";
+                btnCancelOK.DialogResult = text ? DialogResult.Cancel : DialogResult.None;
             }
         }
         private void IncreaseProgressBar(int filesUploaded)
