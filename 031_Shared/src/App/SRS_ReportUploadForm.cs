@@ -187,17 +187,20 @@ namespace EllaVan.SqlWizard.SharedData.SRS
                     UploadStatus = true;
                     if (result == DialogResult.Yes)
                     {
-                        CredentialFormOnePass _CF = new CredentialFormOnePass(
-                            "SQL Server Reporting Services Upload", string.Empty);
-                        _CF.Text = "SQL Server Reporting Services Credentials";
-                        _CF.BtmLabel = false;
-                        _CF.WarnAboutWrongCreds = false;
-                        DialogResult _Res = _CF.ShowDialog(this);
-                        if (_Res == DialogResult.OK)
+                        Invoke(new MethodInvoker(delegate
                         {
-                            m_SQLUserName = _CF.ctrlUserName.Text;
-                            m_SQLPassword = _CF.ctrlPasswd.Text;
-                        }
+                            CredentialFormOnePass _CF = new CredentialFormOnePass(
+                                "SQL Server Reporting Services Upload", string.Empty);
+                            _CF.Text = "SQL Server Reporting Services Credentials";
+                            _CF.BtmLabel = false;
+                            _CF.WarnAboutWrongCreds = false;
+                            DialogResult _Res = _CF.ShowDialog(this);
+                            if (_Res == DialogResult.OK)
+                            {
+                                m_SQLUserName = _CF.ctrlUserName.Text;
+                                m_SQLPassword = _CF.ctrlPasswd.Text;
+                            }
+                        }));
                         result = DialogResult.None;
                     }
                     if (result == DialogResult.None)
@@ -240,7 +243,7 @@ namespace EllaVan.SqlWizard.SharedData.SRS
                             UploadAllReports(
                             m_SupportPackPath,
                             item,
-                            @"Data Source=(local);Initial Catalog=" + item + @"Data Source=(local);Initial Catalog=" + m_DataSourceName
+                            m_DataSourceName
                             );
 
                         }
@@ -261,8 +264,8 @@ namespace EllaVan.SqlWizard.SharedData.SRS
                         Trace.TraceError("Stack Trace: " + _WebException.StackTrace);
                         if (_Response != null && _Response.StatusCode == HttpStatusCode.Unauthorized)
                         {
-                            result = MessageBox.Show(this, "To continue, you need to provide SQL Server Reporting Services credentials. \r\n" +
-                            "Try again now?", "Upload Reports to SQL Server", MessageBoxButtons.YesNo, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                            result = (DialogResult)Invoke(new Func<DialogResult>(() => MessageBox.Show(this, "To continue, you need to provide SQL Server Reporting Services credentials. \r\n" +
+                            "Try again now?", "Upload Reports to SQL Server", MessageBoxButtons.YesNo, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1)));
 
                         }
                         if (result == DialogResult.No || result == DialogResult.None)
