@@ -100,10 +100,12 @@ namespace EllaVan.SqlWizard.CommonWizard.Pages
                 {
                     return false;
                 }
-                if (this.nextPage == null)
+                if (this.nextPage != null)
                 {
-                    this.Wizard.AddNextPage(this.CreateResultPage());
+                    this.Wizard.RemovePage(this.nextPage);
                 }
+                this.nextPage = this.CreateResultPage();
+                this.Wizard.AddNextPage(this.nextPage);
                 if (WelcomePage.TheAfterLastPageForDynamicSetup != null)
                 {
                     this.Wizard.RemovePage(WelcomePage.TheAfterLastPageForDynamicSetup);
