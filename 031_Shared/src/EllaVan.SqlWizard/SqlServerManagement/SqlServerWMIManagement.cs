@@ -52,7 +52,7 @@ namespace EllaVan.SqlServerManagement
         static string WQL_ServicesQuery = "SELECT * FROM SqlService WHERE SQLServiceType = {0}";
         static string WQL_ProtocolQuery = "SELECT * FROM ServerNetworkProtocol WHERE InstanceName = '{0}' AND ProtocolName = '{1}'";
         static string WQL_ServicesQuery_Instance = "SELECT * FROM SqlService WHERE SQLServiceType = {0} AND ServiceName = '{1}'";
-        static string WQL_SqlServerInstancesQuery = "SELECT * FROM SqlService WHERE SQLServiceType = 1 AND ServiceName = '{0}'";
+        static string WQL_SqlServerInstancesQuery = "SELECT * FROM SqlService WHERE SQLServiceType = 1 AND (ServiceName = '{0}' OR ServiceName = '{1}')";
         static string SqlServiceName_Instance = "MSSQL${0}";
 
         private Exception _wmiProviderOpenException;
@@ -183,7 +183,7 @@ namespace EllaVan.SqlServerManagement
 
         bool TestMSSql()
         {
-             ObjectQuery objectQuery = new ObjectQuery(string.Format(WQL_SqlServerInstancesQuery, EscapeWqlValue(InstanceName)));
+             ObjectQuery objectQuery = new ObjectQuery(string.Format(WQL_SqlServerInstancesQuery, EscapeWqlValue(InstanceName), EscapeWqlValue(string.Format(SqlServiceName_Instance, InstanceName))));
 
             ManagementObjectSearcher wmiSearcher = new ManagementObjectSearcher(ManagementScope, objectQuery);
             Trace.TraceInformation("Searching for instance '{0}'", new object[] { InstanceName });
