@@ -71,7 +71,7 @@ namespace EllaVan.SqlWizard.SharedData.Database
         private static string ConnectionStringFormat110 = @"\\{0}\ROOT\Microsoft\SqlServer\ComputerManagement11";
         private static readonly System.Collections.Generic.Dictionary<ServerProtocolType, String> ProtocolNameMap =
             new System.Collections.Generic.Dictionary<ServerProtocolType, string>();
-        private static string WMIListServicesQueryFormat = "SELECT DISPLAYNAME, NAME FROM SqlService";
+        private static string WMIListServicesQueryFormat = "SELECT DISPLAYNAME, NAME FROM SqlService WHERE ServiceName LIKE '%{0}'";
         private static string WMIQueryServiceFormat =
             "select * from SqlService where SQLServiceType = {0} AND ServiceName = '{1}'";
         private static string WMIQueryAvailableInstances = "select * from SqlService where SQLServiceType = {0}";
@@ -285,7 +285,8 @@ namespace EllaVan.SqlWizard.SharedData.Database
         private ServiceInfo getDbInstanceService()
         {
             var availableInstances = getAvailableSqlInstances();
-            ServiceInfo result = availableInstances.Find((ServiceInfo o) => o.ServiceName.ToUpper().CompareTo(InstanceName.ToUpper()) == 0);
+            ServiceInfo result = availableInstances.Find((ServiceInfo o) => o.ServiceName.ToUpper().CompareTo(InstanceName.ToUpper()) == 0
+                || (InstanceName.Length > 0 && o.ServiceName.ToUpper().EndsWith("$" + InstanceName.ToUpper())));
             if (result != null)
             {
                 return result;
