@@ -202,5 +202,11 @@ namespace EllaVan.SqlWizard.SharedData.Proxy
         {
 
         }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            loaded = false;
+            base.OnFormClosed(e);
+        }
     }
 }
