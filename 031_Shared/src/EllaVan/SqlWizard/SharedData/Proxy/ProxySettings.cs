@@ -112,14 +112,15 @@ namespace EllaVan.SqlWizard.SharedData.Proxy
                 string domain = string.Empty;
 
 
+                string login = this.PrxyUserLogin;
                 string[] buf = this.PrxyUserLogin.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
                 if (buf.Length == 2)
                 {
                     domain = buf[0];
-                    this.PrxyUserLogin = buf[1];
+                    login = buf[1];
                 }
 
-                subKey.SetValue(Settings.ProxyUserLogin, this.PrxyUserLogin);
+                subKey.SetValue(Settings.ProxyUserLogin, login);
                 subKey.SetValue(Settings.ProxyAddress, this.PrxyAddress);
                 subKey.SetValue(Settings.ProxyPort, this.PrxyPort);
                 subKey.SetValue(Settings.ProxyPassword, this.PrxyUserCryptedPassword);
