@@ -343,9 +343,14 @@ namespace EllaVan.SqlWizard.SharedData.Database
                         {
                             installMutex.WaitOne();
 
-                            UpgradeDatabase( connection, commandTimeout, scriptPath );
-
-                            installMutex.ReleaseMutex();
+                            try
+                            {
+                                UpgradeDatabase( connection, commandTimeout, scriptPath );
+                            }
+                            finally
+                            {
+                                installMutex.ReleaseMutex();
+                            }
                         }
                     }
                     catch(Exception ex)
@@ -355,6 +360,7 @@ namespace EllaVan.SqlWizard.SharedData.Database
                                             databaseName, 
                                             ex.Message, 
                                             ex.StackTrace ) );
+                        throw;
                     }
                 }
 
@@ -415,14 +421,19 @@ namespace EllaVan.SqlWizard.SharedData.Database
                 {
                     installMutex.WaitOne();
 
-                    using( var connection = new SqlConnection( connectionString ) )
+                    try
                     {
-                        connection.Open();
+                        using( var connection = new SqlConnection( connectionString ) )
+                        {
+                            connection.Open();
 
-                        UpgradeDatabase( connection, _timeout.OperationTimeout, scriptPath );
+                            UpgradeDatabase( connection, _timeout.OperationTimeout, scriptPath );
+                        }
                     }
-
-                    installMutex.ReleaseMutex();
+                    finally
+                    {
+                        installMutex.ReleaseMutex();
+                    }
                 }
             }
             catch( Exception ex )
@@ -432,6 +443,7 @@ namespace EllaVan.SqlWizard.SharedData.Database
                                     databaseName,
                                     ex.Message,
                                     ex.StackTrace ) );
+                throw;
             }
         }
 
