@@ -30,9 +30,9 @@ namespace EllaVan.SqlWizard
         private static string strConfigSubKey       = string.Empty;
         private static int iProductId               = 0;
         private static string EllaVanRegKey_64AutOn32Key        = @"SOFTWARE\Wow6432Node\EllaVan\SqlChangeReporter\{0}\{1}\";
-        private static string SOFTWARE_AutonomyEllaVan_SqlChangeReporter_key = @"SOFTWARE\Wow6432Node\EllaVan";
+        private static string SOFTWARE_AutonomyEllaVan_SqlChangeReporter_key = @"SOFTWARE\Wow6432Node\EllaVan\SqlChangeReporter\{0}";
         private static string EllaVanRegKey_x                   = @"SOFTWARE\EllaVan\SqlChangeReporter\{0}\{1}\";
-        private static string SOFTWARE_EllaVan_SqlChangeReporter_key = @"SOFTWARE\EllaVan";
+        private static string SOFTWARE_EllaVan_SqlChangeReporter_key = @"SOFTWARE\EllaVan\SqlChangeReporter\{0}";
 
         #endregion
         #endregion
@@ -299,7 +299,7 @@ namespace EllaVan.SqlWizard
                     RegistryKey newKey = CreateRootRegistryKey(string.Format(@"{0}\{1}", pathToRegistry, subKeyName), rootKey);
                     if (!subKeyName.Equals("Database"))
                     {
-                        newKey = newKey.OpenSubKey("Database");
+                        newKey = newKey.OpenSubKey("Database", true);
                     }
                     RegistryKey sourceKey = oldKey.OpenSubKey(subKeyName);
                     if (sourceKey != null && !subKeyName.Equals("Database"))
@@ -407,6 +407,7 @@ namespace EllaVan.SqlWizard
         public static bool ValidateDataBase(string strDBNameForSearch, string pathToRegistry, int productId)
         {
             string regPath = CleanUpPath(pathToRegistry);
+            iProductId = productId;
             strConfigSubKey = pathToRegistry;
             string serverHost = strConfigSubKey;
             if (strConfigSubKey.Contains(@"\"))
@@ -530,6 +531,7 @@ namespace EllaVan.SqlWizard
         public static bool ValidateDataBase(string strDBNameForSearch, string pathToRegistry, int productId, int requiredVersion)
         {
             string regPath = CleanUpPath(pathToRegistry);
+            iProductId = productId;
             strConfigSubKey = pathToRegistry;
             string serverHost = strConfigSubKey;
             if (strConfigSubKey.Contains(@"\"))
@@ -1586,12 +1588,12 @@ namespace EllaVan.SqlWizard
 
         public static string GetRegistryUserToDb(string strDBNameForSearch, string pathToRegistry)
         {
-            return GetRegistryValue(strDBNameForSearch, pathToRegistry, "UserName").ToString();
+            return Convert.ToString(GetRegistryValue(strDBNameForSearch, pathToRegistry, "UserName"));
         }
 
         public static string GetRegistryPasswordToDb(string strDBNameForSearch, string pathToRegistry)
         {
-            return GetRegistryValue(strDBNameForSearch, pathToRegistry, "DbUserPassword").ToString();
+            return Convert.ToString(GetRegistryValue(strDBNameForSearch, pathToRegistry, "DbUserPassword"));
         }
 
         public static void SetRegistryInstanceNameOfDbServer(string strDBNameForSearch, string pathToRegistry, string value)
