@@ -315,7 +315,7 @@ namespace EllaVanLib
                 {
                     RegistryKey keyTo = GetOrCreateWorkedRegistryKey(string.Format(@"EllaVan\{0}\{1}", productName, subKeyName), root);
                     if (!subKeyName.Equals("Database Settings"))
-                        keyTo = keyTo.OpenSubKey("Database Settings");
+                        keyTo = keyTo.OpenSubKey("Database Settings", true);
                     
                     RegistryKey keyFrom = rootKey.OpenSubKey(subKeyName);
                     if (keyFrom != null && !subKeyName.Equals("Database Settings"))
@@ -910,7 +910,7 @@ namespace EllaVanLib
                     bool hasProductId = false;
                     int position = -1;
 
-                    if(product_list.FindAll(value => value == 1 || value == 3 || value == 7) != null)
+                    if(product_list.FindAll(value => value == 1 || value == 3 || value == 7).Count > 0)
                     {
                         retVal = true;
                         conn.Close();
@@ -2347,9 +2347,11 @@ namespace EllaVanLib
                     }
                 }
             }    
-            int pos1 = originalString.IndexOf("http://", StringComparison.OrdinalIgnoreCase) + 7;
-            int pos2 = originalString.IndexOf(@"/", pos1 + 1);
-            return String.Format(@"http://{0}{1}", nServer, originalString.Substring(pos2));
+            int pos0 = originalString.IndexOf("://", StringComparison.Ordinal);
+            int pos1 = pos0 < 0 ? 0 : pos0 + 3;
+            int pos2 = originalString.IndexOf(@"/", pos1);
+            string scheme = pos0 < 0 ? "http" : originalString.Substring(0, pos0);
+            return String.Format(@"{0}://{1}{2}", scheme, nServer, pos2 < 0 ? string.Empty : originalString.Substring(pos2));
         }
 
         /// <summary>
