@@ -225,7 +225,7 @@ namespace EllaVan.ChangeReporterSnapIn{
         }
 
 		private void SetDefaultControllerState(){
-            if (CRPlatformIDsSorted.Count > 0 && sharedData.PlatformId < 0)
+            if (sharedData.PlatformId < 0)
             {
                 PlatformIDNumeric.Value = GetFreeId();
             }
@@ -259,8 +259,8 @@ namespace EllaVan.ChangeReporterSnapIn{
                 MessageBox.Show( ResourceStrings.GetStringResource06(), ResourceStrings.GetStringResource12(), MessageBoxButtons.OK, MessageBoxIcon.Error );
 				bRet = false;
 			}
-			else if(CRPlatformNamesSorted.FindIndex(delegate(string p) { return p.Trim().ToUpper() == NameTextBox.Text.Trim().ToUpper(); }) > 0
-					&& CRPlatformIDsSorted[CRPlatformNamesSorted.FindIndex(delegate(string p) { return p.Trim().ToUpper() == NameTextBox.Text.Trim().ToUpper(); })] != sharedData.PlatformId)
+			else if(CRPlatformNamesSorted.FindIndex(delegate(string p) { return p.Trim().ToUpper() == NameTextBox.Text.Trim().ToUpper(); }) >= 0
+					&& sharedData.AvailablePlatforms.ToArray()[CRPlatformNamesSorted.FindIndex(delegate(string p) { return p.Trim().ToUpper() == NameTextBox.Text.Trim().ToUpper(); })].ID != sharedData.PlatformId)
 			{
 				MessageBox.Show( ResourceStrings.GetStringResource05(), ResourceStrings.GetStringResource12(), MessageBoxButtons.OK, MessageBoxIcon.Error );
 				bRet = false;
