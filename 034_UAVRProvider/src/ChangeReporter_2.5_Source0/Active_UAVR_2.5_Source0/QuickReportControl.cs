@@ -127,8 +127,10 @@ namespace EllaVan.UAVRProvider.Forms.Controls
                 return false;
             }
 
-            progressBar.Maximum = totalRecords;
-            progressBar.Value = lastRecord;
+            this.Invoke(new MethodInvoker(delegate () {
+                progressBar.Maximum = totalRecords;
+                progressBar.Value = lastRecord;
+            }));
 
             return true;
         }
