@@ -41,7 +41,7 @@ namespace EllaVan.UAVRProvider.Integration
                 command.Connection = conn;
                 command.CommandText = "UAVRSchema.uavrGetProductIntegratedDB";
                 command.Parameters.Add(new SqlParameter("@ProductCode", productCode));
-                command.CommandType = CommandType.Text;
+                command.CommandType = CommandType.StoredProcedure;
 
                 var result = command.ExecuteScalar();
 
