@@ -60,6 +60,7 @@ namespace EllaVan.UAVRProvider.Forms
             this.btnIncludeApps.Name = "btnIncludeApps";
             this.btnIncludeApps.TabStop = true;
             this.btnIncludeApps.UseVisualStyleBackColor = true;
+            this.btnIncludeApps.CheckedChanged += new System.EventHandler(this.btnExlcudeApps_CheckedChanged);
             // 
             // btnExlcudeApps
             // 
