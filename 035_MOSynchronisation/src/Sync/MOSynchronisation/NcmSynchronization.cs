@@ -237,7 +237,8 @@ namespace EllaVan.NMCSynchronizationClass
                         }
                     }
 
-                    if (!foundPenProvider || (enumcount < lstProviders.Count))
+                    if ((!foundPenProvider || (enumcount < lstProviders.Count)) &&
+                        !mo.ProviderReferences.Any(p => p.ProviderName == PenCommon.Consts.DefaultProviderDisplayName))
                     {
                         Create_Provider_Config_For_PEN_MO(mo);
                         Trace.TraceInformation(ResourceAccessor.RegCorrent);
@@ -272,7 +273,7 @@ namespace EllaVan.NMCSynchronizationClass
                                 lstMails.Add(mm);
                             }
 
-                            string serialized = string.Empty;
+                            string serialized = pr.ProviderConfiguration;
                             if (providerEnum == eSessionProvider.MetaPENProvider)
                             {
                                 var configurator = new PENConfigurator();
