@@ -53,7 +53,7 @@ public sealed class SessionCompareForm : Form
                 MessageBox.Show(
                     msg,
                     ResourcesEx.STR_SCCR_FULL_NAME, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                Close();
+                Load += delegate { Close(); };
             }
             else
             {
@@ -69,7 +69,7 @@ public sealed class SessionCompareForm : Form
                 strError,
                 ResourcesEx.STR_SCCR_FULL_NAME,
                 MessageBoxButtons.OK, MessageBoxIcon.Error);
-            Close();
+            Load += delegate { Close(); };
         }
     }
 
