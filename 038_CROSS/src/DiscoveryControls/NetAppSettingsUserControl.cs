@@ -185,6 +185,10 @@ namespace sessioninterfaces.DiscoveryControls
         /// <param name="disposing"></param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && verifyThread != null && verifyThread.IsAlive)
+            {
+                verifyThread.Abort();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
