@@ -83,7 +83,9 @@ namespace sessioninterfaces.DiscoveryControls
             try
             {
                 using (System.IO.FileStream str = System.IO.File.Open( m_tbFileName.Text,
-                                                                       System.IO.FileMode.Open ))
+                                                                       System.IO.FileMode.Open,
+                                                                       System.IO.FileAccess.Read,
+                                                                       System.IO.FileShare.ReadWrite ))
                 {
                 }
             }
