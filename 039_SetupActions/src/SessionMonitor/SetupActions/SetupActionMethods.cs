@@ -459,7 +459,7 @@ internal sealed class UpgradeRunner
                                     {
                                         newRepositPath = replaceSpecs(newRepositPath);
 
-                                        oldTask.Parameters = oldTask.Parameters.Replace(reposMatch.Groups[3].Value, @"/config_path " + HttpUtility.UrlEncode(newRepositPath));
+                                        oldTask.Parameters = oldTask.Parameters.Replace(@"/config_path " + reposMatch.Groups[1].Value, @"/config_path " + HttpUtility.UrlEncode(newRepositPath));
                                         Trace.TraceInformation("Uber DES Parameters are " + oldTask.Parameters);
                                     }
                                     else if (sessionProvider == eSessionProvider.NCM)
@@ -921,12 +921,12 @@ internal sealed class UpgradeRunner
                 sessionProvider == eSessionProvider.ACS ||
                 sessionProvider == eSessionProvider.Other_Reposits)
             {
-                oldRepositPathFrTask = reposMatch.Groups[2].Value;
+                oldRepositPathFrTask = reposMatch.Groups[sessionProvider == eSessionProvider.ETP ? 1 : 2].Value;
             }
 
             if (sessionProvider != eSessionProvider.ACS && sessionProvider != eSessionProvider.Other_Reposits && sessionProvider != eSessionProvider.NCM)
             {
-                oldRepositPathInRegistry = HttpUtility.UrlDecode(reposMatch.Groups[4].Value).Replace("\"", String.Empty);
+                oldRepositPathInRegistry = HttpUtility.UrlDecode(reposMatch.Groups[sessionProvider == eSessionProvider.DES ? 1 : 4].Value).Replace("\"", String.Empty);
             }
 
             if (sessionProvider == eSessionProvider.NCM)
