@@ -84,7 +84,7 @@ internal sealed class DatabaseLoader
                 res = frm.ShowDialog(this.displayControl);
                 if (res == DialogResult.Cancel)
                 {
-                    throw;
+                    break;
                 }
                 userName = frm.ctrlUserName.Text.Trim();
                 password = frm.ctrlPasswd.Text;
