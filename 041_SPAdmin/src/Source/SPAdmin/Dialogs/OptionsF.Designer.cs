@@ -57,7 +57,7 @@ partial class SnapshotCompareForm
 
             if (!InitializeSnapshotsFromIni())
             {
-                this.Close();
+                this.Load += delegate { this.Close(); };
 
             }
 
@@ -70,7 +70,7 @@ partial class SnapshotCompareForm
             MessageBox.Show(BoolLabels.exceptionMessageFormat() + ex.Message, BoolLabels.errorMessageBoxTitle(), MessageBoxButtons.OK,
                                 MessageBoxIcon.Error
                         );
-            this.Close();
+            this.Load += delegate { this.Close(); };
         }
     
     }
