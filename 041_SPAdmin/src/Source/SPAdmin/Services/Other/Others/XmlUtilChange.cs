@@ -19,6 +19,8 @@ static class AttributeLookup
 
         foreach (XmlNode chengeNode in xnl)
         {
+            if (chengeNode.Attributes == null)
+                continue;
             XmlNode xn = chengeNode.Attributes["CheckValue"];
             XmlNode xn2 = chengeNode.Attributes["Value"];
             if (xn != null && xn2 != null)
