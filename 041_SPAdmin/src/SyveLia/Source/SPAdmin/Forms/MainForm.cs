@@ -711,13 +711,17 @@ public sealed class ScheduleTaskForm: System.Windows.Forms.Form
 		MailNotifier.SetBaseDirectory(txtFileName.Text); 
 		webConfigMods.Recipients =  SetListForExclusiveUsers(txtTrackUser.Text)  ;
 		webConfigMods.SmtpHost = txtDateFrom.Text;
-		webConfigMods.SmtpPort = int.Parse(txtPort.Text);				
+		int port;
+		if(int.TryParse(txtPort.Text, out port))
+			webConfigMods.SmtpPort = port;
 		webConfigMods.SenderAddress = mtxtDateFromTime.Text;
 		webConfigMods.WriteRegistryFlag(this.chCheckRequiredUpdates.Checked);
 		if(Program.IsFullVersion)
 		{
 			webConfigMods.UseLocalLog = this.chkCheckUpdateOnStart.Checked;
-			webConfigMods.RetentionHours = Convert.ToInt32(txtCheckPeriod.Text);
+			int period;
+			if(int.TryParse(txtCheckPeriod.Text, out period))
+				webConfigMods.RetentionHours = period;
 		}
 		ScheduleTask();
 	}
