@@ -296,6 +296,12 @@ internal class ConfigNode
 			}
 		}
 
+		foreach (KeyValuePair<string, ConfigNode> otherEntry in other.treeNodes)
+		{
+			if (!treeNodes.ContainsKey(otherEntry.Key) && otherEntry.Value != null)
+				result.Add(CreateReportString(null, otherEntry.Value));
+		}
+
 		GetStatistics().lo(properties.Count);
 		return result;
 	}
