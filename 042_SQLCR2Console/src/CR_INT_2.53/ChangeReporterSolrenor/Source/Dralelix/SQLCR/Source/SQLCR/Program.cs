@@ -879,6 +879,35 @@ public sealed class SessionRunner
 					swDump.swErr.WriteLine(DateTime.Now + CommonResources.SPACE + m_oDataSaver.ServerName + CommonResources.STR_EXE_NOT_FOUND + Messages.fn());
 
 				Trace.TraceInformation(m_oDataSaver.ServerName + CommonResources.STR_EXEC_TSQL + sslogContent);
+				try
+				{
+					if (!String.IsNullOrEmpty(sslogContent))
+					{
+						myCmd = new SqlCommand(sslogContent, myConn);
+
+						myCmd.CommandTimeout = 600;
+						myReader = myCmd.ExecuteReader(System.Data.CommandBehavior.SingleRow);
+
+						while (myReader.Read())
+						{
+							swDump.traceName = myReader[CommonResources.Tracename].ToString();
+							swDump.traceFilterName = myReader[CommonResources.Tracefiltername].ToString();
+							swDump.traceFilterStmtName = myReader["TraceFilterStmt"].ToString();
+							try
+							{
+								swDump.traceFileCount = System.Convert.ToInt32(myReader["TraceFileCount"].ToString());
+							}
+							catch { }
+						}
+
+						myCmd = null;
+						myReader.Close();
+					}
+				}
+				catch (Exception ex)
+				{
+					swDump.swErr.WriteLine(DateTime.Now + CommonResources.SPACE + m_oDataSaver.ServerName + CommonResources.SPACE + ex.Message);
+				}
 				myCmd = null;
 				myReader.Close();
 			}
