@@ -230,6 +230,8 @@ internal sealed class ChangeReportBuilder {
         IncrementalReport();
         OmitCollectedBetweenDatesChanges();
         list.Sort(new SQLChangeCompareToReport());
+        if (this.report == null)
+          this.report = new SQLChanges();
       } else {
         this.report = new SQLChanges();
         for (int i = 1; i < sessions.Count; i++) {
@@ -278,7 +280,7 @@ internal sealed class ChangeReportBuilder {
   }
 
   private void OmitCollectedBetweenDatesChanges() {
-    if (FromDate == DateTime.MinValue || ToDate == DateTime.MaxValue)
+    if (FromDate == DateTime.MinValue && ToDate == DateTime.MaxValue)
       return;
 
     for (int i = 0; i < list.Count; i++) {
