@@ -346,6 +346,8 @@ public sealed class ReportMailer
         catch (Exception exc)
         {
             Trace.TraceError(StringTable.LookupString(484531428) + exc.Message);
+            mail.Dispose();
+            throw;
         }
         mail.Dispose();
     }
