@@ -204,7 +204,7 @@ internal sealed class ReportTask
 			builder = null;
 		}
 
-		if (PipeInfo.AdvancedConfig.IsArchiveAttach)
+		if (PipeInfo.AdvancedConfig.IsArchiveAttach && !string.IsNullOrEmpty(zipFullName) && File.Exists(zipFullName))
 		{
 			Zipper.ZipFile(zipFullName, zipFullName + StringTable.LookupString(484538587), Path.GetFileName(zipFullName));
 			zipFullName += StringTable.LookupString(484538587);
