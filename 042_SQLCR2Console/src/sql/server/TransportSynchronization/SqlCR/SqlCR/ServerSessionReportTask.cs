@@ -54,6 +54,7 @@ sealed class ServerSessionReportTask: ILongTask
 
   public void CancelTask()
   {
+    aborted=true;
     reportSaver.SetAborted(true);
   }
 }
