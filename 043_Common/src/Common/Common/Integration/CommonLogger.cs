@@ -46,7 +46,7 @@ namespace UAVR.Common
         public void Debug(string message, params object[] args)
         {
             if (_logger.IsDebugEnabled)
-                _logger.Debug(string.Format(message, args));            
+                _logger.Debug(args == null || args.Length == 0 ? message : string.Format(message, args));            
         }
     }
 }
