@@ -14,7 +14,7 @@ namespace UAVR.Common
         public static string WildcardToRegex(string wildcardstring)
         {
             string s = wildcardstring;
-            s = s.Replace(".", "[.]");
+            s = s.Replace(".", @"\.");
             s = s.Replace("(", @"\(");
             s = s.Replace(")", @"\)");
             s = s.Replace("[", @"\[");
@@ -38,7 +38,7 @@ namespace UAVR.Common
             List<string> lst = new List<string>();
             foreach (string wildcard in filter.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
             {
-                lst.Add(string.Format(@"(^{0}$)", wildcard.Trim()));
+                lst.Add(string.Format(@"({0})", WildcardToRegex(wildcard.Trim())));
             }
             return string.Join("|", lst.ToArray());
         }
