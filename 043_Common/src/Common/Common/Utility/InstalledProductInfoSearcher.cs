@@ -151,6 +151,10 @@ namespace UAVR.Common.InstalledProductsSearcher
         {
             get
             {
+                if (string.IsNullOrEmpty(version))
+                    return new Version();
+                if (version.Split('.').Length >= 4)
+                    return new Version(version);
                 return new Version(version + ".0");
             }
         }
