@@ -13,21 +13,21 @@ namespace UAVR.Common.Helpers
          public static void Obj2XmlFile<T>(T obj, string filename)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(T));
-            using (FileStream s = new FileStream(filename, FileMode.CreateNew))
+            using (FileStream s = new FileStream(filename, FileMode.Create))
                 serializer.Serialize(s, obj);
         }
 
         public static void Obj2XmlFile(object obj, Type type, string filename)
         {
             XmlSerializer serializer = new XmlSerializer(type);
-            using (FileStream s = new FileStream(filename, FileMode.CreateNew))
+            using (FileStream s = new FileStream(filename, FileMode.Create))
                 serializer.Serialize(s, obj);
         }
 
         public static T XmlFile2Obj<T>(string filename)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(T));
-            using (FileStream s = new FileStream(filename, FileMode.Open))
+            using (FileStream s = new FileStream(filename, FileMode.Open, FileAccess.Read))
                 return (T)serializer.Deserialize(s);
         }
 
