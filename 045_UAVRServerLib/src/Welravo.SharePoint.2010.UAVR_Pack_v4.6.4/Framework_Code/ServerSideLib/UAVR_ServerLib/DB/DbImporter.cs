@@ -85,10 +85,10 @@ namespace UAVR.ServerLib.Database
                                        _dbSettings.ProductId,
                                        sessionInfo.startTime,
                                        sessionInfo.EndTime,
-                                       sessionInfo.GetServerFilePath(this.publicPath,SessionInfo.CurrentAuditSessionId),
                                        sessionInfo.FullUserName,
                                        sessionInfo.server,
                                        sessionInfo.sessionId,
+                                       System.IO.File.Exists(sessionInfo.GetServerFilePath(this.publicPath,SessionInfo.CurrentAuditSessionId)) ? 1 : 0,
                                        sessionInfo.recievedTime
                                     };
                                                                                             
