@@ -99,12 +99,11 @@ public sealed class DirectoryNameResolver : ADChangeSecure
             return;
         }
 
-        domainControllers = new List<string>();
-        domainControllersDomain = domain;
+        List<string> loaded = new List<string>();
         string server = string.Empty;
         string domainPath = string.Empty;
         AD_Utils.GetDomainParameters(domain, ref domainPath, ref server);
-        domainControllers.Add(server);
+        loaded.Add(server);
         Trace.TraceInformation(string.Format(StringTable.Get(-2128898665), server));
 
         using (DirectoryEntry root = new DirectoryEntry(string.Format(StringTable.Get(-2128898645), server)))
@@ -118,7 +117,7 @@ public sealed class DirectoryNameResolver : ADChangeSecure
                     string hostName = result.Properties[StringTable.Get(-2128898698)][0].ToString();
                     if (!string.IsNullOrEmpty(hostName))
                     {
-                        domainControllers.Add(hostName);
+                        loaded.Add(hostName);
                         Trace.TraceInformation(string.Format(StringTable.Get(-2128898717), hostName));
                     }
                 }
@@ -128,6 +127,8 @@ public sealed class DirectoryNameResolver : ADChangeSecure
                 }
             }
         }
+        domainControllers = loaded;
+        domainControllersDomain = domain;
     }
 
     private static string FindName(string filterValue, string attribute, string server, string name)
