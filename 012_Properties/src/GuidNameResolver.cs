@@ -12,6 +12,7 @@ public sealed class GuidNameResolver : ADChangeSecure
     private static Dictionary<string, NameTranslatorBase> translators = new Dictionary<string, NameTranslatorBase>();
     private static IList<string> guidAttributes = new List<string>(new string[] { ResourceStrings2.GetString(261879910), ResourceStrings2.GetString(261879822) });
     private static IList<string> servers = null;
+    private static string serversDomain = null;
 
     private bool TryTranslate(string name, string server, out string result)
     {
@@ -61,7 +62,7 @@ public sealed class GuidNameResolver : ADChangeSecure
 
         string octetGuid = ToOctetString(guid);
         Trace.TraceInformation(string.Format(ResourceStrings2.GetString(261879863), octetGuid));
-        if (servers == null)
+        if (servers == null || !string.Equals(serversDomain, domain, StringComparison.OrdinalIgnoreCase))
         {
             LoadServers(domain);
         }
@@ -93,7 +94,7 @@ public sealed class GuidNameResolver : ADChangeSecure
     private static void LoadServers(string domain)
     {
         Trace.TraceInformation(string.Format(ResourceStrings2.GetString(261880702), domain));
-        if (servers != null)
+        if (servers != null && string.Equals(serversDomain, domain, StringComparison.OrdinalIgnoreCase))
         {
             return;
         }
@@ -127,6 +128,7 @@ public sealed class GuidNameResolver : ADChangeSecure
             }
         }
         servers = loaded;
+        serversDomain = domain;
     }
 
     private static string FindName(string octetGuid, string attribute, string server, string id)
