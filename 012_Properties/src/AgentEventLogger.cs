@@ -210,7 +210,8 @@ sealed class AgentEventLogger
 
                 result = found ? result : string.Empty;
 
-                groupIdToName.Add(id, result);
+                if (found)
+                    groupIdToName.Add(id, result);
             }
         }
         catch (Exception e)
