@@ -82,6 +82,18 @@ namespace ELMLib.Tests
             }
         }
 
+        [Theory]
+        [InlineData("corp east")]
+        [InlineData("corp - east")]
+        public void TheTasksCommandLineGivesItsProfileBackWithTheSpacesInItsName(string profile)
+        {
+            string commandLine = CmdLineParser.GenerateCmdLine(new TaskInfo { Profile = profile });
+            TaskInfo parsed = new TaskInfo();
+            Assert.True(CmdLineParser.ParseParams(commandLine, parsed));
+            Assert.Equal(profile, parsed.Profile);
+            Assert.Equal(profile, CmdLineParser.GetProfileName(commandLine));
+        }
+
         [Fact]
         public void TheAgentRemoverReachesTheAgentsOfTheProfilesComputersAndLogsTheResults()
         {
