@@ -35,6 +35,8 @@ namespace UAVR.Tasks.SessionRetention
                 foreach (string serverName in mo_dir_list.Value)
                 {
                     string dirPath = Path.Combine(moFolder, serverName.Replace('\\', '.'));
+                    if (!Directory.Exists(dirPath))
+                        continue;
 
                     foreach (string yearFolder in Directory.GetDirectories(dirPath))
                     {
@@ -75,7 +77,7 @@ namespace UAVR.Tasks.SessionRetention
 
         private static void DeleteIfEmpty(string moFolder)
         {
-            if (Directory.GetFileSystemEntries(moFolder).Length == 0)
+            if (Directory.Exists(moFolder) && Directory.GetFileSystemEntries(moFolder).Length == 0)
                 Directory.Delete(moFolder);
         }
 
