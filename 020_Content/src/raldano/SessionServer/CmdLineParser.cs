@@ -235,6 +235,7 @@ namespace FSCRLib
             }
             catch (Exception)
             {
+                resultPath = GetParamsLine(ti);
             }
             return resultPath;
         }
