@@ -267,6 +267,7 @@ namespace FSCRLib
 
                 if (icon == MessageBoxIcon.Error)
                 {
+                    RemoteCertificateValidationCallback prevCallback = ServicePointManager.ServerCertificateValidationCallback;
                     try
                     {
                         var uri = "https://" + server + "/servicefilescr/fsdataservice.asmx";
@@ -315,6 +316,10 @@ namespace FSCRLib
                         result = string.Format(LocalizedStrings.ResourceString13(), server);
                         Trace.TraceInformation(result + " exception:" + ex.ToString());
                         icon = MessageBoxIcon.Error;
+                    }
+                    finally
+                    {
+                        ServicePointManager.ServerCertificateValidationCallback = prevCallback;
                     }
 
 
