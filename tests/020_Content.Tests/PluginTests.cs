@@ -137,5 +137,47 @@ namespace FSCRLib.Tests
                 Assert.Empty(console.Load().Configuration.ConfigurationRoot.ManagedObjects);
             }
         }
+
+        [Fact]
+        public void TheConsoleSynchronizationKeepsTheComputersOfTheManagedObjectsScope()
+        {
+            using (FscrInstall install = new FscrInstall())
+            using (ConsoleInstall console = new ConsoleInstall())
+            {
+                File.WriteAllText(Path.Combine(console.Folder, "Providers", "fscr.xml"),
+                    "<Provider><ProviderName>File Server Change Reporter</ProviderName><ProviderType>" + typeof(FileServerTestProvider).FullName + "</ProviderType>" +
+                    "<AssemblyName>020_Content.Tests</AssemblyName><AssemblyPath>020_Content.Tests.dll</AssemblyPath><ProviderDisplayName>File Server Change Reporter</ProviderDisplayName>" +
+                    "<ProviderOrder>" + (int)eSessionProvider.FS + "</ProviderOrder><RegistryName>Test Provider</RegistryName></Provider>");
+                string module = Path.Combine(Shared_Methods.GetProviderIntallPath(eSessionProvider.FS), "FSCR2ConsoleSynchronization.dll");
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FSCR2ConsoleSynchronization.dll"), module);
+                ObjectHandle handle = Activator.CreateInstanceFrom(module, "EllaVan.NMCSynchronizationClass.NCM_Synchronization");
+                IConsoleConfigurationSetup plugin = (IConsoleConfigurationSetup)handle.Unwrap();
+                plugin.Account_Name = @"EXAMPLE\svc-fscr";
+                plugin.Account_Password = "secret";
+
+                CTaskInfo ti = new CTaskInfo();
+                ti.profileName = "Finance";
+                ti.strLocalSavePath = "/srv/repository";
+                ti.ServerList = CTaskInfo.ListServersFromString(new List<string> { @"fs01\finance|1|0|1|0" });
+                ((EllaVan.NMCSynchronizationClass.NCM_Synchronization)plugin).GetConf(ti);
+
+                // the console's user adds a computer to the managed object's scope
+                ChangeReporterConfigurator configurator = console.Load();
+                ManagedObject finance = configurator.Configuration.ConfigurationRoot.ManagedObjects.Single();
+                ComputerCollectionConfigurator shares = new ComputerCollectionConfigurator();
+                shares.Load(finance.SharedProviderConfiguration);
+                shares.Configuration.SharedObjects.Add(new SharedObject { Name = "ws01", Type = "Computer" });
+                finance.SharedProviderConfiguration = shares.Save();
+                configurator.Save();
+
+                // the next run updates the shares and keeps the computer
+                ti.ServerList = CTaskInfo.ListServersFromString(new List<string> { @"fs02\hr|1|0|0|0" });
+                ((EllaVan.NMCSynchronizationClass.NCM_Synchronization)plugin).GetConf(ti);
+                finance = console.Load().Configuration.ConfigurationRoot.ManagedObjects.Single();
+                shares.Load(finance.SharedProviderConfiguration);
+                Assert.Equal(new[] { "ws01", @"fs02\hr" }, shares.Configuration.SharedObjects.Select(o => o.Name));
+                Assert.Equal(new[] { "Computer", ComputerCollectionConfiguration.strTypeShare }, shares.Configuration.SharedObjects.Select(o => o.Type));
+            }
+        }
     }
 }
