@@ -45,7 +45,7 @@ namespace EllaVan.ChangeReporterConfigurator
         #region Private Methods
         private void LoadAvailableProvidersFromFile()
         {
-            using (FileStream fileStream = new FileStream(ConfigurationSettings.EllaVanAvailableProvidersConfigFilePath, FileMode.Open))
+            using (FileStream fileStream = new FileStream(ConfigurationSettings.EllaVanAvailableProvidersConfigFilePath, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 LoadAvailableProviders(fileStream);
             }
