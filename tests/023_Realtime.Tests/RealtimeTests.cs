@@ -245,6 +245,29 @@ namespace EllaVan.ChangeReporterRealTime.Tests
         }
 
         [Fact]
+        public void RemovingARecipientKeepsTheAlertTemplatesOfTheOthers()
+        {
+            using (Alerts alerts = new Alerts())
+            {
+                ProviderReference reference = alerts.Install.Load().Configuration.ConfigurationRoot.ManagedObjects[0].ProviderReferences[0];
+                TestRule rule = NewRule("Lockouts", true);
+                RecipientConfiguration<ChangeAlertTemplate> ops = new RecipientConfiguration<ChangeAlertTemplate>("ops@corp.example");
+                ops.AlertTemplate.Subject = "Account locked out";
+                rule.Recipients.Add(ops);
+                using (Form form = new Form())
+                {
+                    EditFiltersUserControl<ChangeFilter, ChangeAlertTemplate> filters = new EditFiltersUserControl<ChangeFilter, ChangeAlertTemplate>();
+                    form.Controls.Add(filters);
+                    filters.InitializeEditFiltersUserControl(rule, reference);
+                    form.Show();
+                    ConsoleInstall.Field<ListView>(filters, "recipientList").Items[0].Selected = true;
+                    ConsoleInstall.Click(ConsoleInstall.Field<Button>(filters, "buttonRemoveEmail"));
+                }
+                Assert.Equal(new[] { "ops@corp.example:Account locked out" }, rule.Recipients.Select(r => r.Email + ":" + r.AlertTemplate.Subject).ToArray());
+            }
+        }
+
+        [Fact]
         public void SmsGateEditorMakesTheAddressRefusesAKnownOneAndItsVerifyStopsAtTheSmtpServer()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
