@@ -113,6 +113,28 @@ namespace EllaVan.ChangeReporterSnapIn.Tests
         }
 
         [Fact]
+        public void AuditArchiveKeepsTheDataFolderWhoseDataCouldNotBeMoved()
+        {
+            using (ConsoleInstall install = InstallWithProvider())
+            {
+                install.Open();
+                Control pane = install.Pane<Control>(Settings + "/Audit Archive");
+                TextBox path = ConsoleInstall.Field<TextBox>(pane, "dbPathTextBox");
+                string dataFolder = path.Text;
+                string inside = Path.Combine(dataFolder, "Moved");
+                Directory.CreateDirectory(inside);
+                using (Modals modals = new Modals { Answer = DialogResult.Yes })
+                {
+                    path.Text = inside;
+                    ConsoleInstall.Click(ConsoleInstall.Field<Button>(pane, "applyButton"));
+                    Assert.Equal(2, modals.Messages.Count);
+                }
+                Assert.Equal(dataFolder, install.Saved().Settings.RepositorySettings.StoreDataPath);
+                Assert.True(Directory.Exists(dataFolder));
+            }
+        }
+
+        [Fact]
         public void ScheduleShowsThatTheReportDeliveryTaskCannotBeReached()
         {
             using (ConsoleInstall install = InstallWithProvider())
