@@ -2,14 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Windows.Forms;
 using EllaVan.SqlWizard.CommonWizard;
 using EllaVan.SqlWizard.CommonWizard.Pages;
 using EllaVan.SqlWizard.SharedData.Common;
 using EllaVan.SqlWizard.SharedData.Database;
+using EllaVan.SqlWizard.SharedData.SRS;
 using EllaVanLib;
 using EllaVanLib.WizardFramework;
+using sessioninterfaces.Tests;
 using Xunit;
 using static EllaVan.SqlWizard.Tests.WizardDriver;
 
@@ -252,6 +258,72 @@ namespace EllaVan.SqlWizard.Tests
                 {
                     Directory.Delete(folder, true);
                 }
+            }
+        }
+
+        [Fact]
+        public void TheReportUploadKeepsItsDialogOpenUntilItsWorkerHasStoppedThenItsButtonClosesIt()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "MSSQL2000Reports"));
+            File.WriteAllText(Path.Combine(folder, "MSSQL2000Reports", "Changes.rdl"), "<Report />");
+            // A report server that takes the connection and answers only when the test lets it: it then drops it.
+            TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            ManualResetEvent answer = new ManualResetEvent(false);
+            bool asked = false;
+            Thread serverThread = new Thread(() =>
+            {
+                using (TcpClient client = server.AcceptTcpClient())
+                {
+                    asked = true;
+                    answer.WaitOne(TimeSpan.FromSeconds(60));
+                }
+                server.Stop();
+            });
+            serverThread.IsBackground = true;
+            serverThread.Start();
+            try
+            {
+                bool uploaded = true;
+                Exception failure = null;
+                using (ReportUploadForm upload = new ReportUploadForm())
+                {
+                    new DialogWatcher().Run(() => uploaded = upload.StartSRSConfig(null,
+                        "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/ReportServer", "Product", "Product DataSource",
+                        folder + Path.DirectorySeparatorChar, "Data Source=dbhost;Initial Catalog=Audit", string.Empty, string.Empty), form =>
+                    {
+                        Button button = Find<Button>(form, "btnCancelOK");
+                        try
+                        {
+                            WaitFor(() => asked);
+                            Assert.Equal("Cancel", button.Text);
+                            button.PerformClick();
+                            Assert.Equal(DialogResult.None, form.DialogResult);
+                            Assert.False(button.Enabled);
+
+                            answer.Set();
+                            WaitFor(() => button.Enabled);
+                            Assert.Equal("OK", button.Text);
+                            button.PerformClick();
+                            Assert.Equal(DialogResult.Cancel, form.DialogResult);
+                        }
+                        catch (Exception ex)
+                        {
+                            failure = ex;
+                            answer.Set();
+                            form.DialogResult = DialogResult.Abort;
+                        }
+                    });
+                }
+                if (failure != null)
+                    ExceptionDispatchInfo.Capture(failure).Throw();
+                Assert.False(uploaded);
+            }
+            finally
+            {
+                answer.Set();
+                Directory.Delete(folder, true);
             }
         }
     }
