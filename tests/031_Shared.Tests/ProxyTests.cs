@@ -54,6 +54,31 @@ namespace EllaVan.SqlWizard.Tests
         }
 
         [Fact]
+        public void StoringTheSettingsKeepsTheDomainOfTheLoginForTheProxyBuiltAfterwards()
+        {
+            ProxySettings settings = new ProxySettings();
+            settings.PrxyAddress = "proxy.corp.local";
+            settings.PrxyPort = 3128;
+            settings.PrxyUseAuthorization = true;
+            settings.PrxyUserLogin = "CORP\\joe";
+            settings.PrxyUserPassword = "pa55";
+            try
+            {
+                Assert.True(settings.StoreToRegistry());
+                Assert.Equal("CORP\\joe", settings.PrxyUserLogin);
+                NetworkCredential credential = (NetworkCredential)settings.GetProxy().Credentials;
+                Assert.Equal("CORP", credential.Domain);
+                Assert.Equal("joe", credential.UserName);
+            }
+            finally
+            {
+                using (RegistryKey key = CommonUtils.GetOrCreateWorkedRegistryKey(string.Empty, string.Empty))
+                    foreach (string name in new[] { Settings.ProxyAddress, Settings.ProxyPort, Settings.ProxyUseAuthorization, Settings.ProxyDomain, Settings.ProxyUserLogin, Settings.ProxyPassword })
+                        key.DeleteValue(name, false);
+            }
+        }
+
+        [Fact]
         public void TheProxyCredentialsDialogEditsTheSettingsAndIsShownOnceAtATime()
         {
             ProxySettings given = new ProxySettings();
