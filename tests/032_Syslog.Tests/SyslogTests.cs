@@ -143,6 +143,32 @@ namespace EllaVan.ChangeReporterSnapIn.Syslog.Tests
         }
 
         [Fact]
+        public void PlatformWizardRefusesTheNameOfTheFirstPlatform()
+        {
+            using (SyslogFiles files = new SyslogFiles())
+            {
+                Options options = files.Load();
+                List<Exception> errors = new List<Exception>();
+                string headline = null;
+                using (NewPlatformWizard wizard = new NewPlatformWizard(options, -1, options.Platforms.ToList(), true))
+                using (Modals modals = new Modals(Safely(errors, form =>
+                {
+                    WizardSheet sheet = (WizardSheet)form;
+                    ConsoleInstall.Field<TextBox>(sheet.ActivePage, "NameTextBox").Text = "active directory";
+                    ConsoleInstall.Click(ConsoleInstall.Find<Button>(sheet, "_btnNext"));
+                    headline = sheet.ActivePage.Headline;
+                    sheet.DialogResult = DialogResult.Cancel;
+                })))
+                {
+                    Assert.Equal(DialogResult.Cancel, wizard.Start(null));
+                    Assert.Empty(errors);
+                    Assert.Equal(new[] { "A platform with this name already exists." }, modals.Messages);
+                }
+                Assert.Equal("Name the new platform and choose where its rules come from", headline);
+            }
+        }
+
+        [Fact]
         public void SyslogNodeCreatesAPlatformFromScratchAndAnotherFromItAndSavesBoth()
         {
             using (SyslogFiles files = new SyslogFiles())
