@@ -150,6 +150,30 @@ namespace SQLCR.Tests
         }
 
         [Fact]
+        public void AReportFromAGivenTimeOnLeavesOutTheChangesMadeBeforeIt()
+        {
+            List<ServerSession> sessions = WriteSessions("sql04");
+            string dir = ServerSessionFunctions.GetServerSessionDir(root, "MO", "sql04", Globals.Edition);
+            List<string> snapshots = ServerSessionFunctions.GetSnapshotsBySessions(sessions);
+            string last = Path.Combine(dir, snapshots[1]);
+            // The trace of the second session: alice was added at 10:20, the column changed at 10:40.
+            File.WriteAllLines(Path.ChangeExtension(last, ".trc"), new[]
+            {
+                "20240301102000\tsa\tws1\tsql04:alice",
+                "20240301104000\tsa\tws1\tsql04:sales\\dbo.orders.note",
+            });
+
+            ChangeReportBuilder builder = new ChangeReportBuilder(Path.Combine(dir, snapshots[0]), last);
+            builder.SetServerName("sql04");
+            builder.FromDate = new DateTime(2024, 3, 1, 10, 30, 0, DateTimeKind.Utc); // no end given
+            builder.BuildReport(sessions);
+            string html = builder.BuildReportText();
+            Assert.Empty(builder.GetErrors());
+            Assert.DoesNotMatch("Added</td><td class=[a-z]+>Login</td>", html);
+            Assert.Matches("Modified</td>.*sales\\\\dbo.orders.note", html);
+        }
+
+        [Fact]
         public void TheExportVerbWritesTheStoredSessionsReportAsHtmlAndAsCsv()
         {
             WriteSessions("sql02");
