@@ -174,6 +174,16 @@ namespace SQLCR.Tests
         }
 
         [Fact]
+        public void AReportMailThatSmtpRefusesIsReportedNotSent()
+        {
+            CTaskInfo task = new CTaskInfo();
+            Assert.True(CmdLineParser.ParseParams("-servers=sql1 -admins=admin@example.com -smtpserver=localhost -smtpport=1 -smtpfrom=sqlcr@example.com", ref task));
+            ReportMailer mailer = new ReportMailer(task, "<p>report</p>");
+            Assert.False(mailer.SendMails(task.lstAdminAddrs, ReportContentType.SnapshotsReport));
+            Assert.NotEmpty(mailer.ErrorMessage);
+        }
+
+        [Fact]
         public void TheExportVerbWritesTheStoredSessionsReportAsHtmlAndAsCsv()
         {
             WriteSessions("sql02");
