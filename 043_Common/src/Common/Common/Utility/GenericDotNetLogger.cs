@@ -12,17 +12,17 @@ namespace UAVR.Common
         }
         public void Debug(string message, params object[] args)
         {
-            Trace.Write(string.Format(message, args));
+            Trace.Write(args == null || args.Length == 0 ? message : string.Format(message, args));
         }
 
         public void Info(string message, params object[] args)
         {
-            Trace.TraceInformation(string.Format(message, args));
+            Trace.TraceInformation(args == null || args.Length == 0 ? message : string.Format(message, args));
         }
 
         public void Warning(string message, params object[] args)
         {
-            Trace.TraceWarning(string.Format(message, args));
+            Trace.TraceWarning(args == null || args.Length == 0 ? message : string.Format(message, args));
         }
 
         public void Error(string message)
