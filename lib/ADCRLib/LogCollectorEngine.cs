@@ -21,10 +21,10 @@ public class ServerOptions
     private CollectionMode m_mode = CollectionMode.asRemote;
     private bool m_bSuppressed;
 
-    public CollectionMode bu() { return m_mode; }
-    public void bv(CollectionMode mode) { m_mode = mode; }
-    public bool bw() { return m_bSuppressed; }
-    public void bx(bool suppressed) { m_bSuppressed = suppressed; }
+    public CollectionMode GetMode() { return m_mode; }
+    public void SetMode(CollectionMode mode) { m_mode = mode; }
+    public bool IsSuppressed() { return m_bSuppressed; }
+    public void SetSuppressed(bool suppressed) { m_bSuppressed = suppressed; }
 }
 
 /// <summary>A domain controller to collect from, with its options.</summary>
@@ -33,15 +33,15 @@ public class DomainEntry
     private string m_sName = string.Empty;
     private ServerOptions m_options = new ServerOptions();
 
-    public string cb() { return m_sName; }
-    public void cc(string name) { m_sName = name; }
-    public ServerOptions cd() { return m_options; }
-    public void ce(ServerOptions options) { m_options = options; }
+    public string GetName() { return m_sName; }
+    public void SetName(string name) { m_sName = name; }
+    public ServerOptions GetOptions() { return m_options; }
+    public void SetOptions(ServerOptions options) { m_options = options; }
 }
 
 /// <summary>
-/// The collection progress of a domain: the latest time stamp of each log the domain controllers reported. cs/ct
-/// bracket one job's updates (jobs run on several threads); cx saves the progress file "ADTimeStamps.txt" in the
+/// The collection progress of a domain: the latest time stamp of each log the domain controllers reported. Lock/Unlock
+/// bracket one job's updates (jobs run on several threads); Save saves the progress file "ADTimeStamps.txt" in the
 /// collector's folder, one "log=yyyyMMddHHmmss" line each, merged with the file already there when asked to.
 /// </summary>
 public class ProgressTracker
@@ -59,12 +59,12 @@ public class ProgressTracker
         m_bMerge = bMerge;
     }
 
-    public void cs() { Monitor.Enter(m_lock); }
+    public void Lock() { Monitor.Enter(m_lock); }
 
-    public void ct() { Monitor.Exit(m_lock); }
+    public void Unlock() { Monitor.Exit(m_lock); }
 
     /// <summary>Records the time stamp of a log; an earlier one than that already recorded is left out.</summary>
-    public void cu(string log, DateTime time)
+    public void AddTimeStamp(string log, DateTime time)
     {
         DateTime known;
         if (!m_stamps.TryGetValue(log, out known) || time > known)
@@ -72,9 +72,9 @@ public class ProgressTracker
     }
 
     /// <summary>The errors met saving the progress.</summary>
-    public List<string> cv() { return m_errors; }
+    public List<string> GetErrors() { return m_errors; }
 
-    public void cx(string location)
+    public void Save(string location)
     {
         string path = Path.Combine(location ?? string.Empty, ProgressFileName);
         try
@@ -85,7 +85,7 @@ public class ProgressTracker
                     string[] parts = line.Split('=');
                     DateTime time;
                     if (parts.Length == 2 && DateTime.TryParseExact(parts[1], TimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
-                        cu(parts[0], time);
+                        AddTimeStamp(parts[0], time);
                 }
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
             List<string> lines = new List<string>();

@@ -112,8 +112,8 @@ namespace ADCRLogCollector.Tests
             foreach (string dc in dcs)
             {
                 DomainEntry entry = new DomainEntry();
-                entry.cc(dc);
-                entry.ce(SettingsLoader.LoadDomainSettings(dc, readOnlyMode));
+                entry.SetName(dc);
+                entry.SetOptions(SettingsLoader.LoadDomainSettings(dc, readOnlyMode));
                 entries.Add(entry);
             }
             ErrorCollector errors = new ErrorCollector();
@@ -127,15 +127,15 @@ namespace ADCRLogCollector.Tests
         {
             using (Collector collector = new Collector())
             {
-                Assert.Equal(CollectionMode.asAgent, SettingsLoader.LoadDomainSettings("dc1.example.local", true).bu());
+                Assert.Equal(CollectionMode.asAgent, SettingsLoader.LoadDomainSettings("dc1.example.local", true).GetMode());
                 string defaults = File.ReadAllText(collector.ModeFile);
                 Assert.Contains("# dc01.example.local=remote", defaults);
-                Assert.Equal(CollectionMode.asRemote, SettingsLoader.LoadDomainSettings("dc1.example.local", false).bu());
+                Assert.Equal(CollectionMode.asRemote, SettingsLoader.LoadDomainSettings("dc1.example.local", false).GetMode());
 
                 File.AppendAllText(collector.ModeFile, "DC1.Example.Local=Skip" + Environment.NewLine);
                 ServerOptions options = SettingsLoader.LoadDomainSettings("dc1.example.local", false);
-                Assert.Equal(CollectionMode.asSkip, options.bu());
-                Assert.False(options.bw());
+                Assert.Equal(CollectionMode.asSkip, options.GetMode());
+                Assert.False(options.IsSuppressed());
             }
         }
 

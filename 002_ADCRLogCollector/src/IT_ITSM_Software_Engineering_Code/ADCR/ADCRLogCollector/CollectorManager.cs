@@ -31,9 +31,9 @@ public sealed class DomainCollector
                 RunSnapshots(listJobs, m_sDomainName, dc, errorManager);
                 Trace.TraceInformation(StringTable.cl(287029739));
                 Trace.TraceInformation(StringTable.cl(287029649));
-                dc.cx(m_sRemoteCollectorLocation);
-                Trace.TraceInformation(StringTable.cl(287029674) + dc.cv().Count);
-                errorManager.AddMessages(dc.cv());
+                dc.Save(m_sRemoteCollectorLocation);
+                Trace.TraceInformation(StringTable.cl(287029674) + dc.GetErrors().Count);
+                errorManager.AddMessages(dc.GetErrors());
             }
             else
             {
@@ -61,22 +61,22 @@ public sealed class DomainCollector
         {
             foreach (DomainEntry entry in listJobs)
             {
-                Trace.TraceInformation(StringTable.cl(287028981) + entry.cb());
-                if (entry.cd().bu() == CollectionMode.asSkip)
+                Trace.TraceInformation(StringTable.cl(287028981) + entry.GetName());
+                if (entry.GetOptions().GetMode() == CollectionMode.asSkip)
                 {
                     Trace.TraceInformation(StringTable.cl(287028877));
                     if (skipped.Length != 0)
                         skipped.Append(StringTable.cl(287028915));
-                    skipped.Append(entry.cb());
+                    skipped.Append(entry.GetName());
                     continue;
                 }
-                if (entry.cd().bu() == CollectionMode.asSkipSilent)
+                if (entry.GetOptions().GetMode() == CollectionMode.asSkipSilent)
                 {
                     Trace.TraceInformation(StringTable.cl(287028923));
                     continue;
                 }
                 Trace.TraceInformation(StringTable.cl(287028739));
-                SnapshotJob job = new SnapshotJob(entry.cb(), sDomainName, dc, CollectionMode.asAgent == entry.cd().bu(), true, entry.cd().bw());
+                SnapshotJob job = new SnapshotJob(entry.GetName(), sDomainName, dc, CollectionMode.asAgent == entry.GetOptions().GetMode(), true, entry.GetOptions().IsSuppressed());
                 jobs.Add(job);
                 job.Start();
             }
@@ -102,8 +102,8 @@ public sealed class DomainCollector
         foreach (string dcName in DCHelper.GetDomainControllersSuperMethod(domainDns))
         {
             DomainEntry entry = new DomainEntry();
-            entry.cc(dcName);
-            entry.ce(SettingsLoader.LoadDomainSettings(dcName, readonlymode));
+            entry.SetName(dcName);
+            entry.SetOptions(SettingsLoader.LoadDomainSettings(dcName, readonlymode));
             listJobs.Add(entry);
         }
         return listJobs;

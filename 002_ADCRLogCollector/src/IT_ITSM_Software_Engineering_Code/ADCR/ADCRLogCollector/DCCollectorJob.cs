@@ -61,7 +61,7 @@ public sealed class SnapshotJob
     private void ReadCompressedFile(string sTmpFileName)
     {
         Trace.TraceInformation(StringTable.cl(287030714) + sTmpFileName);
-        m_progress.cs();
+        m_progress.Lock();
 
         if (m_bVerbose)
             Trace.TraceInformation(StringTable.cl(287030630));
@@ -88,7 +88,7 @@ public sealed class SnapshotJob
 
                     DateTime tmt = DateTime.ParseExact(strTimeStamp, StringTable.cl(287030741), System.Globalization.DateTimeFormatInfo.InvariantInfo);
 
-                    m_progress.cu(logName, tmt);
+                    m_progress.AddTimeStamp(logName, tmt);
                 }
                 if (sr.EndOfStream)
                     break;
@@ -101,13 +101,13 @@ public sealed class SnapshotJob
         catch (Exception e)
         {
             Trace.TraceInformation(StringTable.cl(287030585) + e.Message);
-            m_progress.ct();
+            m_progress.Unlock();
             throw e;
         }
 
         if (m_bVerbose)
             Trace.TraceInformation(StringTable.cl(287029976));
-        m_progress.ct();
+        m_progress.Unlock();
     }
 
     private void RunCollection(Object stateInfo)

@@ -10,7 +10,7 @@ public sealed class SettingsLoader
         Trace.TraceInformation(StringTable.cl(287030977) + sServerName + StringTable.cl(287031015) + readonlymode);
 
         ServerOptions options = new ServerOptions();
-        options.bv(readonlymode ? CollectionMode.asAgent : CollectionMode.asRemote);
+        options.SetMode(readonlymode ? CollectionMode.asAgent : CollectionMode.asRemote);
 
         string configPath = typeof(SettingsLoader).Assembly.Location;
         configPath = configPath.Remove(configPath.LastIndexOf(StringTable.cl(287031035)));
@@ -38,23 +38,23 @@ public sealed class SettingsLoader
                                 string value = parts[1].Trim();
                                 if (string.Compare(value, StringTable.cl(287030872), true) == 0)
                                 {
-                                    options.bv(CollectionMode.asRemote);
+                                    options.SetMode(CollectionMode.asRemote);
                                 }
                                 else if (string.Compare(value, StringTable.cl(287030895), true) == 0)
                                 {
-                                    options.bv(CollectionMode.asAgent);
+                                    options.SetMode(CollectionMode.asAgent);
                                 }
                                 else if (string.Compare(value, StringTable.cl(287030899), true) == 0)
                                 {
-                                    options.bv(CollectionMode.asSkip);
+                                    options.SetMode(CollectionMode.asSkip);
                                 }
                                 else if (string.Compare(value, StringTable.cl(287030788), true) == 0)
                                 {
-                                    options.bv(CollectionMode.asSkipSilent);
+                                    options.SetMode(CollectionMode.asSkipSilent);
                                 }
                                 else if (string.Compare(value, StringTable.cl(287030807), true) == 0)
                                 {
-                                    options.bx(true);
+                                    options.SetSuppressed(true);
                                 }
                             }
                         }
@@ -69,7 +69,7 @@ public sealed class SettingsLoader
             Trace.TraceInformation(StringTable.cl(287030828) + configPath);
         }
 
-        Trace.TraceInformation(StringTable.cl(287031240), sServerName, options.bu().ToString(), options.bw().ToString());
+        Trace.TraceInformation(StringTable.cl(287031240), sServerName, options.GetMode().ToString(), options.IsSuppressed().ToString());
         return options;
     }
 }
