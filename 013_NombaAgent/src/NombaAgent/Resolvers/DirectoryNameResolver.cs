@@ -142,11 +142,11 @@ public sealed class DirectoryNameResolver : ADChangeSecure
             }
             catch (Exception ex)
             {
-                string message = string.Format(LocalizedMessages.GetTertiaryMessage(), name, server, ex.Message);
+                string message = string.Format(LocalizedMessages.GetLookupErrorMessage(), name, server, ex.Message);
                 COMException comException = ex.InnerException as COMException;
                 if (comException != null && comException.ErrorCode == -2147016646)
                 {
-                    message = string.Format(LocalizedMessages.GetTertiaryMessage(), name, server, ex.InnerException.Message);
+                    message = string.Format(LocalizedMessages.GetLookupErrorMessage(), name, server, ex.InnerException.Message);
                 }
                 Trace.TraceWarning(StringTable.Get(-2128898931), name, server, ex);
                 throw new Exception(message, ex);

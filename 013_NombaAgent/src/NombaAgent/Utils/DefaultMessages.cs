@@ -1,7 +1,7 @@
 static class DefaultMessages
 {
-    public static string GetDefaultMessage()
+    public static string GetLookupErrorMessage()
     {
-        return LocalizedMessages.GetTertiaryMessage();
+        return LocalizedMessages.GetLookupErrorMessage();
     }
 }
