@@ -5,13 +5,13 @@ namespace EllaVan.SubscriptionHelper.Configuration.Paths
 {
     public static class SubscriptionsRootFolder
     {
-        private static string _naASFields = "Auto\\Subscriptions\\";
+        private static string _SubscriptionsRootFolder = "Auto\\Subscriptions\\";
 
         public static string Path
         {
             get
             {
-                return FolderAccessor.GetFolderPath(SRSReportsRootFolder.Path, _naASFields);
+                return FolderAccessor.GetFolderPath(SRSReportsRootFolder.Path, _SubscriptionsRootFolder);
             }
         }
     }
