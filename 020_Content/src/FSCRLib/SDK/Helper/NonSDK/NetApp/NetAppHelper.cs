@@ -127,8 +127,6 @@ namespace FSCRLib.NetAppFunctions.Helper.NonSDK
 		private XmlDocument SendWebRequestAndGetResponse(HttpWebRequest webReq, XmlDocument doc)
 		{
 
-			string strReq = doc.OuterXml;
-			ASCIIEncoding enc = new ASCIIEncoding();
 			MemoryStream bodyStream = new MemoryStream();
 			XmlWriter docwr = new XmlTextWriter(bodyStream, System.Text.Encoding.ASCII);
 			doc.WriteContentTo(docwr);
