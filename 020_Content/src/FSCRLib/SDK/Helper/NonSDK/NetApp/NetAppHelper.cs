@@ -75,7 +75,7 @@ namespace FSCRLib.NetAppFunctions.Helper.NonSDK
 		{
 			var webReq = this.GetHttpWebRequest();
 
-			var doc = this.GetNcelixmlDocument();
+			var doc = this.GetNetAppXmlDocument();
 			this.CreateInvokeSystemCommandNode(doc, command, args);
 
 			var xmlres = this.SendWebRequestAndGetResponse(webReq, doc);
@@ -87,7 +87,7 @@ namespace FSCRLib.NetAppFunctions.Helper.NonSDK
 		{
 			var webReq = this.GetHttpWebRequest();
 
-			var doc = this.GetNcelixmlDocument();
+			var doc = this.GetNetAppXmlDocument();
 			var cmdList = doc.GetElementsByTagName("netapp");
 			var cmd = doc.CreateElement("option-get");
 			var optionNode = doc.CreateElement("name");
@@ -106,7 +106,7 @@ namespace FSCRLib.NetAppFunctions.Helper.NonSDK
 		{
 			var webReq = this.GetHttpWebRequest();
 
-			var doc = this.GetNcelixmlDocument();
+			var doc = this.GetNetAppXmlDocument();
 			var cmdList = doc.GetElementsByTagName("netapp");
 			var cmd = doc.CreateElement("option-set");
 			var optionNode = doc.CreateElement("name");
@@ -151,7 +151,7 @@ namespace FSCRLib.NetAppFunctions.Helper.NonSDK
 			return resultdoc;
 		}
 
-		private XmlDocument GetNcelixmlDocument()
+		private XmlDocument GetNetAppXmlDocument()
 		{
 			XmlDocument doc = new XmlDocument();
 			doc.XmlResolver = null;
