@@ -26,7 +26,7 @@ internal sealed class InstanceHolder
     }
 
     /// <summary>The UAVR server's agents.</summary>
-    internal static ServerClient an()
+    internal static ServerClient GetServerClient()
     {
         return client;
     }
@@ -55,7 +55,7 @@ internal sealed class InstanceHolder
         }
 
         /// <summary>The agents of a managed object and their states.</summary>
-        internal IEnumerable<AgentStatusDto> an(string managedObjectName)
+        internal IEnumerable<AgentStatusDto> GetAgents(string managedObjectName)
         {
             var factory = new ChannelFactory<IManagedAgents>(new NetNamedPipeBinding(NetNamedPipeSecurityMode.None), ManagedAgentsAddress);
             try
@@ -69,13 +69,13 @@ internal sealed class InstanceHolder
         }
 
         /// <summary>Removes (uninstalls) the agent of a computer.</summary>
-        internal void an(string managedObjectName, string uniqID)
+        internal void ForceRemoveAgent(string managedObjectName, string uniqID)
         {
             ((IServerToolboxFacade)Activator.GetObject(typeof(IServerToolboxFacade), Url(ToolboxUri))).ForceRemoveAgent(managedObjectName, uniqID);
         }
 
         /// <summary>Installs the agent of a computer again.</summary>
-        internal void ao(string managedObjectName, string uniqID)
+        internal void RetryInstallation(string managedObjectName, string uniqID)
         {
             ((IServerToolboxFacade)Activator.GetObject(typeof(IServerToolboxFacade), Url(ToolboxUri))).RetryInstallation(managedObjectName, uniqID);
         }

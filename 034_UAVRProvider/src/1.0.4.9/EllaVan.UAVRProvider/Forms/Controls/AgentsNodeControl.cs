@@ -104,7 +104,7 @@ namespace EllaVan.UAVRProvider.Forms.Controls {
         private void SendCommand() {
             AgentStatusDto item = GetSelectedAgentItem();
             if (item != null)
-                InstanceHolder.an().an(Provider.ManagedObjectName, item.UniqID);
+                InstanceHolder.GetServerClient().ForceRemoveAgent(Provider.ManagedObjectName, item.UniqID);
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace EllaVan.UAVRProvider.Forms.Controls {
         {
             AgentStatusDto item = GetSelectedAgentItem();
             if (item != null)
-                InstanceHolder.an().ao(Provider.ManagedObjectName, item.UniqID);
+                InstanceHolder.GetServerClient().RetryInstallation(Provider.ManagedObjectName, item.UniqID);
         }
 
         private void UpdateButton_Click(object sender, EventArgs e)
@@ -387,7 +387,7 @@ namespace EllaVan.UAVRProvider.Forms.Controls {
         private void RefreshContent()
         {
             try {
-                var agentsStatusInfo = new List<AgentStatusDto>(InstanceHolder.an().an(Provider.ManagedObjectName));
+                var agentsStatusInfo = new List<AgentStatusDto>(InstanceHolder.GetServerClient().GetAgents(Provider.ManagedObjectName));
 
                 UpdateListView(agentsStatusInfo);
 
