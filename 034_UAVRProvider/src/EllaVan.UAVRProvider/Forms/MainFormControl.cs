@@ -355,7 +355,7 @@ namespace EllaVan.UAVRProvider.Forms
 
         void IFormViewControl.Initialize(FormView view)
         {
-            _mmcFormView = (ChangeReporterView)(object)view;
+            _mmcFormView = (ChangeReporterView)view;
             _mmcFormView.AddShown(MainFormControl_Load);
         }
 
