@@ -10,7 +10,6 @@ using System.Linq;
 using EllaVan.ChangeReporterConfigurator;
 using EllaVan.PENProvider.PENConfiguration;
 using EllaVanLib;
-using sessioninterfaces;
 
 namespace EllaVan.NMCSynchronizationClass
 {
