@@ -12,7 +12,7 @@ internal static class Program
       AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(Program.OnUnhandledException);
       ServiceBase[] services = new ServiceBase[1]
       {
-        (ServiceBase) new WindowsService()
+        new WindowsService()
       };
       ServiceBase.Run(services);
     }

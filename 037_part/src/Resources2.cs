@@ -12,7 +12,7 @@ internal sealed class Resources2
     private static CultureInfo resourceCulture;
     internal static ResourceManager GetResourceManager()
     {
-        if (object.ReferenceEquals((object) Resources2.resourceMan, (object) null))
+        if (object.ReferenceEquals(Resources2.resourceMan, null))
         {
             ResourceManager resourceManager = new ResourceManager(ResourceDecoder.GetString(280906235), typeof (Resources2).Assembly);
             Resources2.resourceMan = resourceManager;

@@ -1,6 +1,5 @@
 #define TRACE
 using SCMLib.Agent.Impl;
-using SCMLib.Impl;
 using System;
 using System.Diagnostics;
 using System.Threading;
@@ -20,25 +19,25 @@ internal sealed class ServiceWorker
     private void StartAgent()
     {
       EllaVanLib.TraceHelper.InitTracing();
-      ((ThreadWrapper) this.agentThread).Start();
+      this.agentThread.Start();
     }
 
     public void StopAgent()
     {
       Trace.TraceInformation(ResourceDecoder.GetString(280906176));
-      if (((ThreadWrapper) this.agentThread).IsAlive)
+      if (this.agentThread.IsAlive)
       {
-        ((ThreadWrapper) this.agentThread).Stop();
-        ((ThreadWrapper) this.agentThread).Join(20000);
+        this.agentThread.Stop();
+        this.agentThread.Join(20000);
       }
       else
         return;
-      if (!((ThreadWrapper) this.agentThread).IsStopped)
+      if (!this.agentThread.IsStopped)
       {
         Trace.TraceInformation(ResourceDecoder.GetString(280906041));
         try
         {
-          ((ThreadWrapper) this.agentThread).Abort();
+          this.agentThread.Abort();
         }
         catch (Exception ex)
         {

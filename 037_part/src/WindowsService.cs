@@ -5,7 +5,7 @@ using System.Threading;
 
 public sealed class WindowsService : ServiceBase
 {
-    private IContainer components = (IContainer) null;
+    private IContainer components = null;
     private ServiceWorker worker = new ServiceWorker();
 
     public WindowsService()
@@ -22,7 +22,7 @@ public sealed class WindowsService : ServiceBase
 
     private void InitializeComponent()
     {
-      this.components = (IContainer) new Container();
+      this.components = new Container();
       this.ServiceName = ResourceDecoder.GetString(280906122);
     }
 
