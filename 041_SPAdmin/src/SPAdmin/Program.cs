@@ -114,7 +114,7 @@ static class Program
         }
 
         ProcessLauncher cc = new ProcessLauncher();
-        cc.pp(args);
+        cc.Collect(args);
     }
 
     private static void NoParameterInitMode(string[] args)
@@ -235,7 +235,7 @@ static class Program
         if (databaseImportFrm == null)
             return;
 
-        if (databaseImportFrm.vq != null)
+        if (databaseImportFrm.ConnectionString != null)
             Application.Run(databaseImportFrm);
         return;
     }
@@ -256,7 +256,7 @@ static class Program
                 };
 
         ProcessLauncher cc = new ProcessLauncher();
-        cc.pp(args);
+        cc.Collect(args);
     }
 
 

@@ -82,7 +82,7 @@ static class ReportBuilder
                 FarmScanner _wasCmp = new FarmScanner(_wasRootObject, _xmlElmExtended, cpc);
                 FarmScanner _isCmp = new FarmScanner(_isRootObject, _xmlElmExtended, cpc);
 
-                cpc.lm(_wasCmp.CountNodes());
+                cpc.SetTotal(_wasCmp.CountNodes());
 
                 resulting_rsc = _isCmp.CollectChanges(_wasCmp);
 
@@ -181,8 +181,8 @@ static class ReportBuilder
         StringBuilder sbWarnAppPools = new StringBuilder();
         foreach (ScopeItem aapnc in apncSetts)
         {
-            sbWarnAppPools.Append(ao.ur(2107458509) + aapnc.nm
-                                      + ao.ur(2107458529) + aapnc.nl +
+            sbWarnAppPools.Append(ao.ur(2107458509) + aapnc.Name
+                                      + ao.ur(2107458529) + aapnc.Note +
                                    ao.ur(2107458538));
         }
 
@@ -210,15 +210,15 @@ static class ReportBuilder
     {
         StringBuilder sbChangesColl = new StringBuilder();
 
-        foreach (ScopeItem icp in _changes.wp())
+        foreach (ScopeItem icp in _changes.GetItems())
         {
-            sbChangesColl.Append(ao.ur(2107458509) + icp.nm
-                                 + ao.ur(2107458529) + icp.nl +
+            sbChangesColl.Append(ao.ur(2107458509) + icp.Name
+                                 + ao.ur(2107458529) + icp.Note +
                               ao.ur(2107458538));
         }
 
 
-        string strTable = _changes.wp().Count > 0 ? string.Format(_sWarning, sbChangesColl.ToString()) : string.Empty;
+        string strTable = _changes.GetItems().Count > 0 ? string.Format(_sWarning, sbChangesColl.ToString()) : string.Empty;
         strTable = strTable + '\n';
 
 

@@ -14,14 +14,14 @@ using SPAdmin.Reflection.Comparison.Methods;
 internal sealed class DatabaseImportForm : Form
 {
     /// <summary>The connection string of the configured database; null when none is configured.</summary>
-    public readonly string vq;
+    public readonly string ConnectionString;
     private readonly ListBox servers = new ListBox { Location = new Point(12, 12), Size = new Size(260, 120) };
 
     public DatabaseImportForm(MailNotifier settings)
     {
         string connection = DB_Utils.GetDBConnectString(string.Empty, Program.JobName);
         if (!string.IsNullOrEmpty(connection))
-            vq = connection;
+            ConnectionString = connection;
         Text = BoolLabels.Title();
         ClientSize = new Size(284, 175);
         servers.Items.AddRange(ScopeCollection.GetServicesName());
@@ -37,7 +37,7 @@ internal sealed class DatabaseImportForm : Form
             return;
         List<DateTime> dates = ScopeCollection.GetSnapshotsFromServer(server);
         int count = 0;
-        using (SqlConnection connection = new SqlConnection(vq))
+        using (SqlConnection connection = new SqlConnection(ConnectionString))
         {
             connection.Open();
             for (int i = 1; i < dates.Count; i++)

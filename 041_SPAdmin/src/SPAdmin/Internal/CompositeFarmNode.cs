@@ -19,7 +19,7 @@ sealed internal class CompositeFarmNode : ConfigNode
         //farm objects
         if (xe == null)
         {
-            foreach (KeyValuePair<string, FarmStrongObject> deo in eo.xo())
+            foreach (KeyValuePair<string, FarmStrongObject> deo in eo.GetItems())
             {
                 try
                 {
@@ -32,9 +32,9 @@ sealed internal class CompositeFarmNode : ConfigNode
                                        "for farm object " + deo.Value + " : " + e);
                 }
             }
-            foreach (FarmSimpleObject simpleObject in eo.xp())
+            foreach (FarmSimpleObject simpleObject in eo.GetSimpleItems())
             {
-                simpleItems.Add(simpleObject.xs());
+                simpleItems.Add(simpleObject.GetItemValue());
             }
              
         }
@@ -55,12 +55,12 @@ sealed internal class CompositeFarmNode : ConfigNode
                 if (element != null)
                     reportObjects.Add(keyAttribute.Value, (XmlElement) descendantNode);
             }
-            foreach (KeyValuePair<string, FarmStrongObject> rdeo in eo.xo())
+            foreach (KeyValuePair<string, FarmStrongObject> rdeo in eo.GetItems())
             {
                 try
                 {
                     XmlElement nx;
-                    if (!reportObjects.TryGetValue(rdeo.Value.xt(), out nx) || nx == null)
+                    if (!reportObjects.TryGetValue(rdeo.Value.GetTypeName(), out nx) || nx == null)
                         continue;
                     ConfigNode instr = ConfigNode.Create(rdeo.Value, nx, this);
                     children.Add(rdeo.Key, instr);
@@ -71,9 +71,9 @@ sealed internal class CompositeFarmNode : ConfigNode
                                        "for farm object " + rdeo.Value + " : " + e);
                 }
             }
-            foreach (var simpleObject in eo.xp())
+            foreach (var simpleObject in eo.GetSimpleItems())
             {
-                simpleItems.Add(simpleObject.xs());
+                simpleItems.Add(simpleObject.GetItemValue());
             }
         }
     }

@@ -10,7 +10,7 @@ using SPAdmin.Reflection.Creating;
 /// <summary>The collection: snapshots the local farm beside the earlier snapshots and mails the changes since the last one.</summary>
 internal sealed class ProcessLauncher
 {
-    public void pp(string[] args)
+    public void Collect(string[] args)
     {
         Trace.TraceInformation("Collecting the farm: " + string.Join(" ", args));
         FarmXmlExporter exporter = new FarmXmlExporter(ao.ur(2107457942), new XmlDocument());
@@ -34,6 +34,6 @@ internal sealed class ProcessLauncher
         ICollection<ReportString> changes = ReportBuilder.CompareFarmsSilently(
             RootObjectStore.LoadCompressed(file), RootObjectStore.LoadCompressed(previous), filter);
         if (changes != null && ReportStringTransforms.FilterValidChanges(changes).Count > 0)
-            MailSender.SendNotification(Program.AppState, ReportBuilder.BuildReport(changes, new ScopeCollection().wp()));
+            MailSender.SendNotification(Program.AppState, ReportBuilder.BuildReport(changes, new ScopeCollection().GetItems()));
     }
 }

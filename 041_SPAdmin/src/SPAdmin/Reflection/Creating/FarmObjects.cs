@@ -41,19 +41,19 @@ namespace SPAdmin.Reflection.Creating
         }
 
         /// <summary>Adds a simple property.</summary>
-        public void xw(FarmSimpleObject property)
+        public void AddProperty(FarmSimpleObject property)
         {
             properties.Add(property);
         }
 
         /// <summary>Adds an object.</summary>
-        public void xx(FarmStrongObject child)
+        public void AddObject(FarmStrongObject child)
         {
             objects.Add(child);
         }
 
         /// <summary>The key the report filter names the object by: its type.</summary>
-        public string xt()
+        public string GetTypeName()
         {
             return typeName;
         }
@@ -89,7 +89,7 @@ namespace SPAdmin.Reflection.Creating
         }
 
         /// <summary>The item as a collection holds it.</summary>
-        public string xs()
+        public string GetItemValue()
         {
             return GetNameSafe();
         }
@@ -107,12 +107,12 @@ namespace SPAdmin.Reflection.Creating
         {
         }
 
-        public IDictionary<string, FarmStrongObject> xo()
+        public IDictionary<string, FarmStrongObject> GetItems()
         {
             return items;
         }
 
-        public ICollection<FarmSimpleObject> xp()
+        public ICollection<FarmSimpleObject> GetSimpleItems()
         {
             return simpleItems;
         }
@@ -153,7 +153,7 @@ namespace SPAdmin.Reflection.Creating
             return this;
         }
 
-        public void lo(int compared)
+        public void Advance(int compared)
         {
             if (reporter != null)
                 reporter.Advance(compared);
@@ -198,7 +198,7 @@ namespace SPAdmin.Reflection.Creating
     /// <summary>The configuration database connection string of a farm's server.</summary>
     internal static class NameSource
     {
-        public static string qs(string server)
+        public static string GetConfigConnectionString(string server)
         {
             return string.Format("Data Source={0};Initial Catalog=SharePoint_Config;Integrated Security=True", server);
         }

@@ -23,7 +23,7 @@ internal sealed partial class FarmXmlExporter
             spFarm = SPFarm.Local;
         else
         {
-            string connectionString = NameSource.qs(spService);
+            string connectionString = NameSource.GetConfigConnectionString(spService);
             spFarm = SPFarm.Open(connectionString);
         }
 
@@ -286,7 +286,7 @@ internal sealed partial class FarmXmlExporter
             if (prop.Value.GetType().IsEnum)
                 str = EnumLabelCache.DescribeEnum(prop.Value);
 
-            fsm.xw(new FarmSimpleObject(fsm, prop.Key, str));
+            fsm.AddProperty(new FarmSimpleObject(fsm, prop.Key, str));
         }
 
         foreach (KeyValuePair<string, object> prop in otherStuff)
@@ -302,14 +302,14 @@ internal sealed partial class FarmXmlExporter
             if (prop.Value is System.Collections.IEnumerable)
             {
                 FarmEnumerationObject fem = new FarmEnumerationObject(fsm, prop.Key, castType);
-                fsm.xx(fem);
+                fsm.AddObject(fem);
                 ParseEnumeration(prop.Value as System.Collections.IEnumerable, node, fem);
                 ParseObject(prop.Value, node, fem);
             }
             else
             {
                 FarmStrongObject fem = new FarmStrongObject(fsm, prop.Key, castType);
-                fsm.xx(fem);
+                fsm.AddObject(fem);
                 ParseObject(prop.Value, node, fem);
             }
         }

@@ -14,7 +14,7 @@ internal sealed partial class FarmXmlExporter
                 continue;
             if (IsSimpleType(item))
             {
-                fem.xp().Add(new FarmSimpleObject(fem, string.Empty, FormatValue(item) ?? item.ToString()));
+                fem.GetSimpleItems().Add(new FarmSimpleObject(fem, string.Empty, FormatValue(item) ?? item.ToString()));
                 continue;
             }
 
@@ -28,11 +28,11 @@ internal sealed partial class FarmXmlExporter
             if (titleAttribute != null && titleAttribute.Value.Length > 0)
                 title = PropertyReader.GetNamedPropertyValue(item, titleAttribute.Value);
             string key = title == null ? index.ToString() : title.ToString();
-            if (fem.xo().ContainsKey(key))
+            if (fem.GetItems().ContainsKey(key))
                 key = key + " [" + index + "]";
 
             FarmStrongObject child = new FarmStrongObject(fem, key, type);
-            fem.xo().Add(key, child);
+            fem.GetItems().Add(key, child);
             ParseObject(item, node, child);
         }
     }

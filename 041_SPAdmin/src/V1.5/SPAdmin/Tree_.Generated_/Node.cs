@@ -302,7 +302,7 @@ internal class ConfigNode
 				result.Add(CreateReportString(null, otherEntry.Value));
 		}
 
-		GetStatistics().lo(properties.Count);
+		GetStatistics().Advance(properties.Count);
 		return result;
 	}
 

@@ -68,7 +68,7 @@ internal sealed class ScopeCollection
         items.Add(new ScopeItem(name, note));
     }
 
-    public ICollection<ScopeItem> wp()
+    public ICollection<ScopeItem> GetItems()
     {
         return items;
     }
@@ -77,13 +77,13 @@ internal sealed class ScopeCollection
 /// <summary>A line of a report's scope: a name and a note.</summary>
 internal sealed class ScopeItem
 {
-    public readonly string nm;
-    public readonly string nl;
+    public readonly string Name;
+    public readonly string Note;
 
     public ScopeItem(string name, string note)
     {
-        nm = name;
-        nl = note;
+        Name = name;
+        Note = note;
     }
 }
 
@@ -98,7 +98,7 @@ internal static class ReportWriter
         scope.Add(BoolLabels.oldSnapshot, Describe(oldFile, current));
         scope.Add(BoolLabels.newSnapshot, Describe(newFile, was));
         ICollection<ReportString> changes = ReportBuilder.CompareFarmObjects(was, current, filter, true);
-        return ReportBuilder.BuildReport(changes ?? new List<ReportString>(), scope.wp());
+        return ReportBuilder.BuildReport(changes ?? new List<ReportString>(), scope.GetItems());
     }
 
     private static string Describe(string file, FarmRootObject snapshot)
@@ -136,7 +136,7 @@ namespace SPAdmin.Reflection.Comparison.Methods
         }
 
         /// <summary>Sets the number of properties to compare.</summary>
-        public void lm(int total)
+        public void SetTotal(int total)
         {
             form.Bar.Maximum = Math.Max(total, 1);
         }
