@@ -1038,16 +1038,16 @@ public sealed class ReporterTaskSetup
     {
         EllaVan.NMCSynchronizationClass.NCM_Synchronization.AccountInfo info = null;
 
-        if (string.IsNullOrEmpty(TaskCredentials.SharedAccountState.u) && !string.IsNullOrEmpty(confInfo.account))
+        if (string.IsNullOrEmpty(TaskCredentials.SharedAccountState.KnownAccount) && !string.IsNullOrEmpty(confInfo.account))
         {
-            TaskCredentials.SharedAccountState.u = confInfo.account;
-            TaskCredentials.SharedAccountState.v = confInfo.password;
+            TaskCredentials.SharedAccountState.KnownAccount = confInfo.account;
+            TaskCredentials.SharedAccountState.KnownPassword = confInfo.password;
         }
 
         string account_name = string.Empty;
         string account_password = string.Empty;
         bool UseDefaultNCMAccount = false;
-        TaskCredentials.SharedAccountState.y = true;
+        TaskCredentials.SharedAccountState.OfferKnownAccount = true;
         if (TaskCredentials.PromptCredentials(out account_name, out account_password, _mainForm, task,
             _isSilence, out UseDefaultNCMAccount, displayName,
             m_strOldTaskName) == DialogResult.OK)
@@ -1106,8 +1106,8 @@ public sealed class ReporterTaskSetup
                     if (config != null)
                     {
                         // save gui to config
-                        config.Configuration.Settings.ScheduleSettings.AccountName = TaskCredentials.SharedAccountState.w;
-                        config.Configuration.Settings.ScheduleSettings.AccountPassword = EllaVanLib.AD_Utils.EncodeString(TaskCredentials.SharedAccountState.x);
+                        config.Configuration.Settings.ScheduleSettings.AccountName = TaskCredentials.SharedAccountState.LastAccount;
+                        config.Configuration.Settings.ScheduleSettings.AccountPassword = EllaVanLib.AD_Utils.EncodeString(TaskCredentials.SharedAccountState.LastPassword);
                         SCMLib.Tracer.TraceFormatInfo(" Gui has been upgreaded and will be saved in configuration!", new object[0]);
                     }
                 }

@@ -6,18 +6,19 @@ using EllaVanLib.TaskScheduler;
 
 /// <summary>
 /// The accounts the product's scheduled tasks run under, asked once and offered again for the next tasks:
-/// SharedAccountState.u/v is the account known before (the console's schedule account), w/x the account given at the
-/// last prompt, y whether the known account is offered at the prompt.
+/// SharedAccountState.KnownAccount/KnownPassword is the account known before (the console's schedule account),
+/// LastAccount/LastPassword the account given at the last prompt, OfferKnownAccount whether the known account is offered
+/// at the prompt.
 /// </summary>
 internal static class TaskCredentials
 {
     internal static class SharedAccountState
     {
-        public static string u;
-        public static string v;
-        public static string w;
-        public static string x;
-        public static bool y;
+        public static string KnownAccount;
+        public static string KnownPassword;
+        public static string LastAccount;
+        public static string LastPassword;
+        public static bool OfferKnownAccount;
     }
 
     /// <summary>Asks for an account; without questions (silent) the known account is taken, where there is one.</summary>
@@ -27,15 +28,15 @@ internal static class TaskCredentials
         useDefaultAccount = false;
         if (silent)
         {
-            if (string.IsNullOrEmpty(SharedAccountState.u))
+            if (string.IsNullOrEmpty(SharedAccountState.KnownAccount))
                 return DialogResult.Cancel;
-            accountName = SharedAccountState.u;
-            accountPassword = SharedAccountState.v;
+            accountName = SharedAccountState.KnownAccount;
+            accountPassword = SharedAccountState.KnownPassword;
         }
         else
         {
             string message = string.Format("Enter the account that runs the scheduled tasks of {0}.", string.IsNullOrEmpty(displayName) ? title : displayName);
-            using (CredentialFormOnePass form = new CredentialFormOnePass(message, string.Empty, SharedAccountState.y ? SharedAccountState.u : string.Empty, title))
+            using (CredentialFormOnePass form = new CredentialFormOnePass(message, string.Empty, SharedAccountState.OfferKnownAccount ? SharedAccountState.KnownAccount : string.Empty, title))
             {
                 form.Text = title;
                 form.BtmLabel = true;
@@ -46,8 +47,8 @@ internal static class TaskCredentials
                 accountPassword = form.ctrlPasswd.Text;
             }
         }
-        SharedAccountState.w = accountName;
-        SharedAccountState.x = accountPassword;
+        SharedAccountState.LastAccount = accountName;
+        SharedAccountState.LastPassword = accountPassword;
         useDefaultAccount = UsesCachedCredentials();
         return DialogResult.OK;
     }
@@ -55,7 +56,7 @@ internal static class TaskCredentials
     /// <summary>Whether the account given last is the one known before.</summary>
     public static bool UsesCachedCredentials()
     {
-        return !string.IsNullOrEmpty(SharedAccountState.u) && SharedAccountState.w == SharedAccountState.u && SharedAccountState.x == SharedAccountState.v;
+        return !string.IsNullOrEmpty(SharedAccountState.KnownAccount) && SharedAccountState.LastAccount == SharedAccountState.KnownAccount && SharedAccountState.LastPassword == SharedAccountState.KnownPassword;
     }
 
     /// <summary>Asks for the account of a task being renamed and gives it to the task.</summary>
