@@ -116,7 +116,7 @@ public sealed class ManagementForm : Form
         btnReport.Click += delegate
         {
             ReportForm form = new ReportForm(task);
-            if (form.ks != null && !form.IsDisposed)
+            if (form.SessionKeeper != null && !form.IsDisposed)
                 form.ShowDialog(this);
         };
         btnSave.Click += delegate
@@ -138,7 +138,7 @@ public sealed class ManagementForm : Form
 public sealed class ReportForm : Form
 {
     /// <summary>The sessions of the task's servers; null when the task has none to report.</summary>
-    public ServerSessionKeeper ks;
+    public ServerSessionKeeper SessionKeeper;
     private readonly CTaskInfo task;
     private readonly ComboBox cboServer = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(80, 10), Size = new Size(200, 21) };
     private readonly ComboBox cboFrom = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(80, 38), Size = new Size(200, 21) };
@@ -173,13 +173,13 @@ public sealed class ReportForm : Form
             Close();
             return;
         }
-        ks = new ServerSessionKeeper(task.LocalSavePath, task.strManagmentObjectName, Globals.Edition);
+        SessionKeeper = new ServerSessionKeeper(task.LocalSavePath, task.strManagmentObjectName, Globals.Edition);
         cboServer.SelectedIndex = 0;
     }
 
     private void FillSessions()
     {
-        sessions = ks.Get(cboServer.Text);
+        sessions = SessionKeeper.Get(cboServer.Text);
         cboFrom.Items.Clear();
         cboTo.Items.Clear();
         foreach (ServerSession session in sessions)

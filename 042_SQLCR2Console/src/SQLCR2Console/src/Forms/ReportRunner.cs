@@ -20,6 +20,6 @@ static class ReportRunner
 
         form.Do(cl);
 
-        return cl.kc();
+        return cl.IsCompleted();
     }
 }

@@ -193,7 +193,7 @@ static class Launcher
                     if (args.Length > 0 && args[0].CompareTo(StringTable.LookupString(484527567)) == 0)
                     {
                         ReportForm reportForm = new ReportForm(TaskInfo);
-                        if (reportForm.ks != null && !reportForm.IsDisposed)
+                        if (reportForm.SessionKeeper != null && !reportForm.IsDisposed)
                         {
                             Application.Run(reportForm);
                         }

@@ -40,7 +40,7 @@ sealed class ServerSessionReportTask: ILongTask
 
   public bool IsAborted() => aborted;
 
-  public bool kc() => !reportSaver.IsAborted();
+  public bool IsCompleted() => !reportSaver.IsAborted();
 
   public void RunTask()
   {
