@@ -137,11 +137,6 @@ namespace EllaVan.ChangeReporterSnapIn
                 state.AdditionalSettingsPage = null;
             }
         }
-
-        public static void gj(WizardSheet wizard, ChangeReporterConfigurator.ChangeReporterConfigurator configurator, WizardSharedData data, bool show)
-        {
-            AddAdditionalSettingsPage(wizard, configurator, data, show);
-        }
     }
 
     internal static class ProviderFilter
@@ -157,11 +152,6 @@ namespace EllaVan.ChangeReporterSnapIn
         public static bool IncludesInDBName(ProviderReference reference)
         {
             return ProviderInteropController.ProviderInteropController.HasSQLReports(reference.ProviderInterfaces, reference.ProviderPriority);
-        }
-
-        public static bool hs(ProviderReference reference)
-        {
-            return IncludesInDBName(reference);
         }
 
         public static WizardPage CreateWizardPage(WizardSheet wizard, ChangeReporterConfigurator.ChangeReporterConfigurator configurator, WizardSharedData data)

@@ -172,7 +172,7 @@ namespace EllaVan.ChangeReporterSnapIn
 
         private void UpdateWizardFlow(bool useSqlReport)
         {
-            WizardFlow.gj(base.Wizard, m_changeReporterConfigurator, m_wizardSharedData, useSqlReport);
+            WizardFlow.AddAdditionalSettingsPage(base.Wizard, m_changeReporterConfigurator, m_wizardSharedData, useSqlReport);
         }
 
         private bool ApplySQLReportingSettings()
@@ -228,7 +228,7 @@ namespace EllaVan.ChangeReporterSnapIn
                 List<ProviderReference> productsListUseDefaultSettings = new List<ProviderReference>();
                 foreach (ProviderReference item in m_wizardSharedData.ManagedObject.ProviderReferences)
                 {
-                    if (ProviderFilter.hs(item))
+                    if (ProviderFilter.IncludesInDBName(item))
                         productsListUseDefaultSettings.Add(item);
                 }
 
