@@ -346,9 +346,11 @@ public sealed class ReportMailer
         catch (Exception exc)
         {
             Trace.TraceError(StringTable.LookupString(484531428) + exc.Message);
-            mail.Dispose();
             throw;
         }
-        mail.Dispose();
+        finally
+        {
+            mail.Dispose();
+        }
     }
 }
