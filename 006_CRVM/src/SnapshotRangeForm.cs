@@ -112,8 +112,8 @@ public sealed class SnapshotRangeForm : Form
     private void OnGenerateClick(Object sender, EventArgs args)
     {
         SaveFileDialog dialog = new SaveFileDialog();
-        dialog.Filter = "Fichiers CSV (*.csv)|*.csv";
-        dialog.FileName = "samples/st3325620as-Sample-201209012345-201209012346-Windows-";
+        dialog.Filter = "HTML files (*.html)|*.html";
+        dialog.FileName = "ChangeReport.html";
         dialog.CheckFileExists = false;
         dialog.CheckPathExists = true;
         dialog.OverwritePrompt = !SnapshotRangeForm.Unattended;

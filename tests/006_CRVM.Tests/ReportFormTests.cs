@@ -19,7 +19,7 @@ namespace CRVM.Tests
             string folder = Path.Combine(Crvm.DefaultSavePath, Crvm.Server);
             string reportFile = Path.Combine(Path.GetTempPath(), "crvm-range-" + Guid.NewGuid().ToString("N") + ".htm");
             DialogWatcher watcher = new DialogWatcher();
-            List<string> dates = new List<string>();
+            List<string> dates = new List<string>(), offered = new List<string>();
             try
             {
                 Crvm.WriteSnapshot(folder, Crvm.First, @"\group-v3\vm-10;\vm\web01;name=web01;objectType=VirtualMachine;");
@@ -40,11 +40,16 @@ namespace CRVM.Tests
                     }
                     else
                     {
-                        Crvm.Find(form, c => c is ComboBox && c.Text.StartsWith("samples/")).Text = reportFile;
+                        ComboBox name = (ComboBox)Crvm.Find(form, c => c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown);
+                        offered.Add(name.Text);
+                        offered.Add(Crvm.Find(form, c => c is ComboBox && c.Text.Contains("(*.")).Text);
+                        name.Text = reportFile;
                         ((Button)Crvm.Find(form, c => c is Button && c.Text.Contains("Save"))).PerformClick();
                     }
                 });
                 Assert.Equal(new[] { Crvm.First.ToLocalTime().ToString(), Crvm.Second.ToLocalTime().ToString() }, dates);
+                // The dialog offers a plain report name in its own folder, as the HTML file that is written.
+                Assert.Equal(new[] { "ChangeReport.html", "HTML files (*.html)" }, offered);
                 string report = File.ReadAllText(reportFile);
                 Assert.Contains("Changes on " + Crvm.Server, report);
                 Assert.Contains("CPUs: 2 &rarr; 4", report);
