@@ -64,7 +64,7 @@ namespace UAVRServer.Tests
             agent.Files["session.avi"] = video;
             agent.Files["session.log"] = System.Text.Encoding.UTF8.GetBytes(new LogRecord { time = DateTime.UtcNow, type = "WindowStarted", application = "notepad.exe" } + "\n");
             var binding = new NetTcpBinding();
-            binding.Security.Mode = SecurityMode.None;
+            binding.Security.Mode = SecurityMode.Transport;
             var host = new ServiceHost(agent);
             host.AddServiceEndpoint(typeof(IUAVRRemoteAgent), binding, "net.tcp://localhost:" + port + "/UAVRServerService");
             host.Open();
