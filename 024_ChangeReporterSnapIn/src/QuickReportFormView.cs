@@ -88,6 +88,6 @@ sealed class QuickReportFormView : NotifyingFormView
 
     public ChangeReporterConfiguration GetConfiguration()
     {
-        return (ChangeReporterConfiguration)((Node)ScopeNode).Tag;
+        return ((ChangeReporterConfigurator)GetProviderReference().ChangeReporterConfigurator).Configuration;
     }
 }
