@@ -331,8 +331,8 @@ internal sealed partial class FarmXmlExporter
         if (titleValue == null)
         {
             titleValue = PropertyReader.GetNamedPropertyValue(obj, titlePropertyNames[1]);
-            titleProp = titleValue == null ? string.Empty : titleValue.ToString();
         }
+        titleProp = titleValue == null ? string.Empty : titleValue.ToString();
 
         if (titleProp.Length != 0)
         {
